@@ -30,7 +30,7 @@ public class ChangeMapItems : CinemaCamearaEvent
             GameRecord.User.NormalLargeMapData.Add(i);
             parentObj = MapObjectManager.instance.GetMapObject(matID).transform.parent;
             MapObjectManager.instance.RemoveObject(MapObjectManager.instance.GetMapObject(matID));
-            MapObjectManager.instance.setModel(TSingleton<TableDB>.Singleton.NormalItemTable[i].m_ModleName, parentObj);
+            MapObjectManager.instance.setModel(TSingleton<TableDB>.Singleton.NormalItemTable[i].m_ModleName, parentObj, true);
         }
     }
 }

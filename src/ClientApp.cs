@@ -1,9 +1,7 @@
 using UnityEngine;
-using SimpleJSON;
 using System;
 using System.Collections.Generic;
 using ClientCore;
-using ClientCore.Network;
 using Facebook.Unity;
 
 public class ClientApp : MonoBehaviour

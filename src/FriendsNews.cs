@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Assets.NortatorGames.ShapeEmpires.Core.Scripts.SceneBase;
 using ClientCore;
 using System;
 

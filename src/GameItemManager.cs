@@ -1,6 +1,5 @@
 using UnityEngine;
 using ClientCore;
-using ClientCore.MatchGame.Util;
 using ClientCore.MatchGame.Item;
 using UnityEngine.UI;
 

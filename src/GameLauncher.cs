@@ -50,7 +50,7 @@ public class GameLauncher : MonoBehaviour
     private void InitAd()
     {
         AdManager.instance.Init();
-        AdManager.instance.PreloadAd();
+        AdManager.instance.PreloadAd(null);
     }
 
     private void Start()

@@ -5,10 +5,7 @@ using UnityEngine.EventSystems;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DG.Tweening;
 using ClientCore.MatchGame.Piece;
-using ClientCore.AssetSync;
-using ClientCore.PathServer;
 using MatchGame.MapEditor;
 
 public class GamePanelControl : BaseWindow, DataDirtyInterface

@@ -1,5 +1,4 @@
 using ClientCore;
-using DG.Tweening;
 using UnityEngine;
 
 /// <summary>

@@ -164,7 +164,7 @@ public class LoginGame {
         }
 
         // The friend list refreshes even when the reply had no data.
-        if (FriendList.instance != null) { FriendList.instance.Init(); }
+        if (FriendsNews.instance != null) { FriendsNews.instance.Init(); }
     }
 
     public void OnClickFriendsInfo() { //登录之后就可以调用获取好友信息

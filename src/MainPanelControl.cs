@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ClientCore;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 
 public class MainPanelControl: BaseWindow, DataDirtyInterface
 {

@@ -40,7 +40,7 @@ public class MainState_PrepareRainbow : ClientCore.State<ClientCore.LogicMain>
 
         int rndIdx = UnityEngine.Random.Range(0, _piece.Count);
         int pieceColorIndex = PieceCreater.checkPieceEffectNeedChange(68, 0);
-        effect = EffectManager.initEffectByName(pieceColorIndex);
+        effect = EffectManager.initEffectByName(EffectManager.getFileNameFromPieceEffctTable((PIECE_EFFCT_TYPE)pieceColorIndex));
         effect.transform.position = flySrcPosition;
         effect.transform.SetParent(_piece[rndIdx].transform);
 

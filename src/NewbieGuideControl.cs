@@ -4,7 +4,6 @@ using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using ClientCore;
 using UnityEngine.EventSystems;
-using DG.Tweening;
 using System;
 
 /// <summary>

@@ -197,7 +197,7 @@ public class WBeginGame : BaseWindow
             if (isPlay)
             {
                 isPlay = false;
-                TSingleton<UIManager>.Singleton.PreLoadWindow(2);
+                TSingleton<UIManager>.Singleton.PreLoadWindow(2, null);
 
                 SoundManager.instance.PlayMusic("bgm_main");
                 StatManager.instance.Event(StatEvent.End_Loading);

@@ -6,7 +6,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 using ClientCore;
-using DG.Tweening;
 using Scene = ClientCore.Scene;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientCore.MatchGame.Util;
 
 namespace ClientCore
 {

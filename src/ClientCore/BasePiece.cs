@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ClientCore.MatchGame.Util;
 using System.Collections.Generic;
 
 namespace ClientCore

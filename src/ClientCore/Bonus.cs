@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ClientCore;
 using ClientCore.MatchGame.Piece;
-using ClientCore.MatchGame.Util;
-using ClientCore.MatchGame.Command.SubCommand;
 namespace ClientCore
 {
 	public class Bonus

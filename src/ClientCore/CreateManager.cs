@@ -3,7 +3,6 @@ using System.Collections;
 using ClientCore.MatchGame.Piece;
 using Spine.Unity;
 using System.Collections.Generic;
-using DG.Tweening;
 using TMPro;
 namespace ClientCore {
     /// <summary>

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Random = UnityEngine.Random;
-using ClientGame;
-using DG.Tweening;
 
 namespace ClientCore
 {

@@ -1,14 +1,11 @@
-using DG.Tweening;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Diagnostics;
 using ClientCore.MatchGame.Piece;
-using ClientCore.MatchGame.Util;
 using ClientCore;
 using Facebook.Unity;
 using UnityEngine.EventSystems;
-using UnityEngine.Assertions;
 using Debug = UnityEngine.Debug;
 
 
@@ -49,7 +46,7 @@ namespace ClientCore {
         public Point m_selectedPiece;
         public Point m_targetPiece;
         public LogicMain main;
-        public ClientCore.MatchGame.Util.PieceControl pieceControl;
+        public PieceControl pieceControl;
         public BasePiece pieceTouched = null;
         public int runningSpecialCount;
         public SpecialCombian specialCombian;
@@ -1125,7 +1122,7 @@ namespace ClientCore {
             this.level = level;
             FrameScheduler.Instance().clear();
             this.initWeeklyMatch();
-            this.pieceControl = new ClientCore.MatchGame.Util.PieceControl();
+            this.pieceControl = new PieceControl();
             this.specialCombian = new SpecialCombian();
             this.m_match = new Match();
             this.conveyorManager = new ConveyorManager();

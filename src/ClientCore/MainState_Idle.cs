@@ -1,7 +1,5 @@
 using UnityEngine;
-using DG.Tweening;
 using System.Collections.Generic;
-using ClientCore.MatchGame.Util;
 using ClientCore;
 using UnityEngine.UI;
 

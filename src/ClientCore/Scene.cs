@@ -1,8 +1,5 @@
 using System;
 using ClientCore;
-using ClientCore.MatchGame.Util;
-using ClientCore.Util;
-using UI.Scripts;
 
 namespace ClientCore
 {

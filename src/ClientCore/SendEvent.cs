@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ClientCore.Util;
-using DG.Tweening;
 using UnityEngine;
 
 namespace ClientCore

@@ -149,6 +149,24 @@ namespace ClientCore
         }
 
         /// <summary>
+        /// Scale of a bear covering the cells from (fromX, fromY) to (toX, toY), inclusive, over its
+        /// prefab's own size. Prefabs stand upright (wider bears are turned 90 degrees), so x
+        /// scales the short side and y the long one; square bears are 2 x 2 cells, others 2 x 3.
+        /// </summary>
+        public static Vector3 GetScale(Int32 fromX, Int32 fromY, Int32 toX, Int32 toY)
+        {
+            Int32 width = Mathf.Abs(fromX - toX) + 1;
+            Int32 height = Mathf.Abs(fromY - toY) + 1;
+            Int32 shortSide = Mathf.Min(width, height);
+            Int32 longSide = Mathf.Max(width, height);
+            if (shortSide == longSide)
+            {
+                return new Vector3(shortSide / 2f, longSide / 2f, 1f);
+            }
+            return new Vector3(shortSide / 2f, longSide / 3f, 1f);
+        }
+
+        /// <summary>
         /// 获取某个字符串Md5码
         /// </summary>
         /// <param name="stringMessage"></param>

@@ -69,6 +69,16 @@ namespace UnityEngine
             return new Vector2(v.x, v.y);
         }
 
+        public static bool operator ==(Vector2 a, Vector2 b)
+        {
+            return a.Equals(b);
+        }
+
+        public static bool operator !=(Vector2 a, Vector2 b)
+        {
+            return !a.Equals(b);
+        }
+
         public bool Equals(Vector2 other)
         {
             return x.Equals(other.x) && y.Equals(other.y);

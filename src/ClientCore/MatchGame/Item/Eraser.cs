@@ -1,5 +1,4 @@
 using System;
-using DG.Tweening;
 
 namespace ClientCore.MatchGame.Item
 {

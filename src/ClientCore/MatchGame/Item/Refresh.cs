@@ -17,7 +17,7 @@ namespace ClientCore.MatchGame.Item
         {
             base.onClickItem();
 
-            MatchGame.Util.MoveHelper.refreshAllPiece();
+            MoveHelper.refreshAllPiece();
 
             onItemUsed();
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientCore.Tools.Function;
 
 namespace ClientCore.MatchGame.Piece
 {

@@ -137,7 +137,7 @@ namespace ClientCore.MatchGame.Piece
                             {
                                 if (TSingleton<GoodsManager>.Singleton._piece[i] != null)
                                 {
-                                    SendEvent.sendEventToGrid(SendEvent.getGrid(new Vector2(TSingleton<GoodsManager>.Singleton._piece[i].x, TSingleton<GoodsManager>.Singleton._piece[i].y)), "Bomb", string.Empty, param[1], GridManager.Instance().m_grids[x, y].haveStream());
+                                    SendEvent.sendEventToGrid(SendEvent.getGrid(new Vector2(TSingleton<GoodsManager>.Singleton._piece[i].x, TSingleton<GoodsManager>.Singleton._piece[i].y)), "Bomb", string.Empty, param[1], GridManager.Instance().m_grids[x, y].haveStream(), 0);
                                     SendEvent.sendEventToNeighbors(TSingleton<GoodsManager>.Singleton._piece[i].x, TSingleton<GoodsManager>.Singleton._piece[i].y, "NormalAffect");
                                 }
                             }

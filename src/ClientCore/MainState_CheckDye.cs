@@ -1,0 +1,44 @@
+namespace ClientCore
+{
+    /// <summary>
+    /// Once a move, has every tree dye pieces in its colour, and waits for the flights. Then goes
+    /// on to MainState_CheckChocolate. haveChecked is cleared when a move is spent (GridManager),
+    /// so after a cascade within the same move the check is passed straight through.
+    /// </summary>
+    public class MainState_CheckDye : State<LogicMain>
+    {
+        public static MainState_CheckDye instance = new MainState_CheckDye();
+
+        public bool haveChecked;
+
+        protected override void OnUpdate(LogicMain entity)
+        {
+            if (!MainState_CheckAndCrush.isBoardSettled())
+            {
+                return;
+            }
+            if (!haveChecked)
+            {
+                haveChecked = true;
+                gridManager.checkTrees();
+                return;
+            }
+
+            if (gridManager.IsTreeFly())
+            {
+                return;
+            }
+
+            entity.GetFSM().ChangeState(MainState_CheckChocolate.Instance());
+        }
+
+        public static MainState_CheckDye Instance()
+        {
+            if (instance == null)
+            {
+                instance = new MainState_CheckDye();
+            }
+            return instance;
+        }
+    }
+}

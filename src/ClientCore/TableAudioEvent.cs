@@ -1,0 +1,15 @@
+namespace ClientCore
+{
+    public class TableAudioEvent : TableInterface
+    {
+        public int m_ID;
+        public TableAudioEvent()
+        {
+        }
+
+        public override void MapData(ISerializer s)
+        {
+            m_ID = MapIndex(s);
+        }
+    }
+}

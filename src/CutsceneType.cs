@@ -1,0 +1,7 @@
+/// <summary>
+/// The kind of a played cutscene; CutsceneManager records none yet.
+/// </summary>
+public enum CutsceneType
+{
+    None
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace MatchGame.MapEditor
+{
+    [Serializable]
+    public class EditorModelPosition
+    {
+        public int x;
+        public int y;
+    }
+}

@@ -1,0 +1,40 @@
+/// <summary>
+/// Analytics events. Providers send the lowercased name, so a renamed member is a new event.
+/// </summary>
+public enum StatEvent
+{
+    First_Open,
+    GameLaunch,
+    Start_Loading,
+    End_Loading,
+    FirstClick_Start,
+    FB_Login,
+    FB_Share,
+    Level_Start,
+    Level_Clear,
+    Level_Clear1,
+    Level_Clear30,
+    Level_Clear55,
+    Level_Clear80,
+    Level_Quit,
+    Level_UseItem,
+    Left_Targets,
+    LeftCoin,
+    LeftMoves_Level,
+    InLevel,
+    Buy_Heart,
+    FirstBuy_Heart,
+    SendLife,
+    RequestLife,
+    SendTakeLife,
+    Click_Task,
+    FirstClick_Task,
+    Task_SevenDay,
+    SignIn_Day,
+    SignIn_SevenDay,
+    Show_Video,
+    Reward_Video,
+    LoadVideo_Result,
+    Custom_Push,
+    Quit_Game
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The store through which real money was paid.
+/// </summary>
+public enum StatPaySource
+{
+    GooglePlay
+}

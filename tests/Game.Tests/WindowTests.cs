@@ -1,0 +1,79 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Window animators, the black screen and the map camera, through the player loop.
+    public class WindowTests
+    {
+        private static WVersionTip ShowTip()
+        {
+            GameObject go = (GameObject)Object.Instantiate(Resources.Load("Test/VersionTipWindow"));
+            // A window name that plays no closing sound, so no sound tables are needed.
+            go.name = "DialogBox";
+            WVersionTip tip = go.GetComponent<WVersionTip>();
+            tip.Create();
+            tip.Show(new object[] { "New Version", "Please update" });
+            PlayerLoop.Run(0.5f);
+            return tip;
+        }
+
+        [Fact]
+        public void LeavingTheHideStateHidesTheWindow()
+        {
+            WVersionTip tip = ShowTip();
+            int closed = 0;
+            tip.onClose = () => closed++;
+
+            tip.OnClickClose();
+            PlayerLoop.Run(0.5f);
+
+            Assert.False(tip.visible);
+            Assert.Equal(1, closed);
+        }
+
+        [Fact]
+        public void AWindowShownAgainAfterHidingStaysShown()
+        {
+            WVersionTip tip = ShowTip();
+            tip.OnClickClose();
+            PlayerLoop.Run(0.5f);
+
+            tip.Show(new object[0]);
+            PlayerLoop.Run(1f);
+
+            Assert.True(tip.visible);
+            Assert.True(tip.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Show"));
+        }
+
+        [Fact]
+        public void FadeInCallsBackAndClearsTheBlackScreen()
+        {
+            bool done = false;
+            UIBlackScreen.FadeIn(() => done = true);
+            PlayerLoop.Run(0.3f);
+            Assert.False(done);
+
+            PlayerLoop.Run(0.3f);
+            Assert.True(done);
+            Assert.Null(GameObject.Find("UIBlackScreen"));
+        }
+
+        [Fact]
+        public void FollowTargetCentresTheTarget()
+        {
+            GameObject cameraObject = new GameObject("SceneCamera");
+            cameraObject.transform.position = new Vector3(0f, 0f, -10f);
+            MapCamera mapCamera = cameraObject.AddComponent<MapCamera>();
+            GameObject actor = new GameObject("Actor");
+            actor.transform.position = new Vector3(3f, 4f, 0f);
+
+            mapCamera.FollowTarget(actor.transform, 10f);
+            PlayerLoop.Run(0.25f);
+            Assert.NotEqual(new Vector3(3f, 4f, -10f), cameraObject.transform.position);
+
+            PlayerLoop.Run(0.35f);
+            Assert.True(Vector3.Distance(new Vector3(3f, 4f, -10f), cameraObject.transform.position) < 0.001f);
+        }
+    }
+}
