@@ -25,16 +25,4 @@ class Subject
     {
         return observers;
     }
-
-    /// <summary>
-    /// Calls Update on every observer attached now.
-    /// </summary>
-    public void Notify()
-    {
-        AudioObserver[] current = observers.ToArray();
-        for (int i = 0; i < current.Length; i++)
-        {
-            current[i].Update();
-        }
-    }
 }

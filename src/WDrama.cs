@@ -173,7 +173,7 @@ public class WDrama : BaseWindow
                         }
                         if (info.m_UseLinePower > 0)
                         {
-                            SoundManager.instance.PlayAudio(41); // XIAOHAOTILIZHI: the line-power spend sound
+                            SoundManager.instance.PlayAudio(EFFECT.XIAOHAOTILIZHI);
                             // This zero-distance tween is also only a wait, of 0.2 s per energy
                             // point plus 1 s, so the icons that fly for 1 s each have landed
                             // first. A cost of 3 waits 1.6 s; the last icon starts at 0.2 s and

@@ -1,25 +1,18 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace ClientCore
 {
     /// <summary>
-    /// Records each swap the player makes (the cell and the direction) and can play a recorded list
-    /// back, one swap each time the board has rested in idle (MainState_Idle calls PlayOperation).
+    /// Records each swap the player makes (the cell and the direction); PlayOperation writes the
+    /// record to the log when the board has rested in idle.
     /// </summary>
     public class OperationLogger
     {
         private readonly List<Point[]> m_operations = new List<Point[]>();
-        private readonly Queue<Point[]> m_replay = new Queue<Point[]>();
+        private int m_played;
 
         OperationLogger() { }
-
-        /// <summary>
-        /// The swaps logged so far, each as { cell, direction }.
-        /// </summary>
-        public List<Point[]> operations
-        {
-            get { return m_operations; }
-        }
 
         public void LogOperation(Point selected, Point direction)
         {
@@ -33,37 +26,16 @@ namespace ClientCore
         public void Clear()
         {
             m_operations.Clear();
-            m_replay.Clear();
+            m_played = 0;
         }
 
-        /// <summary>
-        /// Queues swaps, each { cell, direction }, to be played back by PlayOperation.
-        /// </summary>
-        public void Replay(IEnumerable<Point[]> operations)
-        {
-            m_replay.Clear();
-            foreach (Point[] op in operations)
-            {
-                m_replay.Enqueue(op);
-            }
-        }
-
-        /// <summary>
-        /// Plays the next queued swap, if any, as if the player had dragged it.
-        /// </summary>
         public void PlayOperation()
         {
-            if (m_replay.Count == 0)
+            for (; m_played < m_operations.Count; m_played++)
             {
-                return;
+                Point[] op = m_operations[m_played];
+                Debug.Log("Operation " + (m_played + 1) + ": (" + op[0].x + "," + op[0].y + ") dir (" + op[1].x + "," + op[1].y + ")");
             }
-            GridManager manager = GridManager.Instance();
-            if (manager.touchLock || manager.main == null)
-            {
-                return;
-            }
-            Point[] op = m_replay.Dequeue();
-            manager.exchangePiece(op[0].x, op[0].y, op[1]);
         }
     }
 }

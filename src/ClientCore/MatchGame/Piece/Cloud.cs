@@ -67,7 +67,7 @@ public class Cloud : BaseObstacle {
 
 			Common.shakeGameObject(m_piece, m_piece.transform.position, 0.06f, 0.05f, 3);
 		}
-		TSingleton<AudioMain>.Singleton.eventInit(43); // BOX_DEFRAUD: the box hit event, as Biscuits
+		TSingleton<AudioMain>.Singleton.eventInit(AudioType.BOX_DEFRAUD);
 	}
 
 	public override void onNormalAffect () {
