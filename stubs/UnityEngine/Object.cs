@@ -332,5 +332,19 @@ namespace UnityEngine
             }
             return null;
         }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> found = new List<T>();
+            foreach (Component c in PlayerLoop.LiveComponents())
+            {
+                T t = c as T;
+                if (t != null && c.gameObject.activeInHierarchy)
+                {
+                    found.Add(t);
+                }
+            }
+            return found.ToArray();
+        }
     }
 }

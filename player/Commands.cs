@@ -1,0 +1,116 @@
+// The player example: the commands it reads (wait, click, press, drag, key, screen, option, quit).
+using System;
+using System.Globalization;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public static class Commands
+{
+    // Runs one command; false to stop.
+    public static bool Run(string line)
+    {
+        string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        switch (w[0])
+        {
+            case "wait":
+                PlayerLoop.Run(Number(w[1]));
+                return true;
+            case "click":
+                if (!PointerInput.Click(Find(w[1])))
+                {
+                    Console.WriteLine("! nothing took the click on " + w[1]);
+                }
+                PlayerLoop.Frame();
+                return true;
+            case "press":
+                GameObject target = Find(w[1]);
+                PointerInput.Press(target);
+                PlayerLoop.Run(Number(w[2]));
+                PointerInput.Release(target);
+                PlayerLoop.Frame();
+                return true;
+            case "drag":
+                Drag(new Vector3(Number(w[1]), Number(w[2]), 0f), new Vector3(Number(w[3]), Number(w[4]), 0f));
+                return true;
+            case "key":
+                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
+                PlayerLoop.Frame();
+                return true;
+            case "screen":
+                Console.Write(ScreenText.Describe());
+                return true;
+            case "option":
+                Option(w[1], w.Length > 2 ? w[2] : null);
+                PlayerLoop.Frame();
+                return true;
+            case "quit":
+                return false;
+            default:
+                throw new ArgumentException("unknown command " + w[0]);
+        }
+    }
+
+    private static float Number(string s)
+    {
+        return float.Parse(s, CultureInfo.InvariantCulture);
+    }
+
+    // The active object whose hierarchy path ends with the given path (the last one opened wins).
+    public static GameObject Find(string path)
+    {
+        GameObject found = null;
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+        {
+            string full = ScreenText.PathOf(t);
+            if (full == path || full.EndsWith("/" + path))
+            {
+                found = t.gameObject;
+            }
+        }
+        if (found == null)
+        {
+            throw new ArgumentException("no active object " + path);
+        }
+        return found;
+    }
+
+    private static void Drag(Vector3 world, Vector3 delta)
+    {
+        Camera camera = Camera.main;
+        Vector3 from = camera.WorldToScreenPoint(world);
+        Vector3 to = camera.WorldToScreenPoint(world + delta);
+        if (!PointerInput.Drag(from, to - from))
+        {
+            Console.WriteLine("! nothing to drag at " + world.x + "," + world.y);
+        }
+        PlayerLoop.Frame();
+    }
+
+    // Plays the part of SRDebugger's options panel (with --debug).
+    private static void Option(string name, string argument)
+    {
+        if (!Debug.isDebugBuild)
+        {
+            throw new InvalidOperationException("the options panel needs --debug");
+        }
+        SROptions options = SROptions.Current;
+        PropertyInfo property = typeof(SROptions).GetProperty(name);
+        if (property != null)
+        {
+            if (argument == null)
+            {
+                Console.WriteLine(name + " = " + property.GetValue(options));
+                return;
+            }
+            property.SetValue(options, Convert.ChangeType(argument, property.PropertyType, CultureInfo.InvariantCulture));
+            return;
+        }
+        MethodInfo method = typeof(SROptions).GetMethod(name, Type.EmptyTypes);
+        if (method == null)
+        {
+            throw new ArgumentException("no option " + name);
+        }
+        method.Invoke(options, null);
+    }
+}

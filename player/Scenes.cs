@@ -1,0 +1,54 @@
+// The player example: what each scene holds of the objects the game's code finds by name or tag.
+// There are no scene files; each loaded scene is filled here.
+using System;
+using ClientCore;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public static class Scenes
+{
+    public const string First = "StartScene";
+
+    // GameLauncher, or ClientApp (the older launcher) with --launcher ClientApp.
+    public static string Launcher = "GameLauncher";
+
+    public static void Fill(string scene)
+    {
+        AddCamera("Main Camera", "MainCamera");
+        if (scene == First)
+        {
+            new GameObject("EventSystem", typeof(EventSystem));
+            Type launcher = Type.GetType(Launcher + ", Game");
+            if (launcher == null)
+            {
+                throw new ArgumentException("No launcher " + Launcher);
+            }
+            new GameObject(Launcher, launcher);
+        }
+        else if (scene == "MainScene")
+        {
+            GameObject sceneCamera = AddCamera("SceneCamera", "SceneCamera");
+            sceneCamera.AddComponent<MapCamera>();
+            new GameObject("MapObjectManager", typeof(MapObjectManager));
+            GameObject maria = new GameObject("Maria");
+            maria.AddComponent<Animator>();
+            maria.AddComponent<MapCharactorObject>().instanceId = 1;
+        }
+        else if (scene == "GameScene")
+        {
+            GameObject board = new GameObject("board");
+            new GameObject("grids").transform.SetParent(board.transform, false);
+            GameObject pieces = new GameObject("pieces");
+            pieces.transform.SetParent(board.transform, false);
+            pieces.AddComponent<CreateManager>();
+        }
+    }
+
+    private static GameObject AddCamera(string name, string tag)
+    {
+        GameObject go = new GameObject(name);
+        go.tag = tag;
+        go.AddComponent<Camera>();
+        return go;
+    }
+}

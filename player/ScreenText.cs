@@ -1,0 +1,67 @@
+// The player example: what the screen shows, as text: the open windows with their texts and
+// buttons.
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class ScreenText
+{
+    public static string PathOf(Transform t)
+    {
+        string path = t.name;
+        for (Transform p = t.parent; p != null; p = p.parent)
+        {
+            path = p.name + "/" + path;
+        }
+        return path;
+    }
+
+    private static string RelativePath(Transform root, Transform t)
+    {
+        string path = t.name;
+        for (Transform p = t.parent; p != null && p != root; p = p.parent)
+        {
+            path = p.name + "/" + path;
+        }
+        return path;
+    }
+
+    public static string Describe()
+    {
+        StringBuilder sb = new StringBuilder();
+        sb.AppendLine("== scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " at " + Time.time.ToString("0.00") + " s");
+        foreach (BaseWindow window in Object.FindObjectsOfType<BaseWindow>())
+        {
+            sb.AppendLine("[window " + window.name + "]");
+            foreach (Transform t in window.GetComponentsInChildren<Transform>())
+            {
+                string text = TextOf(t);
+                if (text != null)
+                {
+                    sb.AppendLine("  " + RelativePath(window.transform, t) + ": " + text.Replace("\n", " / "));
+                }
+                Button button = t.GetComponent<Button>();
+                if (button != null && button.isActiveAndEnabled)
+                {
+                    sb.AppendLine("  (" + RelativePath(window.transform, t) + ")" + (button.interactable ? "" : " disabled"));
+                }
+            }
+        }
+        return sb.ToString();
+    }
+
+    private static string TextOf(Transform t)
+    {
+        Text text = t.GetComponent<Text>();
+        if (text != null && text.isActiveAndEnabled)
+        {
+            return text.text;
+        }
+        TMPro.TextMeshProUGUI tmp = t.GetComponent<TMPro.TextMeshProUGUI>();
+        if (tmp != null && tmp.isActiveAndEnabled)
+        {
+            return tmp.text;
+        }
+        return null;
+    }
+}
