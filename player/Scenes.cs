@@ -23,7 +23,15 @@ public static class Scenes
             {
                 throw new ArgumentException("No launcher " + Launcher);
             }
-            new GameObject(Launcher, launcher);
+            GameObject launcherObject = new GameObject(Launcher, launcher);
+            // The launcher keeps itself across scenes; its child SoundManager holds the two sources.
+            GameObject sound = new GameObject("SoundManager");
+            sound.transform.SetParent(launcherObject.transform, false);
+            SoundManager soundManager = sound.AddComponent<SoundManager>();
+            soundManager.music = new GameObject("Music", typeof(AudioSource)).GetComponent<AudioSource>();
+            soundManager.music.transform.SetParent(sound.transform, false);
+            soundManager.sound = new GameObject("Sound", typeof(AudioSource)).GetComponent<AudioSource>();
+            soundManager.sound.transform.SetParent(sound.transform, false);
         }
         else if (scene == "MainScene")
         {

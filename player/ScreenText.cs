@@ -32,6 +32,14 @@ public static class ScreenText
         sb.AppendLine("== scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " at " + Time.time.ToString("0.00") + " s");
         foreach (BaseWindow window in Object.FindObjectsOfType<BaseWindow>())
         {
+            if (!window.visible)
+            {
+                continue;
+            }
+            if (!window.visible)
+            {
+                continue;
+            }
             sb.AppendLine("[window " + window.name + "]");
             foreach (Transform t in window.GetComponentsInChildren<Transform>())
             {

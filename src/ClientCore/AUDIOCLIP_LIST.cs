@@ -5,9 +5,9 @@ namespace ClientCore
     /// </summary>
     public enum AUDIOCLIP_LIST
     {
-        AUDIOCLIP_ADDRAINBOW = 17,
-        AUDIOCLIP_RAINBOW_MOVE = 18,
-        AUDIOCLIP_USESKILL = 19,
-        AUDIOCLIP_LOADED_IN = 20
+        AUDIOCLIP_ADDRAINBOW = 47,
+        AUDIOCLIP_RAINBOW_MOVE = 48,
+        AUDIOCLIP_USESKILL = 49,
+        AUDIOCLIP_LOADED_IN = 50
     }
 }

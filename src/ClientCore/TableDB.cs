@@ -48,15 +48,15 @@ namespace ClientCore
             m_AudioBusTable.Load();
             m_AudioFileTable.Load();
             m_AudioGlobalTable.Load();
-            m_SoundFileTable.Load();
         }
 
         /// <summary>
-        /// Loads every table but the audio ones. Calling it again reads the files again.
+        /// Loads every table but the audio engine's (bus, file, global). Calling it again reads the files again.
         /// </summary>
         public void LoadTables()
         {
             m_GameConfigTable.Load();
+            m_SoundFileTable.Load();
             m_PieceEffectTable.Load();
             m_UIConfigTable.Load();
             m_SceneConfigTable.Load();
