@@ -47,8 +47,16 @@ public static class Scenes
             GameObject board = new GameObject("board");
             new GameObject("grids").transform.SetParent(board.transform, false);
             GameObject pieces = new GameObject("pieces");
+            pieces.SetActive(false);
             pieces.transform.SetParent(board.transform, false);
-            pieces.AddComponent<CreateManager>();
+            GameObject guide = new GameObject("guide", typeof(SpriteRenderer));
+            guide.transform.SetParent(pieces.transform, false);
+            GameObject mask = new GameObject("Mask", typeof(SpriteRenderer));
+            mask.transform.SetParent(pieces.transform, false);
+            CreateManager create = pieces.AddComponent<CreateManager>();
+            create.guide = guide.GetComponent<SpriteRenderer>();
+            create.mask = mask.transform;
+            pieces.SetActive(true);
         }
     }
 

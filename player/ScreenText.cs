@@ -1,5 +1,5 @@
 // The player example: what the screen shows, as text: the open windows with their texts and
-// buttons.
+// buttons, and the board.
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -55,6 +55,7 @@ public static class ScreenText
                 }
             }
         }
+        sb.Append(BoardText.Describe());
         return sb.ToString();
     }
 

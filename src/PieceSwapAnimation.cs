@@ -2,14 +2,37 @@ using UnityEngine;
 using ClientCore;
 
 /// <summary>
-/// Sits beside a piece's Animator. When the swap state ends (PieceAnimatorState), it finds the
-/// board piece this object belongs to and tells it, which lets GridManager go on once both
-/// swapped pieces have finished.
+/// Sits beside a piece's Animator. While the animator plays a swap state (tagged "Swap") it slides
+/// the piece from where it stood to its new cell (the swap has already moved the coordinates).
+/// When the swap state ends (PieceAnimatorState), it puts the piece on its cell, finds the board
+/// piece this object belongs to and tells it, which lets GridManager go on once both swapped
+/// pieces have finished.
 /// </summary>
 public class PieceSwapAnimation : MonoBehaviour
 {
+    private bool m_sliding;
+    private Vector3 m_from;
+
+    private void Update()
+    {
+        Animator animator = GetComponent<Animator>();
+        if (animator == null || !animator.isActiveAndEnabled || !animator.GetCurrentAnimatorStateInfo(0).IsTag("Swap"))
+        {
+            m_sliding = false;
+            return;
+        }
+        if (!m_sliding)
+        {
+            m_sliding = true;
+            m_from = transform.position;
+        }
+        transform.position = Vector3.Lerp(m_from, cellPosition(), Mathf.Min(1f, animator.GetCurrentAnimatorStateInfo(0).normalizedTime));
+    }
+
     public void FinishSwapAnimation(AnimatorStateInfo stateInfo)
     {
+        m_sliding = false;
+        transform.position = cellPosition();
         BasePiece piece = findPiece();
         if (piece != null)
         {
@@ -49,6 +72,20 @@ public class PieceSwapAnimation : MonoBehaviour
             }
         }
         return null;
+    }
+
+    /// <summary>
+    /// The world position of the cell named by the Piece component, at the object's own depth.
+    /// </summary>
+    private Vector3 cellPosition()
+    {
+        Piece input = GetComponentInParent<Piece>();
+        if (input == null)
+        {
+            return transform.position;
+        }
+        Vector3 cell = Common.getPiecePosition(input.x, input.y);
+        return new Vector3(cell.x, cell.y, transform.position.z);
     }
 
     private BasePiece pieceInGrid(ClientCore.Grid grid)

@@ -79,7 +79,7 @@ namespace ClientCore
         }
 
         /// <summary>
-        /// Nothing runs until the board is built.
+        /// Nothing runs until the board is built; then the pieces fall and the state machine runs.
         /// </summary>
         public void Tick(long deltaTimeInMillisecond)
         {
@@ -87,6 +87,7 @@ namespace ClientCore
             {
                 return;
             }
+            PieceDropManager.Update(deltaTimeInMillisecond / 1000f);
             m_fsm.Update();
         }
     }

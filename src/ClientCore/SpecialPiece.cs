@@ -38,19 +38,49 @@ namespace ClientCore
         }
 
         /// <summary>
-        /// The special a match shape makes (the matching issue writes shapes and their specials).
+        /// The special a match shape makes: a line of four the little bomb, crossing lines the
+        /// small bomb, a line of five the rainbow. A plain three makes none.
         /// </summary>
         private static string getSpecialNameByShape(string shape, string colour)
         {
-            throw new NotImplementedException("SpecialPiece: special for match shape " + shape);
+            switch (shape)
+            {
+                case ConnectedGraphs.SHAPE_4:
+                    return "Little";
+                case ConnectedGraphs.SHAPE_CROSS:
+                    return "Small";
+                case ConnectedGraphs.SHAPE_5:
+                    return "rainbow";
+            }
+            return string.Empty;
         }
 
         /// <summary>
-        /// Score for making a special from a match of the given shape and size.
+        /// Score for making a special from a match of the given shape and size: the special's own
+        /// score, and a normal piece's score for each piece beyond the shape's least size.
         /// </summary>
         public static int getSpecialComposeScore(string shape, int count)
         {
-            throw new NotImplementedException("SpecialPiece.getSpecialComposeScore");
+            int score;
+            int least;
+            switch (shape)
+            {
+                case ConnectedGraphs.SHAPE_4:
+                    score = Constants.score_special_striped;
+                    least = 4;
+                    break;
+                case ConnectedGraphs.SHAPE_CROSS:
+                    score = Constants.score_special_bomb;
+                    least = 5;
+                    break;
+                case ConnectedGraphs.SHAPE_5:
+                    score = Constants.score_special_coloring;
+                    least = 5;
+                    break;
+                default:
+                    return 0;
+            }
+            return score + Mathf.Max(0, count - least) * Constants.score_normal_piece;
         }
     }
 }

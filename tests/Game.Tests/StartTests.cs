@@ -20,7 +20,7 @@ namespace Game.Tests
             TSingleton<GameRecord>.Singleton.LoadUser();
             GameRecord.User.level = 3;
             GameRecord.User.silver = 120;
-            GameRecord.User.GuideID = 1;
+            PlayerData.instance.IsFinishGuide = true;
             TSingleton<GameRecord>.Singleton.SaveUser(true);
 
             UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, LoadSceneMode> fill = (scene, mode) => Scenes.Fill(scene.name);

@@ -1,0 +1,296 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using ClientCore;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The board loop of a level on the player loop: swap, match, crush, fall, refill and rest.
+    // Each test starts the game as the player does, enters the game scene with a level and plays
+    // swaps through the pieces' drag handler.
+    public class BoardTests : IDisposable
+    {
+        private readonly UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, LoadSceneMode> fill;
+
+        public BoardTests()
+        {
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "BoardTests_" + Guid.NewGuid().ToString("N"));
+            fill = (scene, mode) => Scenes.Fill(scene.name);
+            SceneManager.sceneLoaded += fill;
+        }
+
+        public void Dispose()
+        {
+            SceneManager.sceneLoaded -= fill;
+        }
+
+        // Starts the game, enters the game scene with the level and waits until the board is still
+        // and takes touches.
+        private static GridManager Play(int level)
+        {
+            SceneManager.LoadScene(Scenes.First);
+            PlayerLoop.Run(5f);
+            LogicMain last = GridManager.Instance().main;
+            TSingleton<ClientCore.Scene>.Singleton.EnterScene(3, level);
+            GridManager manager = GridManager.Instance();
+            for (int i = 0; i < 40 && (manager.main == last || !manager.main.boardCreated || manager.touchLock); i++)
+            {
+                PlayerLoop.Run(0.5f);
+            }
+            Assert.NotSame(last, manager.main);
+            Assert.Equal(level, manager.level.levelId);
+            Assert.False(manager.touchLock);
+            return manager;
+        }
+
+        private static void Drag(int x, int y, int dx, int dy)
+        {
+            Camera camera = Camera.main;
+            Vector3 from = camera.WorldToScreenPoint(Common.getPiecePosition(x, y));
+            Vector3 to = camera.WorldToScreenPoint(Common.getPiecePosition(x + dx, y + dy));
+            Assert.True(PointerInput.Drag(new Vector2(from.x, from.y), new Vector2(to.x - from.x, to.y - from.y)));
+        }
+
+        private static string Color(GridManager manager, int x, int y)
+        {
+            BasePiece piece = manager.m_grids[x, y].middlePiece;
+            return piece != null ? piece.pieceColor : null;
+        }
+
+        private static void RunUntilStill(GridManager manager)
+        {
+            PlayerLoop.Run(0.5f);
+            for (int i = 0; i < 40 && manager.touchLock; i++)
+            {
+                PlayerLoop.Run(0.5f);
+            }
+            Assert.False(manager.touchLock);
+        }
+
+        [Fact]
+        public void ASwapThatMatchesCrushesScoresAndSpendsAStep()
+        {
+            GridManager manager = Play(1);
+            int steps = manager.targetManager.getStep();
+            int redLeft = manager.targetManager.GetTargetNum("red").leftValue;
+            Assert.Equal("yellow", Color(manager, 7, 1));
+            Assert.Equal("red", Color(manager, 7, 2));
+
+            // Up from (7, 1): the red comes down beside the two reds at (5, 1) and (6, 1).
+            Drag(7, 1, 0, 1);
+            RunUntilStill(manager);
+
+            Assert.Equal(steps - 1, manager.targetManager.getStep());
+            Assert.True(manager.targetManager.getScore() >= 3 * Constants.score_normal_piece);
+            Assert.True(manager.targetManager.GetTargetNum("red").leftValue <= redLeft - 3);
+            AssertBoardFullAndInPlace(manager);
+        }
+
+        [Fact]
+        public void ASwapThatMakesNoLineSwapsBack()
+        {
+            GridManager manager = Play(1);
+            int steps = manager.targetManager.getStep();
+            BasePiece left = manager.m_grids[2, 7].middlePiece;
+            BasePiece right = manager.m_grids[3, 7].middlePiece;
+
+            Drag(2, 7, 1, 0);
+            PlayerLoop.Run(0.1f);
+            Assert.Same(left, manager.m_grids[3, 7].middlePiece);
+            RunUntilStill(manager);
+
+            Assert.Same(left, manager.m_grids[2, 7].middlePiece);
+            Assert.Same(right, manager.m_grids[3, 7].middlePiece);
+            Assert.Equal(steps, manager.targetManager.getStep());
+            Assert.Equal(0, manager.targetManager.getScore());
+            AssertBoardFullAndInPlace(manager);
+        }
+
+        [Fact]
+        public void PiecesAboveFallIntoTheGapsAndNewOnesDropInFromTheTop()
+        {
+            GridManager manager = Play(1);
+            // After the swap up from (7, 1), row 1 of columns 5 to 7 is crushed.
+            Dictionary<BasePiece, Point> above = new Dictionary<BasePiece, Point>();
+            for (int x = 5; x <= 7; x++)
+            {
+                for (int y = 2; y <= 7; y++)
+                {
+                    above[manager.m_grids[x, y].middlePiece] = new Point(x, y);
+                }
+            }
+            above.Remove(manager.m_grids[7, 2].middlePiece);
+            above[manager.m_grids[7, 1].middlePiece] = new Point(7, 2);
+
+            Drag(7, 1, 0, 1);
+            bool gap = false;
+            for (int frame = 0; frame < 600; frame++)
+            {
+                PlayerLoop.Frame();
+                gap |= manager.m_grids[5, 1].middlePiece == null;
+                if (gap && ColumnsStill(manager, 5, 7))
+                {
+                    break;
+                }
+            }
+            Assert.True(gap);
+            Assert.True(ColumnsStill(manager, 5, 7));
+
+            foreach (KeyValuePair<BasePiece, Point> piece in above)
+            {
+                Assert.Same(piece.Key, manager.m_grids[piece.Value.x, piece.Value.y - 1].middlePiece);
+                Assert.Equal(piece.Value.y - 1, piece.Key.y);
+            }
+            for (int x = 5; x <= 7; x++)
+            {
+                BasePiece top = manager.m_grids[x, 7].middlePiece;
+                Assert.False(above.ContainsKey(top));
+                Assert.True(Common.isStringAColor(top.pieceColor));
+            }
+        }
+
+        [Fact]
+        public void ABoardWithNoMoveLeftIsRefreshed()
+        {
+            // Level 901 (test data) starts with four colours on a 4 x 4 board where no swap lines
+            // up three.
+            GridManager manager = Play(901);
+
+            string[,] colors = new string[12, 9];
+            Dictionary<string, int> counts = new Dictionary<string, int>();
+            for (int x = 4; x <= 7; x++)
+            {
+                for (int y = 3; y <= 6; y++)
+                {
+                    colors[x, y] = Color(manager, x, y);
+                    counts[colors[x, y]] = counts.ContainsKey(colors[x, y]) ? counts[colors[x, y]] + 1 : 1;
+                }
+            }
+            Assert.Equal(4, counts.Count);
+            Assert.All(counts.Values, n => Assert.Equal(4, n));
+            Assert.False(HasLine(colors));
+            Assert.True(HasMove(colors));
+            Assert.Equal(10, manager.targetManager.getStep());
+            AssertBoardFullAndInPlace(manager);
+        }
+
+        [Fact]
+        public void ALineOfThreeInARowOrAColumnIsAGroupOfShapeThree()
+        {
+            GridManager manager = Play(1);
+            ConnectedGraphs graph = new ConnectedGraphs();
+            graph.Rebuild(6, 1, false);
+            Assert.Empty(graph.getGraph());
+
+            // Level 1: the red at (7, 2) comes down beside the reds at (5, 1) and (6, 1); the
+            // purple at (4, 2) goes up below the purples at (4, 4) and (4, 5).
+            manager.switchTwoPieces(manager.m_grids[7, 1].middlePiece, manager.m_grids[7, 2].middlePiece);
+            manager.switchTwoPieces(manager.m_grids[4, 2].middlePiece, manager.m_grids[4, 3].middlePiece);
+
+            graph.Rebuild(6, 1, false);
+            Assert.Equal(ConnectedGraphs.SHAPE_3, graph.shape);
+            Assert.Equal(new[] { new Vector2(6, 1), new Vector2(5, 1), new Vector2(7, 1) }, graph.getGraph());
+
+            graph.Rebuild(4, 4, false);
+            Assert.Equal(ConnectedGraphs.SHAPE_3, graph.shape);
+            Assert.Equal(new[] { new Vector2(4, 4), new Vector2(4, 3), new Vector2(4, 5) }, graph.getGraph());
+        }
+
+        private static bool ColumnsStill(GridManager manager, int fromX, int toX)
+        {
+            for (int x = fromX; x <= toX; x++)
+            {
+                for (int y = 1; y <= 7; y++)
+                {
+                    BasePiece piece = manager.m_grids[x, y].middlePiece;
+                    if (piece == null || piece.isDroping)
+                    {
+                        return false;
+                    }
+                }
+            }
+            return true;
+        }
+
+        private static void AssertBoardFullAndInPlace(GridManager manager)
+        {
+            Level level = manager.level;
+            for (int x = 0; x < level.getColumn(); x++)
+            {
+                for (int y = 0; y < level.getRow(); y++)
+                {
+                    if (!level.isValid(x, y))
+                    {
+                        continue;
+                    }
+                    BasePiece piece = manager.m_grids[x, y].middlePiece;
+                    Assert.NotNull(piece);
+                    Assert.False(piece.isDroping);
+                    Assert.Equal(x, piece.x);
+                    Assert.Equal(y, piece.y);
+                    Vector3 cell = Common.getPiecePosition(x, y);
+                    Vector3 at = piece.getGameObject().transform.position;
+                    Assert.True(Mathf.Abs(cell.x - at.x) < 0.001f && Mathf.Abs(cell.y - at.y) < 0.001f, "piece at " + x + "," + y + " stands at " + at);
+                }
+            }
+        }
+
+        private static bool HasLine(string[,] colors)
+        {
+            for (int x = 0; x < 12; x++)
+            {
+                for (int y = 0; y < 9; y++)
+                {
+                    string c = colors[x, y];
+                    if (c == null)
+                    {
+                        continue;
+                    }
+                    if (x + 2 < 12 && colors[x + 1, y] == c && colors[x + 2, y] == c)
+                    {
+                        return true;
+                    }
+                    if (y + 2 < 9 && colors[x, y + 1] == c && colors[x, y + 2] == c)
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
+        private static bool HasMove(string[,] colors)
+        {
+            for (int x = 0; x < 12; x++)
+            {
+                for (int y = 0; y < 9; y++)
+                {
+                    for (int d = 0; d < 2; d++)
+                    {
+                        int tx = x + 1 - d;
+                        int ty = y + d;
+                        if (tx >= 12 || ty >= 9 || colors[x, y] == null || colors[tx, ty] == null)
+                        {
+                            continue;
+                        }
+                        string t = colors[x, y];
+                        colors[x, y] = colors[tx, ty];
+                        colors[tx, ty] = t;
+                        bool line = HasLine(colors);
+                        colors[tx, ty] = colors[x, y];
+                        colors[x, y] = t;
+                        if (line)
+                        {
+                            return true;
+                        }
+                    }
+                }
+            }
+            return false;
+        }
+    }
+}

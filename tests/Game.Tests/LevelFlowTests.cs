@@ -1,0 +1,248 @@
+using System;
+using System.IO;
+using ClientCore;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The windows around a level on the player loop: StartLevel from the map, the Loading window,
+    // GamePanel, and the end of the level (GameVictory, BuySteps, GameFail).
+    public class LevelFlowTests : IDisposable
+    {
+        private const string Popup = "[GlobalUI_Root]/GlobalCanavs/Popup/";
+
+        private readonly UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, LoadSceneMode> fill;
+
+        public LevelFlowTests()
+        {
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "LevelFlowTests_" + Guid.NewGuid().ToString("N"));
+            // The user section is written only from the map or a level.
+            string scene = SceneManager.GetActiveScene().name;
+            if (scene != Global.MAIN_SCENE_NAME && scene != "GameScene")
+            {
+                SceneManager.LoadScene(Global.MAIN_SCENE_NAME);
+            }
+            TSingleton<GameRecord>.Singleton.LoadUser();
+            GameRecord.User.level = 1;
+            GameRecord.User.silver = 500;
+            GameRecord.User.GuideID = 1;
+            // No newbie guide: its windows are not part of this flow.
+            GameRecord.User.IsFinishGuide = 1;
+            TSingleton<GameRecord>.Singleton.SaveUser(true);
+            fill = (scene, mode) => Scenes.Fill(scene.name);
+            SceneManager.sceneLoaded += fill;
+        }
+
+        public void Dispose()
+        {
+            SceneManager.sceneLoaded -= fill;
+        }
+
+        private static void Click(string path)
+        {
+            GameObject target = GameObject.Find(Popup + path);
+            Assert.NotNull(target);
+            Assert.True(PointerInput.Click(target));
+            PlayerLoop.Frame();
+        }
+
+        private static bool Visible(string window)
+        {
+            BaseWindow w = TSingleton<UIManager>.Singleton.GetWindow(window);
+            return w != null && w.visible;
+        }
+
+        // Runs the game until the window shows, for at most the given seconds.
+        private static void RunUntilVisible(string window, float seconds)
+        {
+            for (float t = 0f; t < seconds && !Visible(window); t += 0.25f)
+            {
+                PlayerLoop.Run(0.25f);
+            }
+            Assert.True(Visible(window), window + " is not shown");
+        }
+
+        private static bool s_begun;
+
+        // The map panel shows: the first time the game starts and begins, later it goes back to
+        // the map as a level's end does.
+        private static void ToTheMap()
+        {
+            if (!s_begun)
+            {
+                TSingleton<UIManager>.Singleton.DestroyWindows();
+                SceneManager.LoadScene(Scenes.First);
+                PlayerLoop.Run(5f);
+                Click("BeginGame/BeginButton");
+                s_begun = true;
+            }
+            else
+            {
+                TSingleton<ClientCore.Scene>.Singleton.EnterScene((int)SceneType.HALL, GameRecord.User.level);
+            }
+            RunUntilVisible("MainPanel", 15f);
+        }
+
+        // Opens StartLevel from the map panel and starts the level; returns once the board is
+        // built and GamePanel shows.
+        private static void StartLevelFromTheMap()
+        {
+            Click("MainPanel/Level/Start");
+            RunUntilVisible("StartLevel", 2f);
+            Click("StartLevel/Start");
+            RunUntilVisible("GamePanel", 15f);
+            GridManager manager = GridManager.Instance();
+            for (int i = 0; i < 20 && manager.touchLock; i++)
+            {
+                PlayerLoop.Run(0.5f);
+            }
+        }
+
+        // What the board does when it comes to rest after a move.
+        private static void BoardAtRest()
+        {
+            GridManager.Instance().getMain().GetFSM().ChangeState(MainState_Idle.Instance());
+            PlayerLoop.Frame();
+        }
+
+        private static void RunOutOfSteps()
+        {
+            TargetManager targets = GridManager.Instance().targetManager;
+            targets.useStep(targets.getStep());
+            BoardAtRest();
+        }
+
+        [Fact]
+        public void StartSpendsALifeAndEntersTheGameScene()
+        {
+            ToTheMap();
+            int lives = Stamina.instance.stamina;
+            int use = TSingleton<TableDB>.Singleton.GameCofnigTable[TableGameConfig.GAME_CONFIG_DEFAULT_ID].m_UseStamina;
+
+            StartLevelFromTheMap();
+
+            Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
+            Assert.Equal(lives - use, Stamina.instance.stamina);
+            Assert.Null(TSingleton<UIManager>.Singleton.GetWindow("Loading"));
+            int steps = GridManager.Instance().getLevelConfig().getStep();
+            Assert.Equal(steps.ToString(), GamePanelControl.instance.BuShuText.text);
+            Assert.Equal(steps, GridManager.Instance().targetManager.getStep());
+        }
+
+        [Fact]
+        public void GoalsMetWinsRaisesTheLevelAndSavesIt()
+        {
+            ToTheMap();
+            StartLevelFromTheMap();
+            TargetManager targets = GridManager.Instance().targetManager;
+            int baseReward = TSingleton<TableDB>.Singleton.LevelGoldTable[1].m_LevelBaseAward;
+            int silver = GameRecord.User.silver;
+
+            // Crushing the goal's pieces, one count each, meets the goals.
+            foreach (var goal in targets.targetsDic)
+            {
+                BasePiece piece = GridManager.Instance().GetNormalPieceList().Find(p => p.pieceColor == goal.Key);
+                Assert.NotNull(piece);
+                for (int i = 0; i < goal.Value.targetVal; i++)
+                {
+                    targets.CrushPiece(piece);
+                }
+            }
+            Assert.True(targets.isFinishTarget);
+            BoardAtRest();
+            RunUntilVisible("GameVictory", 20f);
+            // The reward shown: the level's base award and what the end bonus added.
+            int reward = int.Parse(GameObject.Find(Popup + "GameVictory/Reward/RewardCount").GetComponent<Text>().text);
+            Assert.True(reward >= baseReward);
+
+            Assert.Equal(2, GameRecord.User.level);
+            TSingleton<GameRecord>.Singleton.LoadUser();
+            Assert.Equal(2, GameRecord.User.level);
+
+            PlayerLoop.Run(2f);
+            Click("GameVictory/Continue");
+            PlayerLoop.Run(8f);
+            Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
+            Assert.Equal(silver + reward, GameRecord.User.silver);
+            RunUntilVisible("MainPanel", 5f);
+            Assert.Equal("2", MainPanelControl.instance.CurrentLevelCout.text);
+        }
+
+        [Fact]
+        public void StepsOutOpensBuyStepsAndBuyingAddsFiveStepsForGold()
+        {
+            ToTheMap();
+            StartLevelFromTheMap();
+            RunOutOfSteps();
+            RunUntilVisible("BuySteps", 1f);
+            int price = TSingleton<TableDB>.Singleton.StepTable[1].m_PriceCount;
+            Assert.Equal(price.ToString(), GameObject.Find(Popup + "BuySteps/Buy/Price").GetComponent<Text>().text);
+
+            Click("BuySteps/Buy");
+            PlayerLoop.Run(1f);
+
+            Assert.Equal(5, GridManager.Instance().targetManager.getStep());
+            Assert.Equal("5", GamePanelControl.instance.BuShuText.text);
+            Assert.Equal(500 - price, GameRecord.User.silver);
+            Assert.False(Visible("BuySteps"));
+            Assert.False(Visible("GameFail"));
+        }
+
+        [Fact]
+        public void ClosingBuyStepsOpensGameFail()
+        {
+            ToTheMap();
+            StartLevelFromTheMap();
+            RunOutOfSteps();
+            RunUntilVisible("BuySteps", 1f);
+
+            Click("BuySteps/Close");
+            RunUntilVisible("GameFail", 2f);
+
+            Assert.False(Visible("BuySteps"));
+            Assert.Equal(500, GameRecord.User.silver);
+            Assert.Equal("Level:1", GameObject.Find(Popup + "GameFail/Title").GetComponent<Text>().text);
+            Assert.Equal(1, GameRecord.User.stuckCount);
+        }
+
+        private static void ToGameFail()
+        {
+            ToTheMap();
+            StartLevelFromTheMap();
+            RunOutOfSteps();
+            RunUntilVisible("BuySteps", 1f);
+            Click("BuySteps/Close");
+            RunUntilVisible("GameFail", 2f);
+            PlayerLoop.Run(1f);
+        }
+
+        [Fact]
+        public void GameFailsRetryOpensStartLevelAgain()
+        {
+            ToGameFail();
+
+            Click("GameFail/Replay");
+            RunUntilVisible("StartLevel", 2f);
+
+            Assert.False(Visible("GameFail"));
+            Assert.Equal("1", GameObject.Find(Popup + "StartLevel/LevelName/LevelText").GetComponent<Text>().text);
+        }
+
+        [Fact]
+        public void GameFailsCloseGoesBackToTheMap()
+        {
+            ToGameFail();
+
+            Click("GameFail/Close");
+            PlayerLoop.Run(8f);
+
+            Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
+            RunUntilVisible("MainPanel", 5f);
+            Assert.Equal(1, GameRecord.User.level);
+        }
+    }
+}
