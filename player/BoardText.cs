@@ -11,7 +11,7 @@ public static class BoardText
     public static string Describe()
     {
         GridManager manager = GridManager.instance;
-        if (manager == null || manager.m_grids == null || manager.level == null || manager.main == null || !manager.main.boardCreated)
+        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "GameScene" || manager == null || manager.m_grids == null || manager.level == null || manager.main == null || !manager.main.boardCreated)
         {
             return string.Empty;
         }
@@ -33,9 +33,12 @@ public static class BoardText
             string text = line.ToString().Trim('#');
             if (text.Length > 0)
             {
-                sb.AppendLine("  " + line.ToString());
+                sb.AppendLine("  " + y + " " + line.ToString());
             }
         }
+        UnityEngine.Vector3 origin = Common.getPiecePosition(0, 0);
+        sb.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture,
+            "  rows numbered by y, columns x from 0; cell (0,0) at world ({0:0.##}, {1:0.##}), {2:0.##} a cell", origin.x, origin.y, Constants.gap));
         TargetManager targets = manager.targetManager;
         if (targets != null)
         {
