@@ -266,6 +266,7 @@ namespace ClientCore {
                     GridManager.Instance().m_grids[GridManager.Instance().level.config.pocketType[i].postion[1], GridManager.Instance().level.config.pocketType[i].postion[0]].initCollectTip();
                 }
             }
+            GridManager.Instance().hiddenManager.initHiddens();
 
             yield return new WaitForEndOfFrame();
             CoroutineHandle(6);

@@ -1,7 +1,7 @@
 namespace ClientCore
 {
     /// <summary>
-    /// Once a move, waits for the flip doors to finish flipping. Then goes on to
+    /// Once a move, flips the flip doors and waits for them to finish flipping. Then goes on to
     /// MainState_CheckJellyMachine. hasChanged is cleared when a move is spent (GridManager), so
     /// after a cascade within the same move the check is passed straight through.
     /// </summary>
@@ -20,6 +20,7 @@ namespace ClientCore
             if (!hasChanged)
             {
                 hasChanged = true;
+                gridManager.doorManager.flipDoors();
                 return;
             }
 

@@ -54,6 +54,10 @@ namespace ClientCore
                     return new Collect(x, y, 0);
                 case "shield":
                     return new Shield(x, y, 1);
+                case "jam":
+                    return new Jam(x, y);
+                case "flipdoor":
+                    return new FlipDoor(x, y, true);
             }
 
             int split = name.LastIndexOf('_');
@@ -80,6 +84,16 @@ namespace ClientCore
                             return new Cloud(x, y, hp);
                         case "popsicle":
                             return new Popsicle(x, y, hp);
+                        case "whitechoc":
+                            return new Whitechoc(x, y, hp);
+                        case "honeyPot":
+                            return new HoneyPot(x, y, hp);
+                        case "ice":
+                            return new Ice(x, y, hp);
+                        case "tree":
+                            return new Tree("blue", x, y, hp);
+                        case "flipdoor":
+                            return new FlipDoor(x, y, hp > 0);
                     }
                 }
                 else if (Common.isStringAColor(head))
@@ -90,13 +104,24 @@ namespace ClientCore
                             return new DigitalBomb(x, y, head);
                         case "coloring":
                             return new Coloring(x, y, head);
+                        case "palette":
+                            return new Palette(head, x, y);
+                        case "fish":
+                            return new Fish(x, y, head);
+                        case "wrapped":
+                            return new Wrapped(x, y, head);
+                        case "xshape":
+                            return new CombianFish(x, y, head, "xshape", false);
                     }
+                }
+                else if (head.EndsWith("_striped") && Common.isStringAColor(head.Substring(0, head.Length - 8)))
+                {
+                    // red_striped_v and red_striped_h: a fish carrying a column or a row blast.
+                    return new CombianFish(x, y, head.Substring(0, head.Length - 8), "striped", tail == "v");
                 }
             }
 
-            // The other kinds (fish and striped specials, white chocolate, flip doors, honey pots,
-            // jam, trees, palettes, bears) are made by the piece issue.
-            throw new NotImplementedException("PieceCreater: no piece for config name " + name);
+            throw new ArgumentException("PieceCreater: no piece for config name " + name);
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ namespace ClientCore
 	{
 		private static Action ack;
 
-		private static string composeEventName(string eventName)
+		public static string composeEventName(string eventName)
 		{
 			switch (eventName)
 			{

@@ -70,11 +70,11 @@ namespace ClientCore
                     least = 4;
                     break;
                 case ConnectedGraphs.SHAPE_CROSS:
-                    score = Constants.score_special_bomb;
+                    score = Constants.score_special_striped;
                     least = 5;
                     break;
                 case ConnectedGraphs.SHAPE_5:
-                    score = Constants.score_special_coloring;
+                    score = Constants.score_special_bomb;
                     least = 5;
                     break;
                 default:

@@ -80,7 +80,12 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static readonly System.Random generator = new System.Random();
+        private static System.Random generator = new System.Random();
+
+        public static void InitState(int seed)
+        {
+            generator = new System.Random(seed);
+        }
 
         // A float in [0, 1], both ends included.
         public static float value

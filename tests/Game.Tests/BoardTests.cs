@@ -12,27 +12,19 @@ namespace Game.Tests
     // The board loop of a level on the player loop: swap, match, crush, fall, refill and rest.
     // Each test starts the game as the player does, enters the game scene with a level and plays
     // swaps through the pieces' drag handler.
-    public class BoardTests : IDisposable
+    public class BoardTests
     {
-        private readonly UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, LoadSceneMode> fill;
-
         public BoardTests()
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "BoardTests_" + Guid.NewGuid().ToString("N"));
-            fill = (scene, mode) => Scenes.Fill(scene.name);
-            SceneManager.sceneLoaded += fill;
         }
 
-        public void Dispose()
-        {
-            SceneManager.sceneLoaded -= fill;
-        }
 
         // Starts the game, enters the game scene with the level and waits until the board is still
         // and takes touches.
         private static GridManager Play(int level)
         {
-            SceneManager.LoadScene(Scenes.First);
+            TestGame.Launch();
             PlayerLoop.Run(5f);
             LogicMain last = GridManager.Instance().main;
             TSingleton<ClientCore.Scene>.Singleton.EnterScene(3, level);

@@ -11,11 +11,9 @@ namespace Game.Tests
 {
     // The windows around a level on the player loop: StartLevel from the map, the Loading window,
     // GamePanel, and the end of the level (GameVictory, BuySteps, GameFail).
-    public class LevelFlowTests : IDisposable
+    public class LevelFlowTests
     {
         private const string Popup = "[GlobalUI_Root]/GlobalCanavs/Popup/";
-
-        private readonly UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, LoadSceneMode> fill;
 
         public LevelFlowTests()
         {
@@ -33,14 +31,8 @@ namespace Game.Tests
             // No newbie guide: its windows are not part of this flow.
             GameRecord.User.IsFinishGuide = 1;
             TSingleton<GameRecord>.Singleton.SaveUser(true);
-            fill = (scene, mode) => Scenes.Fill(scene.name);
-            SceneManager.sceneLoaded += fill;
         }
 
-        public void Dispose()
-        {
-            SceneManager.sceneLoaded -= fill;
-        }
 
         private static void Click(string path)
         {
@@ -75,7 +67,7 @@ namespace Game.Tests
             if (!s_begun)
             {
                 TSingleton<UIManager>.Singleton.DestroyWindows();
-                SceneManager.LoadScene(Scenes.First);
+                TestGame.Launch();
                 PlayerLoop.Run(5f);
                 Click("BeginGame/BeginButton");
                 s_begun = true;
@@ -163,7 +155,7 @@ namespace Game.Tests
             TSingleton<GameRecord>.Singleton.LoadUser();
             Assert.Equal(2, GameRecord.User.level);
 
-            PlayerLoop.Run(2f);
+            PlayerLoop.Run(2.5f);
             Click("GameVictory/Continue");
             PlayerLoop.Run(8f);
             Assert.Equal("MainScene", SceneManager.GetActiveScene().name);

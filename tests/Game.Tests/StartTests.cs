@@ -23,20 +23,11 @@ namespace Game.Tests
             PlayerData.instance.IsFinishGuide = true;
             TSingleton<GameRecord>.Singleton.SaveUser(true);
 
-            UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, LoadSceneMode> fill = (scene, mode) => Scenes.Fill(scene.name);
-            SceneManager.sceneLoaded += fill;
-            try
-            {
-                SceneManager.LoadScene(Scenes.First);
-                PlayerLoop.Run(5f);
-                Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
-                Assert.True(PointerInput.Click(GameObject.Find("[GlobalUI_Root]/GlobalCanavs/Popup/BeginGame/BeginButton")));
-                PlayerLoop.Run(2f);
-            }
-            finally
-            {
-                SceneManager.sceneLoaded -= fill;
-            }
+            TestGame.Launch();
+            PlayerLoop.Run(5f);
+            Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
+            Assert.True(PointerInput.Click(GameObject.Find("[GlobalUI_Root]/GlobalCanavs/Popup/BeginGame/BeginButton")));
+            PlayerLoop.Run(2f);
 
             MainPanelControl panel = MainPanelControl.instance;
             Assert.True(panel.visible);

@@ -10,6 +10,7 @@ namespace ClientCore.MatchGame.Piece
         public Chess(int _x, int _y) : base(_x, _y, 1)
         {
             name = "chess";
+            pieceColor = "chess";
             layer = "middle";
             moveable = true;
 

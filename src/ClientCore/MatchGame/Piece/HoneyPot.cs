@@ -1,4 +1,4 @@
-using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace ClientCore.MatchGame.Piece
@@ -12,6 +12,7 @@ namespace ClientCore.MatchGame.Piece
     {
         private bool _isHoneyFlying = false;
         private bool _isBroken = false;
+        private const int HONEY_AMOUNT = 4;
 
         public HoneyPot(int _x, int _y, int _hp) : base(_x, _y, _hp)
         {
@@ -70,9 +71,58 @@ namespace ClientCore.MatchGame.Piece
             {
                 return;
             }
-            // Where the honey goes and what it does to the pieces it reaches is written by the
-            // obstacles issue.
-            throw new NotImplementedException("HoneyPot.CheckCrush: pouring the honey of a broken pot");
+            isCrushing = true;
+            List<Point> list = getHoneyTargets();
+            int count = Mathf.Min(list.Count, HONEY_AMOUNT);
+            int left = count;
+            _isHoneyFlying = count > 0;
+            for (int i = 0; i < count; i++)
+            {
+                int pick = ToolsFunctions.GetRandom(i, list.Count);
+                Point to = list[pick];
+                list[pick] = list[i];
+                getGridAt(to).middlePiece.isCrushing = true;
+                EffectManager.playFlyingEffect(Common.getPiecePosition(x, y), Common.getPiecePosition(to.x, to.y), "E_honey", null, arg =>
+                {
+                    BasePiece piece = getGridAt(to).middlePiece;
+                    piece.isCrushing = false;
+                    piece.onCrush("Special");
+                    if (--left == 0)
+                    {
+                        _isHoneyFlying = false;
+                        GridManager.Instance().main.GetFSM().ChangeState(MainState_CheckAndCrush.Instance());
+                    }
+                });
+            }
+            onDisappear();
+        }
+
+        /// <summary>
+        /// The pieces the honey may land on: uncovered pieces whose name the honey takes
+        /// (Common.isPiece_CanhoneyPot).
+        /// </summary>
+        private List<Point> getHoneyTargets()
+        {
+            List<Point> list = new List<Point>();
+            Level level = GridManager.Instance().getLevelConfig();
+            for (int i = 0; i < level.getColumn(); i++)
+            {
+                for (int j = 0; j < level.getRow(); j++)
+                {
+                    Grid grid = level.isValid(i, j) ? GridManager.Instance().m_grids[i, j] : null;
+                    if (grid != null && grid.topPiece == null && grid.middlePiece != null && !grid.middlePiece.isCrushing
+                        && Common.isPiece_CanhoneyPot(grid.middlePiece.name))
+                    {
+                        list.Add(new Point(i, j));
+                    }
+                }
+            }
+            return list;
+        }
+
+        private static Grid getGridAt(Point p)
+        {
+            return GridManager.Instance().m_grids[p.x, p.y];
         }
 
         public override void refreshPiece()

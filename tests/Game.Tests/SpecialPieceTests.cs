@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using ClientCore;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Special pieces on the player loop: made by matches of more than three, set off by a tap,
+    // combined by a swap, and spent by the end bonus. Levels 10 to 19 hold the fixed starts.
+    public class SpecialPieceTests
+    {
+        public SpecialPieceTests()
+        {
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "SpecialPieceTests_" + Guid.NewGuid().ToString("N"));
+        }
+
+
+        private static GridManager Play(int level)
+        {
+            if (UnityEngine.Object.FindObjectsOfType<GameLauncher>().Length == 0)
+            {
+                TestGame.Launch();
+                PlayerLoop.Run(5f);
+            }
+            LogicMain last = GridManager.Instance().main;
+            TSingleton<ClientCore.Scene>.Singleton.EnterScene(3, level);
+            GridManager manager = GridManager.Instance();
+            for (int i = 0; i < 40 && (manager.main == last || !manager.main.boardCreated || manager.touchLock); i++)
+            {
+                PlayerLoop.Run(0.5f);
+            }
+            Assert.Equal(level, manager.level.levelId);
+            Assert.False(manager.touchLock);
+            return manager;
+        }
+
+        private static void Drag(int x, int y, int dx, int dy)
+        {
+            Camera camera = Camera.main;
+            Vector3 from = camera.WorldToScreenPoint(Common.getPiecePosition(x, y));
+            Vector3 to = camera.WorldToScreenPoint(Common.getPiecePosition(x + dx, y + dy));
+            Assert.True(PointerInput.Drag(new Vector2(from.x, from.y), new Vector2(to.x - from.x, to.y - from.y)));
+        }
+
+        private static void RunUntilStill(GridManager manager)
+        {
+            PlayerLoop.Run(0.5f);
+            for (int i = 0; i < 40 && manager.touchLock; i++)
+            {
+                PlayerLoop.Run(0.5f);
+            }
+            Assert.False(manager.touchLock);
+        }
+
+        private static bool OnBoard(GridManager manager, BasePiece piece)
+        {
+            foreach (Grid grid in manager.m_grids)
+            {
+                if (grid != null && grid.middlePiece == piece)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        [Fact]
+        public void EachShapeMakesItsSpecialWhereTheSwapLanded()
+        {
+            // Level 10 a line of four, 11 an L, 12 a line of five.
+            object[][] cases =
+            {
+                new object[] { 10, 5, 1, 0, 1, 5, 1, "Little" },
+                new object[] { 11, 5, 1, -1, 0, 4, 1, "Small" },
+                new object[] { 12, 4, 1, 0, 1, 4, 1, "rainbow" },
+            };
+            foreach (object[] c in cases)
+            {
+                GridManager manager = Play((int)c[0]);
+                Drag((int)c[1], (int)c[2], (int)c[3], (int)c[4]);
+                RunUntilStill(manager);
+
+                BasePiece special = manager.m_grids[(int)c[5], (int)c[6]].middlePiece;
+                Assert.Equal((string)c[7], TSingleton<TableDB>.Singleton.PieceTable[special.id].m_PiecePrefab);
+                Assert.True(Common.isStringASpecial(special.name));
+            }
+        }
+
+        [Fact]
+        public void ASpecialTappedTwiceCrushesTheDiamondItsSizeNames()
+        {
+            // Level 17: a middle bomb at (5, 4) reaches three cells, counted along the rows and
+            // columns; (2, 1) is six away.
+            GridManager manager = Play(17);
+            int steps = manager.targetManager.getStep();
+            BasePiece bomb = manager.m_grids[5, 4].middlePiece;
+            Assert.Equal(13, bomb.id);
+            List<BasePiece> inReach = new List<BasePiece>();
+            for (int x = 2; x <= 8; x++)
+            {
+                for (int y = 1; y <= 7; y++)
+                {
+                    if (Mathf.Abs(x - 5) + Mathf.Abs(y - 4) <= 3)
+                    {
+                        inReach.Add(manager.m_grids[x, y].middlePiece);
+                    }
+                }
+            }
+            BasePiece far = manager.m_grids[2, 1].middlePiece;
+
+            Assert.True(PointerInput.Click(bomb.getGameObject()));
+            PlayerLoop.Frame();
+            Assert.True(OnBoard(manager, bomb));
+            Assert.True(PointerInput.Click(bomb.getGameObject()));
+            RunUntilStill(manager);
+
+            Assert.Equal(25, inReach.Count);
+            Assert.All(inReach, piece => Assert.False(OnBoard(manager, piece)));
+            Assert.Same(far, manager.m_grids[2, 1].middlePiece);
+            Assert.Equal(steps - 1, manager.targetManager.getStep());
+        }
+
+        [Fact]
+        public void TwoBombsSwappedBlastTheFiveByFiveRoundThem()
+        {
+            // Level 13: a little and a small bomb side by side at (4, 4) and (5, 4). The corners of
+            // the 5 x 5 round (5, 4) lie beyond the reach of either bomb alone.
+            GridManager manager = Play(13);
+            BasePiece corner = manager.m_grids[7, 6].middlePiece;
+            BasePiece otherCorner = manager.m_grids[3, 2].middlePiece;
+
+            Drag(4, 4, 1, 0);
+            PlayerLoop.Run(1f);
+            Assert.True(corner.isCrushing);
+            Assert.True(otherCorner.isCrushing);
+            RunUntilStill(manager);
+
+            Assert.False(OnBoard(manager, corner));
+            Assert.False(OnBoard(manager, otherCorner));
+        }
+
+        [Fact]
+        public void ARainbowSwappedWithAPieceCrushesEveryPieceOfItsColour()
+        {
+            // Level 14: a rainbow at (4, 4) beside a red at (5, 4).
+            GridManager manager = Play(14);
+            List<BasePiece> reds = manager.GetPieceList(piece => piece.pieceColor == "red");
+            int redLeft = manager.targetManager.GetTargetNum("red").leftValue;
+
+            Drag(4, 4, 1, 0);
+            PlayerLoop.Run(1f);
+            RunUntilStill(manager);
+
+            Assert.All(reds, piece => Assert.False(OnBoard(manager, piece)));
+            Assert.True(manager.targetManager.GetTargetNum("red").leftValue <= redLeft - reds.Count);
+        }
+
+        [Fact]
+        public void AWinWithStepsLeftSpendsThemOnBombsBeforeGameVictory()
+        {
+            // Level 18: three reds win it on the first swap, with 9 of its 10 steps left.
+            GridManager manager = Play(18);
+            int score = manager.targetManager.getScore();
+
+            Drag(5, 1, 0, 1);
+            BaseWindow victory = null;
+            bool bonus = false;
+            for (int i = 0; i < 240 && (victory == null || !victory.visible); i++)
+            {
+                PlayerLoop.Run(0.25f);
+                bonus |= manager.main.GetFSM().CurrentState() is MainState_PrepareBomb;
+                victory = TSingleton<UIManager>.Singleton.GetWindow("GameVictory");
+            }
+
+            Assert.True(manager.targetManager.isFinishTarget);
+            Assert.True(bonus);
+            Assert.True(victory != null && victory.visible);
+            Assert.Equal(0, manager.targetManager.getStep());
+            Assert.True(manager.targetManager.getScore() >= score + 9 * Constants.score_bonus_step);
+        }
+    }
+}
