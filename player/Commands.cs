@@ -17,6 +17,11 @@ public static class Commands
                 PlayerLoop.Run(Number(w[1]));
                 return true;
             case "click":
+                if (w.Length == 3)
+                {
+                    Tap(new Vector3(Number(w[1]), Number(w[2]), 0f));
+                    return true;
+                }
                 if (!PointerInput.Click(Find(w[1])))
                 {
                     Console.WriteLine("! nothing took the click on " + w[1]);
@@ -73,6 +78,17 @@ public static class Commands
             throw new ArgumentException("no active object " + path);
         }
         return found;
+    }
+
+    // A tap on the board: the piece under a world point, through the camera and the colliders.
+    private static void Tap(Vector3 world)
+    {
+        GameObject hit = PointerInput.HitWorld(Camera.main.WorldToScreenPoint(world));
+        if (hit == null || !PointerInput.Click(hit))
+        {
+            Console.WriteLine("! nothing to tap at " + world.x + "," + world.y);
+        }
+        PlayerLoop.Frame();
     }
 
     private static void Drag(Vector3 world, Vector3 delta)
