@@ -7,6 +7,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
+using static Game.Tests.TestGame;
+
 namespace Game.Tests
 {
     // The board loop of a level on the player loop: swap, match, crush, fall, refill and rest.
@@ -20,47 +22,10 @@ namespace Game.Tests
         }
 
 
-        // Starts the game, enters the game scene with the level and waits until the board is still
-        // and takes touches.
-        private static GridManager Play(int level)
-        {
-            TestGame.Launch();
-            PlayerLoop.Run(5f);
-            LogicMain last = GridManager.Instance().main;
-            TSingleton<ClientCore.Scene>.Singleton.EnterScene(3, level);
-            GridManager manager = GridManager.Instance();
-            for (int i = 0; i < 40 && (manager.main == last || !manager.main.boardCreated || manager.touchLock); i++)
-            {
-                PlayerLoop.Run(0.5f);
-            }
-            Assert.NotSame(last, manager.main);
-            Assert.Equal(level, manager.level.levelId);
-            Assert.False(manager.touchLock);
-            return manager;
-        }
-
-        private static void Drag(int x, int y, int dx, int dy)
-        {
-            Camera camera = Camera.main;
-            Vector3 from = camera.WorldToScreenPoint(Common.getPiecePosition(x, y));
-            Vector3 to = camera.WorldToScreenPoint(Common.getPiecePosition(x + dx, y + dy));
-            Assert.True(PointerInput.Drag(new Vector2(from.x, from.y), new Vector2(to.x - from.x, to.y - from.y)));
-        }
-
         private static string Color(GridManager manager, int x, int y)
         {
             BasePiece piece = manager.m_grids[x, y].middlePiece;
             return piece != null ? piece.pieceColor : null;
-        }
-
-        private static void RunUntilStill(GridManager manager)
-        {
-            PlayerLoop.Run(0.5f);
-            for (int i = 0; i < 40 && manager.touchLock; i++)
-            {
-                PlayerLoop.Run(0.5f);
-            }
-            Assert.False(manager.touchLock);
         }
 
         [Fact]

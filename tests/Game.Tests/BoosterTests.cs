@@ -8,6 +8,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
+using static Game.Tests.TestGame;
+
 namespace Game.Tests
 {
     // The boosters on the player loop: chosen in StartLevel and placed on the board at the start,
@@ -48,21 +50,6 @@ namespace Game.Tests
         {
             Assert.True(PointerInput.Click(piece.getGameObject()));
             PlayerLoop.Frame();
-        }
-
-        private static bool Visible(string window)
-        {
-            BaseWindow w = TSingleton<UIManager>.Singleton.GetWindow(window);
-            return w != null && w.visible;
-        }
-
-        private static void RunUntilVisible(string window, float seconds)
-        {
-            for (float t = 0f; t < seconds && !Visible(window); t += 0.25f)
-            {
-                PlayerLoop.Run(0.25f);
-            }
-            Assert.True(Visible(window), window + " is not shown");
         }
 
         private static void ToTheMap()

@@ -7,6 +7,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
+using static Game.Tests.TestGame;
+
 namespace Game.Tests
 {
     // The newbie guide of a new player's first level: story 1 on the map sets guide step 1, the
@@ -38,21 +40,6 @@ namespace Game.Tests
             PlayerLoop.Frame();
         }
 
-        private static bool Visible(string window)
-        {
-            BaseWindow w = TSingleton<UIManager>.Singleton.GetWindow(window);
-            return w != null && w.visible;
-        }
-
-        private static void RunUntilVisible(string window, float seconds)
-        {
-            for (float t = 0f; t < seconds && !Visible(window); t += 0.25f)
-            {
-                PlayerLoop.Run(0.25f);
-            }
-            Assert.True(Visible(window), window + " is not shown");
-        }
-
         // A fresh save begins, plays story 1 on the map, starts level 1 and runs until the guide
         // shows over the board.
         private static GridManager FirstLevel()
@@ -80,24 +67,6 @@ namespace Game.Tests
             }
             Assert.False(manager.touchLock);
             return manager;
-        }
-
-        private static void Drag(int x, int y, int dx, int dy)
-        {
-            Camera camera = Camera.main;
-            Vector3 from = camera.WorldToScreenPoint(Common.getPiecePosition(x, y));
-            Vector3 to = camera.WorldToScreenPoint(Common.getPiecePosition(x + dx, y + dy));
-            Assert.True(PointerInput.Drag(new Vector2(from.x, from.y), new Vector2(to.x - from.x, to.y - from.y)));
-        }
-
-        private static void RunUntilStill(GridManager manager)
-        {
-            PlayerLoop.Run(0.5f);
-            for (int i = 0; i < 40 && manager.touchLock; i++)
-            {
-                PlayerLoop.Run(0.5f);
-            }
-            Assert.False(manager.touchLock);
         }
 
         private static string GuideText()

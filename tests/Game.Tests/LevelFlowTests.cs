@@ -7,6 +7,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
+using static Game.Tests.TestGame;
+
 namespace Game.Tests
 {
     // The windows around a level on the player loop: StartLevel from the map, the Loading window,
@@ -40,22 +42,6 @@ namespace Game.Tests
             Assert.NotNull(target);
             Assert.True(PointerInput.Click(target));
             PlayerLoop.Frame();
-        }
-
-        private static bool Visible(string window)
-        {
-            BaseWindow w = TSingleton<UIManager>.Singleton.GetWindow(window);
-            return w != null && w.visible;
-        }
-
-        // Runs the game until the window shows, for at most the given seconds.
-        private static void RunUntilVisible(string window, float seconds)
-        {
-            for (float t = 0f; t < seconds && !Visible(window); t += 0.25f)
-            {
-                PlayerLoop.Run(0.25f);
-            }
-            Assert.True(Visible(window), window + " is not shown");
         }
 
         private static bool s_begun;

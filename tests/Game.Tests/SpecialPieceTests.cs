@@ -7,6 +7,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
+using static Game.Tests.TestGame;
+
 namespace Game.Tests
 {
     // Special pieces on the player loop: made by matches of more than three, set off by a tap,
@@ -18,43 +20,6 @@ namespace Game.Tests
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "SpecialPieceTests_" + Guid.NewGuid().ToString("N"));
         }
 
-
-        private static GridManager Play(int level)
-        {
-            if (UnityEngine.Object.FindObjectsOfType<GameLauncher>().Length == 0)
-            {
-                TestGame.Launch();
-                PlayerLoop.Run(5f);
-            }
-            LogicMain last = GridManager.Instance().main;
-            TSingleton<ClientCore.Scene>.Singleton.EnterScene(3, level);
-            GridManager manager = GridManager.Instance();
-            for (int i = 0; i < 40 && (manager.main == last || !manager.main.boardCreated || manager.touchLock); i++)
-            {
-                PlayerLoop.Run(0.5f);
-            }
-            Assert.Equal(level, manager.level.levelId);
-            Assert.False(manager.touchLock);
-            return manager;
-        }
-
-        private static void Drag(int x, int y, int dx, int dy)
-        {
-            Camera camera = Camera.main;
-            Vector3 from = camera.WorldToScreenPoint(Common.getPiecePosition(x, y));
-            Vector3 to = camera.WorldToScreenPoint(Common.getPiecePosition(x + dx, y + dy));
-            Assert.True(PointerInput.Drag(new Vector2(from.x, from.y), new Vector2(to.x - from.x, to.y - from.y)));
-        }
-
-        private static void RunUntilStill(GridManager manager)
-        {
-            PlayerLoop.Run(0.5f);
-            for (int i = 0; i < 40 && manager.touchLock; i++)
-            {
-                PlayerLoop.Run(0.5f);
-            }
-            Assert.False(manager.touchLock);
-        }
 
         private static bool OnBoard(GridManager manager, BasePiece piece)
         {

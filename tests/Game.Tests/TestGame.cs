@@ -1,6 +1,8 @@
 using ClientCore;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -23,6 +25,58 @@ namespace Game.Tests
             TSingleton<UIManager>.Singleton.DestroyWindows();
             Random.InitState(1);
             SceneManager.LoadScene(Scenes.First);
+        }
+
+        // Starts the game, enters the game scene with the level and waits until the board is still
+        // and takes touches.
+        public static GridManager Play(int level)
+        {
+            Launch();
+            PlayerLoop.Run(5f);
+            LogicMain last = GridManager.Instance().main;
+            TSingleton<ClientCore.Scene>.Singleton.EnterScene(3, level);
+            GridManager manager = GridManager.Instance();
+            for (int i = 0; i < 40 && (manager.main == last || !manager.main.boardCreated || manager.touchLock); i++)
+            {
+                PlayerLoop.Run(0.5f);
+            }
+            Assert.NotSame(last, manager.main);
+            Assert.Equal(level, manager.level.levelId);
+            Assert.False(manager.touchLock);
+            return manager;
+        }
+
+        public static void Drag(int x, int y, int dx, int dy)
+        {
+            Camera camera = Camera.main;
+            Vector3 from = camera.WorldToScreenPoint(Common.getPiecePosition(x, y));
+            Vector3 to = camera.WorldToScreenPoint(Common.getPiecePosition(x + dx, y + dy));
+            Assert.True(PointerInput.Drag(new Vector2(from.x, from.y), new Vector2(to.x - from.x, to.y - from.y)));
+        }
+
+        public static void RunUntilStill(GridManager manager)
+        {
+            PlayerLoop.Run(0.5f);
+            for (int i = 0; i < 40 && manager.touchLock; i++)
+            {
+                PlayerLoop.Run(0.5f);
+            }
+            Assert.False(manager.touchLock);
+        }
+
+        public static bool Visible(string window)
+        {
+            BaseWindow w = TSingleton<UIManager>.Singleton.GetWindow(window);
+            return w != null && w.visible;
+        }
+
+        public static void RunUntilVisible(string window, float seconds)
+        {
+            for (float t = 0f; t < seconds && !Visible(window); t += 0.25f)
+            {
+                PlayerLoop.Run(0.25f);
+            }
+            Assert.True(Visible(window), window + " is not shown");
         }
     }
 }
