@@ -78,6 +78,7 @@ public class Cloud : BaseObstacle {
 		base.refreshPiece ();
 		
 		if (hp > 0) {
+			pieceColor = "yun_" + hp;
 			// Prefab names are "yun_0" plus hp, so hp must stay a single digit with a matching
 			// prefab.
 			m_piece = (GameObject)TSingleton<RPrefab>.Singleton.Instantiate ("Prefabs/Objects", "yun_0"+hp);

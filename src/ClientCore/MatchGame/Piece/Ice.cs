@@ -32,6 +32,7 @@ namespace ClientCore.MatchGame.Piece
             {
                 isCrushing = true;
                 onDisappear();
+                GridManager.Instance().hiddenManager.crushHiddens();
             }
             else
             {
