@@ -2,6 +2,7 @@
 // reads commands, one a line, from a script file or standard input.
 using System;
 using System.IO;
+using System.Net;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -31,6 +32,7 @@ public static class Program
             }
         }
         Scenes.Launcher = launcher;
+        GameServer.Server server = StartServer();
         SceneManager.sceneLoaded += (scene, mode) => Scenes.Fill(scene.name);
         SceneManager.LoadScene(Scenes.First);
         PlayerLoop.Frame();
@@ -59,6 +61,32 @@ public static class Program
                 Console.WriteLine("! " + e.Message);
             }
         }
+        if (server != null)
+        {
+            server.Stop();
+        }
         return 0;
+    }
+
+    // The game's server stand-in, on the address the game sends to, unless that is not this
+    // machine or something else holds the port.
+    private static GameServer.Server StartServer()
+    {
+        Uri url = new Uri(ServerConfig.instance.GetUrl("login"));
+        if (!url.IsLoopback)
+        {
+            return null;
+        }
+        GameServer.Server server = new GameServer.Server(url, BaseGameRequest.APP_KEY);
+        try
+        {
+            server.Start();
+            return server;
+        }
+        catch (HttpListenerException e)
+        {
+            Console.WriteLine("server: " + url.Authority + " is taken (" + e.Message + "); the game sends to it as it is");
+            return null;
+        }
     }
 }
