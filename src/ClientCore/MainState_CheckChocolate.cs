@@ -2,8 +2,9 @@ namespace ClientCore
 {
     /// <summary>
     /// Once a move, lets black and white chocolate spread (each only when none of it was crushed
-    /// this move). Then goes on to MainState_CheckBees. haveChecked is cleared when a move is spent
-    /// (GridManager), so after a cascade within the same move the check is passed straight through.
+    /// this move), and waits for the black spread. Then goes on to MainState_CheckBees. haveChecked
+    /// is cleared when a move is spent (GridManager), so after a cascade within the same move the
+    /// check is passed straight through.
     /// </summary>
     public class MainState_CheckChocolate : State<LogicMain>
     {
@@ -22,6 +23,11 @@ namespace ClientCore
                 haveChecked = true;
                 gridManager.chocManager.checkBlackChoc();
                 gridManager.chocManager.checkWhiteChoc();
+                return;
+            }
+
+            if (gridManager.chocManager.isBlackChoc)
+            {
                 return;
             }
 

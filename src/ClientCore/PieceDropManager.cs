@@ -236,7 +236,8 @@ namespace ClientCore
 
         /// <summary>
         /// The config name of the next piece to come in at grid: a type 3 port hands out its listed
-        /// pieces in turn while it has any, otherwise a random colour of the level.
+        /// pieces in turn while it has any, then a collectible when the collect manager releases
+        /// one, otherwise a random colour of the level.
         /// </summary>
         public static string getDropPieceType(Grid grid)
         {
@@ -246,6 +247,10 @@ namespace ClientCore
                 grid.tapList.RemoveAt(0);
                 grid.playTapEffect();
                 return Common.getPiecePrefabNameByID(id);
+            }
+            if (GridManager.Instance().collectManager.getCollectType() == 1)
+            {
+                return "collect";
             }
             return GridManager.Instance().pieceControl.getRandomType();
         }

@@ -29,6 +29,21 @@ namespace Game.Tests
             Assert.False(manager.targetManager.isFinishTarget);
         }
 
+        // SwapLine, telling whether seen held at any frame of the move.
+        private static bool SwapLineSeeing(GridManager manager, Func<bool> seen)
+        {
+            Drag(5, 2, 0, 1);
+            bool was = false;
+            for (int i = 0; i < 2400 && (i < 30 || manager.touchLock); i++)
+            {
+                PlayerLoop.Frame();
+                was |= seen();
+            }
+            Assert.False(manager.touchLock);
+            Assert.False(manager.targetManager.isFinishTarget);
+            return was;
+        }
+
         private static bool Beside(BasePiece piece, int x, int y)
         {
             return Math.Abs(piece.x - x) + Math.Abs(piece.y - y) == 1;
@@ -158,6 +173,123 @@ namespace Game.Tests
                 moved += belt[i].hp > 0 ? 1 : 0;
             }
             Assert.True(moved > 0);
+        }
+
+        [Fact]
+        public void APieceFallsThroughAPortalAndADispenserHandsOutItsPieces()
+        {
+            GridManager manager = Play(27);
+            Assert.True(manager.m_grids[5, 5].isPortalIn);
+            Assert.True(manager.m_grids[5, 3].isPortalOut);
+            Grid port = manager.m_grids[3, 7];
+            Assert.Equal(2, port.tapList.Count);
+            BasePiece above = manager.m_grids[5, 5].middlePiece;
+
+            SwapLine(manager);
+
+            Assert.True(above.hp <= 0 || (above.x == 5 && above.y <= 3));
+            Assert.True(port.tapList.Count < 2);
+        }
+
+        [Fact]
+        public void ACollectibleDropsOutAtItsPocketAndCounts()
+        {
+            GridManager manager = Play(28);
+            Assert.Equal(TARGET_TYPE.COLLECT, manager.level.m_TargetType);
+            Assert.Equal(3, manager.targetManager.GetTargetNum("collect").leftValue);
+            Collect collect = Assert.IsType<Collect>(manager.m_grids[4, 4].middlePiece);
+
+            SwapLine(manager);
+
+            Assert.True(collect.m_piece == null);
+            Assert.True(manager.targetManager.GetTargetNum("collect").leftValue <= 2);
+        }
+
+        [Fact]
+        public void AMatchWithAStreamCellSpreadsTheStreamAndCounts()
+        {
+            GridManager manager = Play(29);
+            Assert.Equal(TARGET_TYPE.STREAM, manager.level.m_TargetType);
+            Assert.True(manager.m_grids[3, 3].haveStream());
+            Assert.Equal(9, manager.targetManager.GetTargetNum("stream").leftValue);
+
+            SwapLine(manager);
+
+            Assert.True(manager.m_grids[4, 3].haveStream());
+            Assert.True(manager.m_grids[5, 3].haveStream());
+            int streams = 0;
+            foreach (Grid grid in manager.m_grids)
+            {
+                streams += grid != null && grid.haveStream() ? 1 : 0;
+            }
+            Assert.Equal(9 - (streams - 1), manager.targetManager.GetTargetNum("stream").leftValue);
+        }
+
+        [Fact]
+        public void ALockBreaksWithItsPieceAStrawberryThrowsJamAndATreeRegrows()
+        {
+            GridManager manager = Play(30);
+            Assert.IsType<Lock>(manager.m_grids[4, 3].topPiece);
+            Strawberry strawberry = Assert.IsType<Strawberry>(manager.m_grids[3, 4].middlePiece);
+            ClientCore.MatchGame.Piece.Tree tree = Assert.IsType<ClientCore.MatchGame.Piece.Tree>(manager.m_grids[2, 3].middlePiece);
+            Assert.Equal(1, strawberry.hp);
+            Assert.Equal(1, tree.hp);
+
+            bool jam = false;
+            bool regrown = false;
+            bool reset = SwapLineSeeing(manager, () =>
+            {
+                foreach (Grid grid in manager.m_grids)
+                {
+                    jam |= grid != null && grid.jamPiece != null;
+                }
+                regrown |= tree.hp == 3;
+                return strawberry.hp == 3;
+            });
+
+            Assert.Null(manager.m_grids[4, 3].topPiece);
+            Assert.Equal(0, manager.targetManager.GetTargetNum("lock").leftValue);
+            Assert.True(reset);
+            Assert.True(jam);
+            Assert.True(regrown);
+        }
+
+        [Fact]
+        public void ADigitalBombCountsDownOnceAMove()
+        {
+            GridManager manager = Play(31);
+            DigitalBomb bomb = Assert.IsType<DigitalBomb>(manager.m_grids[8, 7].middlePiece);
+            Assert.Equal(5, bomb.hp);
+
+            SwapLine(manager);
+
+            Assert.True(manager.m_grids[bomb.x, bomb.y].middlePiece != bomb || bomb.hp == 4);
+            Assert.False(Visible("GameFail"));
+        }
+
+        [Fact]
+        public void ChocolateLeftWholeForAMoveSpreadsToANeighbour()
+        {
+            GridManager manager = Play(32);
+            Assert.IsType<Blackchoc>(manager.m_grids[8, 7].middlePiece);
+
+            SwapLine(manager);
+
+            int chocolate = 0;
+            foreach (Grid grid in manager.m_grids)
+            {
+                chocolate += grid != null && grid.middlePiece is Blackchoc ? 1 : 0;
+            }
+            if (manager.m_grids[8, 7].middlePiece is Blackchoc)
+            {
+                Assert.Equal(2, chocolate);
+                Assert.True(manager.m_grids[7, 7].middlePiece is Blackchoc || manager.m_grids[8, 6].middlePiece is Blackchoc);
+            }
+            else
+            {
+                Assert.Equal(0, chocolate);
+                Assert.Equal(4, manager.targetManager.GetTargetNum("blackchoc").leftValue);
+            }
         }
     }
 }

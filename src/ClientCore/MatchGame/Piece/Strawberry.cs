@@ -115,7 +115,8 @@ namespace ClientCore.MatchGame.Piece
             if (hp > 0)
             {
                 base.refreshPiece();
-                m_piece = TSingleton<RPrefab>.Singleton.Instantiate("Prefabs/Objects", "strawberry_" + hp);
+                pieceColor = "strawberry_" + hp;
+                m_piece = TSingleton<RPrefab>.Singleton.Instantiate("Prefabs/Objects", pieceColor);
                 setPosition(x, y);
             }
         }
