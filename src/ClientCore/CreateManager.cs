@@ -120,6 +120,7 @@ namespace ClientCore {
                 // frames.
                 yield return new WaitForEndOfFrame();
             }
+            GridManager.Instance().gridBorder.createBorder();
 
             CoroutineHandle(1);
         }

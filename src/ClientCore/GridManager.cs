@@ -291,6 +291,23 @@ namespace ClientCore {
             }
             return flag;
         }
+
+        /// <summary>
+        /// Has every palette dye the piece above it; true when the board holds a palette.
+        /// </summary>
+        public bool checkPalettes() {
+            bool flag = false;
+            for (int i = 0; i < 12; i++) {
+                for (int j = 0; j < 9; j++) {
+                    Palette palette = this.m_grids[i, j].bottomPiece as Palette;
+                    if (palette != null) {
+                        palette.GoPalette();
+                        flag = true;
+                    }
+                }
+            }
+            return flag;
+        }
         /// <summary>
         /// True while anything from a tree is still flying.
         /// </summary>

@@ -1,9 +1,10 @@
 namespace ClientCore
 {
     /// <summary>
-    /// Once a move, turns crushed bees into cooms and makes the bees jump, and waits for the jumps.
-    /// Then goes on to MainStata_CheckDigitalBomb. haveCheck is cleared when a move is spent
-    /// (GridManager), so after a cascade within the same move the check is passed straight through.
+    /// Once a move, turns crushed bees into cooms and makes the bees jump, and waits for the jumps
+    /// and the splits. Then goes on to MainStata_CheckDigitalBomb. haveCheck is cleared when a move
+    /// is spent (GridManager), so after a cascade within the same move the check is passed straight
+    /// through.
     /// </summary>
     public class MainState_CheckBees : State<LogicMain>
     {
@@ -25,7 +26,7 @@ namespace ClientCore
                 return;
             }
 
-            if (gridManager.IsJumpBees())
+            if (gridManager.IsJumpBees() || gridManager.beesManager.isBeesSplit)
             {
                 return;
             }

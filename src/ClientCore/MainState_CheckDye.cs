@@ -1,9 +1,9 @@
 namespace ClientCore
 {
     /// <summary>
-    /// Once a move, has every tree dye pieces in its colour, and waits for the flights. Then goes
-    /// on to MainState_CheckChocolate. haveChecked is cleared when a move is spent (GridManager),
-    /// so after a cascade within the same move the check is passed straight through.
+    /// Once a move, has every tree and palette dye pieces in its colour, and waits for the flights.
+    /// Then goes on to MainState_CheckChocolate. haveChecked is cleared when a move is spent
+    /// (GridManager), so after a cascade within the same move the check is passed straight through.
     /// </summary>
     public class MainState_CheckDye : State<LogicMain>
     {
@@ -21,6 +21,11 @@ namespace ClientCore
             {
                 haveChecked = true;
                 gridManager.checkTrees();
+                // Recoloured pieces may match, so the board is read again.
+                if (gridManager.checkPalettes())
+                {
+                    entity.GetFSM().ChangeState(MainState_CheckAndCrush.Instance());
+                }
                 return;
             }
 

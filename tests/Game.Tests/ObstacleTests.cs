@@ -44,6 +44,12 @@ namespace Game.Tests
             return was;
         }
 
+        private static void Tap(GridManager manager, int x, int y)
+        {
+            Assert.True(PointerInput.Click(manager.m_grids[x, y].middlePiece.getGameObject()));
+            PlayerLoop.Frame();
+        }
+
         private static bool Beside(BasePiece piece, int x, int y)
         {
             return Math.Abs(piece.x - x) + Math.Abs(piece.y - y) == 1;
@@ -290,6 +296,110 @@ namespace Game.Tests
                 Assert.Equal(0, chocolate);
                 Assert.Equal(4, manager.targetManager.GetTargetNum("blackchoc").leftValue);
             }
+        }
+    
+
+        [Fact]
+        public void APopsicleStopsATapSwapAcrossItsSideOnly()
+        {
+            GridManager manager = Play(33);
+            Popsicle popsicle = Assert.IsType<Popsicle>(manager.m_grids[5, 2].underPiece);
+            Assert.Equal("popsicle_4", popsicle.pieceColor);
+            BasePiece below = manager.m_grids[5, 1].middlePiece;
+            BasePiece above = manager.m_grids[5, 2].middlePiece;
+            int steps = manager.targetManager.getStep();
+
+            Tap(manager, 5, 1);
+            Tap(manager, 5, 2);
+            Assert.False(manager.isSwaping);
+            RunUntilStill(manager);
+            Assert.Same(below, manager.m_grids[5, 1].middlePiece);
+            Assert.Same(above, manager.m_grids[5, 2].middlePiece);
+            Assert.Equal(steps, manager.targetManager.getStep());
+
+            Tap(manager, 5, 2);
+            Tap(manager, 5, 3);
+            RunUntilStill(manager);
+            Assert.Equal(steps - 1, manager.targetManager.getStep());
+            Assert.Same(popsicle, manager.m_grids[5, 2].underPiece);
+            Assert.False(manager.targetManager.isFinishTarget);
+        }
+
+        [Fact]
+        public void APaletteDyesThePieceOnItOnceAMove()
+        {
+            GridManager manager = Play(34);
+            Palette palette = Assert.IsType<Palette>(manager.m_grids[8, 7].bottomPiece);
+            BasePiece piece = manager.m_grids[8, 7].middlePiece;
+            Assert.Equal("blue", piece.pieceColor);
+
+            Assert.True(SwapLineSeeing(manager, () => manager.m_grids[8, 7].middlePiece?.pieceColor == "red"));
+
+            Assert.True(manager.m_grids[8, 7].middlePiece != piece || piece.pieceColor == "red");
+            Assert.Same(palette, manager.m_grids[8, 7].bottomPiece);
+        }
+    
+
+        [Fact]
+        public void ACrushedBeeTurnsIntoACoomAndSpreadsOneBeside()
+        {
+            GridManager manager = Play(36);
+            Assert.IsType<Bees>(manager.m_grids[4, 4].topPiece);
+            Assert.Equal("wrapped", manager.m_grids[3, 3].middlePiece.name);
+
+            SwapLine(manager);
+            // The coom spread beside lands a second after the split.
+            PlayerLoop.Run(1f);
+
+            Assert.IsType<Coom>(manager.m_grids[4, 4].topPiece);
+            int beside = 0;
+            foreach (Point cell in new[] { new Point(3, 4), new Point(5, 4), new Point(4, 5), new Point(4, 3) })
+            {
+                beside += manager.m_grids[cell.x, cell.y].topPiece is Coom ? 1 : 0;
+            }
+            Assert.Equal(1, beside);
+            Assert.False(manager.touchLock);
+        }
+    
+
+        [Fact]
+        public void AJellyMachineMakesChocolateBesideItWhenTheBoardHasNone()
+        {
+            GridManager manager = Play(35);
+            Assert.IsType<JellyMachine>(manager.m_grids[8, 7].middlePiece);
+
+            SwapLine(manager);
+            // The chocolate lands a moment after the machine's effect.
+            PlayerLoop.Run(1f);
+
+            int chocolate = 0;
+            foreach (Grid grid in manager.m_grids)
+            {
+                chocolate += grid != null && grid.middlePiece is Blackchoc ? 1 : 0;
+            }
+            Assert.Equal(1, chocolate);
+            Assert.True(manager.m_grids[7, 7].middlePiece is Blackchoc || manager.m_grids[8, 6].middlePiece is Blackchoc);
+            Assert.False(manager.touchLock);
+        }
+    
+
+        [Fact]
+        public void TheBorderFramesEverySideOfACellThatFacesNoCell()
+        {
+            GridManager manager = Play(27);
+            var border = manager.createManager._dicBorder;
+
+            Assert.Equal(2, border[new Vector2(2, 1)].Count);
+            Assert.Single(border[new Vector2(5, 3)]);
+            Assert.False(border.ContainsKey(new Vector2(3, 3)));
+            Assert.False(border.ContainsKey(new Vector2(5, 4)));
+            int sides = 0;
+            foreach (var frames in border.Values)
+            {
+                sides += frames.Count;
+            }
+            Assert.Equal(7 * 4 + 4, sides);
+            Assert.Equal(1f, border[new Vector2(2, 1)][0].color.a);
         }
     }
 }

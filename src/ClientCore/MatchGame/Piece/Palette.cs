@@ -3,7 +3,7 @@ using UnityEngine;
 namespace ClientCore.MatchGame.Piece
 {
     /// <summary>
-    /// Bottom-layer colour source; it has no visual of its own and ignores crushes.
+    /// Bottom-layer colour source (prefab "red_palette" and so on); it ignores crushes.
     /// </summary>
     public class Palette : BaseObstacle
     {
@@ -13,7 +13,7 @@ namespace ClientCore.MatchGame.Piece
             layer = "bottom";
             moveable = false;
             pieceColor = color;
-            m_piece = TSingleton<RPrefab>.Singleton.Instantiate("Prefabs/Objects", string.Empty);
+            m_piece = TSingleton<RPrefab>.Singleton.Instantiate("Prefabs/Objects", color + "_palette");
             setPosition(x, y);
         }
 
