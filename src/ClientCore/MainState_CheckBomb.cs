@@ -38,7 +38,7 @@ namespace ClientCore
                 return;
             }
 
-            List<BasePiece> pieces = gridManager.GetPieceList(piece => Common.isStringBombs(piece.name) && piece.name != "bomb");
+            List<BasePiece> pieces = gridManager.GetPieceList(IsLeftToSetOff);
             for (int i = 0; i < pieces.Count; i++)
             {
                 if (!pieces[i].isCrushing)
@@ -54,6 +54,11 @@ namespace ClientCore
             {
                 onChecked();
             }
+        }
+
+        protected virtual bool IsLeftToSetOff(BasePiece piece)
+        {
+            return Common.isStringBombs(piece.name) && piece.name != "bomb";
         }
 
         public static MainState_CheckBomb Instance()
