@@ -17,34 +17,13 @@ namespace Game.Tests
     // bought for silver in BuyBomb. Level 10 unlocks every booster.
     public class BoosterTests
     {
-        private const string Popup = "[GlobalUI_Root]/GlobalCanavs/Popup/";
         private const int Level = 10;
 
         public BoosterTests()
         {
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "BoosterTests_" + Guid.NewGuid().ToString("N"));
-            // The user section is written only from the map or a level.
-            string scene = SceneManager.GetActiveScene().name;
-            if (scene != Global.MAIN_SCENE_NAME && scene != "GameScene")
-            {
-                SceneManager.LoadScene(Global.MAIN_SCENE_NAME);
-            }
-            TSingleton<GameRecord>.Singleton.LoadUser();
-            GameRecord.User.level = Level;
-            GameRecord.User.silver = 500;
-            GameRecord.User.GuideID = 1;
-            GameRecord.User.IsFinishGuide = 1;
-            TSingleton<GameRecord>.Singleton.SaveUser(true);
+            NewUser("BoosterTests", Level);
         }
 
-
-        private static void Click(string path)
-        {
-            GameObject target = GameObject.Find(Popup + path);
-            Assert.NotNull(target);
-            Assert.True(PointerInput.Click(target));
-            PlayerLoop.Frame();
-        }
 
         private static void Tap(BasePiece piece)
         {

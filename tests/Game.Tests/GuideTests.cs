@@ -15,8 +15,6 @@ namespace Game.Tests
     // game scene shows it over the board, and only the guided swap is taken.
     public class GuideTests : IDisposable
     {
-        private const string Popup = "[GlobalUI_Root]/GlobalCanavs/Popup/";
-
         public GuideTests()
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "GuideTests_" + Guid.NewGuid().ToString("N"));
@@ -32,14 +30,6 @@ namespace Game.Tests
             }
         }
 
-        private static void Click(string path)
-        {
-            GameObject target = GameObject.Find(path);
-            Assert.NotNull(target);
-            Assert.True(PointerInput.Click(target));
-            PlayerLoop.Frame();
-        }
-
         // A fresh save begins, plays story 1 on the map, starts level 1 and runs until the guide
         // shows over the board.
         private static GridManager FirstLevel()
@@ -51,14 +41,14 @@ namespace Game.Tests
             TSingleton<UIManager>.Singleton.DestroyWindows();
             TestGame.Launch();
             PlayerLoop.Run(5f);
-            Click(Popup + "BeginGame/BeginButton");
+            Click("BeginGame/BeginButton");
             PlayerLoop.Run(5f);
             RunUntilVisible("MainPanel", 5f);
             Assert.Equal(1, PlayerData.instance.GuideId);
 
-            Click(Popup + "MainPanel/Level/Start");
+            Click("MainPanel/Level/Start");
             RunUntilVisible("StartLevel", 2f);
-            Click(Popup + "StartLevel/Start");
+            Click("StartLevel/Start");
             RunUntilVisible("NewbieGuide", 20f);
             GridManager manager = GridManager.Instance();
             for (int i = 0; i < 20 && manager.touchLock; i++)
@@ -127,7 +117,8 @@ namespace Game.Tests
             Assert.Equal(TSingleton<TableDB>.Singleton.NewbieGuideTable[2].m_GuideContent, GuideText());
             Assert.NotNull(GameObject.Find("[GlobalUI_Root]/GlobalCanavs/Guide/NewbieGuide/Targets"));
 
-            Click("[GlobalUI_Root]/GlobalCanavs/Guide/NewbieGuide/TapBtn");
+            Assert.True(PointerInput.Click(GameObject.Find("[GlobalUI_Root]/GlobalCanavs/Guide/NewbieGuide/TapBtn")));
+            PlayerLoop.Frame();
 
             Assert.False(Visible("NewbieGuide"));
             Assert.Null(GuideManager.instance.curGuideCfg);

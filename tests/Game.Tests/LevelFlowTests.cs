@@ -15,34 +15,12 @@ namespace Game.Tests
     // GamePanel, and the end of the level (GameVictory, BuySteps, GameFail).
     public class LevelFlowTests
     {
-        private const string Popup = "[GlobalUI_Root]/GlobalCanavs/Popup/";
 
         public LevelFlowTests()
         {
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "LevelFlowTests_" + Guid.NewGuid().ToString("N"));
-            // The user section is written only from the map or a level.
-            string scene = SceneManager.GetActiveScene().name;
-            if (scene != Global.MAIN_SCENE_NAME && scene != "GameScene")
-            {
-                SceneManager.LoadScene(Global.MAIN_SCENE_NAME);
-            }
-            TSingleton<GameRecord>.Singleton.LoadUser();
-            GameRecord.User.level = 1;
-            GameRecord.User.silver = 500;
-            GameRecord.User.GuideID = 1;
-            // No newbie guide: its windows are not part of this flow.
-            GameRecord.User.IsFinishGuide = 1;
-            TSingleton<GameRecord>.Singleton.SaveUser(true);
+            NewUser("LevelFlowTests", 1);
         }
 
-
-        private static void Click(string path)
-        {
-            GameObject target = GameObject.Find(Popup + path);
-            Assert.NotNull(target);
-            Assert.True(PointerInput.Click(target));
-            PlayerLoop.Frame();
-        }
 
         private static bool s_begun;
 

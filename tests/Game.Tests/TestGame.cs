@@ -78,5 +78,34 @@ namespace Game.Tests
             }
             Assert.True(Visible(window), window + " is not shown");
         }
+
+        public const string Popup = "[GlobalUI_Root]/GlobalCanavs/Popup/";
+
+        // A saved user at the level with 500 silver and the newbie guide done, in a folder of its
+        // own. The user section is written only from the map or a level.
+        public static void NewUser(string name, int level)
+        {
+            Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), name + "_" + System.Guid.NewGuid().ToString("N"));
+            string scene = SceneManager.GetActiveScene().name;
+            if (scene != Global.MAIN_SCENE_NAME && scene != "GameScene")
+            {
+                SceneManager.LoadScene(Global.MAIN_SCENE_NAME);
+            }
+            TSingleton<GameRecord>.Singleton.LoadUser();
+            GameRecord.User.level = level;
+            GameRecord.User.silver = 500;
+            GameRecord.User.GuideID = 1;
+            GameRecord.User.IsFinishGuide = 1;
+            TSingleton<GameRecord>.Singleton.SaveUser(true);
+        }
+
+        // Clicks a window's object by its path under the popup layer.
+        public static void Click(string path)
+        {
+            GameObject target = GameObject.Find(Popup + path);
+            Assert.NotNull(target);
+            Assert.True(PointerInput.Click(target));
+            PlayerLoop.Frame();
+        }
     }
 }
