@@ -28,7 +28,7 @@ public class FriendsNews : MonoBehaviour
 		CreateItem (obj, requestType);
 	}
 
-	void Destroy()
+	void OnDestroy()
 	{
 		LifeManager.instance.EventAddSender -= instance_EventAddSender;
 	}
