@@ -212,7 +212,7 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
     {
         // Rounding through ToString drops sub-second precision. Only the time of day is compared
         // below.
-        TimeSpan now = Convert.ToDateTime(System.DateTime.Now.ToString()).TimeOfDay;
+        TimeSpan now = Convert.ToDateTime(SystemTime.instance.GetNowTime()).TimeOfDay;
         string time6 = "08:00";
         string time10 = "11:59";
 
@@ -600,9 +600,9 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
         {
             // Stores day-of-month only. The same day number in a later month would count as
             // already logged in.
-            if (!GameRecord.User.DailyLoginData.Contains(System.DateTime.Now.Day))
+            if (!GameRecord.User.DailyLoginData.Contains(Convert.ToDateTime(SystemTime.instance.GetNowTime()).Day))
             {
-                GameRecord.User.DailyLoginData.Add(System.DateTime.Now.Day);
+                GameRecord.User.DailyLoginData.Add(Convert.ToDateTime(SystemTime.instance.GetNowTime()).Day);
                 TSingleton<GameRecord>.Singleton.SaveUser(true);
                 PlayerData.instance.NewDailyLogin = 2;
                 PlayerData.instance.IsGetReward = true;
@@ -612,7 +612,7 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
         {
             if(GameRecord.User.DailyLoginData.Count >= 2)
             {
-                System.DateTime now = System.DateTime.Now;
+                System.DateTime now = Convert.ToDateTime(SystemTime.instance.GetNowTime());
                 string nowTime = string.Format("{0:D4}/{1:D2}/{2:D2}", now.Year, now.Month, now.Day);
                 // A streak continues only if today is exactly the day after LastDayTime. Otherwise
                 // it restarts at today alone.
@@ -620,7 +620,7 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
                 if (!nowTime.Equals(afterTime))
                 {
                     GameRecord.User.DailyLoginData.Clear();
-                    GameRecord.User.DailyLoginData.Add(System.DateTime.Now.Day);
+                    GameRecord.User.DailyLoginData.Add(Convert.ToDateTime(SystemTime.instance.GetNowTime()).Day);
                     GameRecord.User.OnDay = 1;
                     TSingleton<GameRecord>.Singleton.SaveUser(true);
                 }

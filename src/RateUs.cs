@@ -23,6 +23,7 @@ public class RateUs : BaseWindow
         PlayerData.instance.IsHaveRate = true;
         GetComponent<Animator>().SetInteger("state", 1);
         MainPanelControl.instance.MaskImage.gameObject.SetActive(false);
+        MainPanelControl.instance.DesActiveHit();
     }
 
    
@@ -34,6 +35,7 @@ public class RateUs : BaseWindow
         GetComponent<Animator>().SetInteger("state", 1);
         PlayerData.instance.IsHaveRate = false;
         MainPanelControl.instance.MaskImage.gameObject.SetActive(false);
+        MainPanelControl.instance.DesActiveHit();
     }
 
     private void OnApplicationFocus(bool focus)

@@ -293,12 +293,13 @@ public class WDailyLogin : BaseWindow {
 		StatManager.instance.Event(StatEvent.SignIn_Day, signParam);
 		// The save comes after every credit and the day increment, so nothing is granted twice if
 		// the window closes later.
-		ClientCore.TSingleton<ClientCore.GameRecord>.Singleton.SaveUser(true);
-		PlayerData.instance.LastDayTime = System.DateTime.Now.ToString();
+		PlayerData.instance.LastDayTime = SystemTime.instance.GetNowTime();
 		PlayerData.instance.IsGetReward = false;
+		ClientCore.TSingleton<ClientCore.GameRecord>.Singleton.SaveUser(true);
 		objReward.SetActive(false);
 		GetComponent<Animator>().SetInteger("state",1);
 		MainPanelControl.instance.MaskImage.gameObject.SetActive(false);
+		MainPanelControl.instance.DesActiveHit();
 		yield return new WaitForSeconds(1f);
 		// The one-second wait lets the close animation (state 1) play before the window is
 		// destroyed.

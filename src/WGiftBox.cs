@@ -117,6 +117,7 @@ public class WGiftBox : BaseWindow
         // Animator state 1 plays the closing animation; the window is not destroyed here.
         GetComponent<Animator>().SetInteger("state", 1);
         MainPanelControl.instance.MaskImage.gameObject.SetActive(false);
+        MainPanelControl.instance.DesActiveHit();
     }
 
 }
