@@ -1,4 +1,4 @@
-// The player example: the commands it reads (wait, click, press, drag, key, screen, option, quit).
+// The player example: the commands it reads (wait, click, press, drag, key, type, screen, option, quit).
 using System;
 using System.Globalization;
 using System.Reflection;
@@ -40,6 +40,10 @@ public static class Commands
                 return true;
             case "key":
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
+                PlayerLoop.Frame();
+                return true;
+            case "type":
+                Find(w[1]).GetComponent<UnityEngine.UI.InputField>().text = line.Substring(line.IndexOf(w[1]) + w[1].Length).Trim();
                 PlayerLoop.Frame();
                 return true;
             case "screen":

@@ -41,6 +41,15 @@ public static class Scenes
             GameObject maria = new GameObject("Maria");
             maria.AddComponent<Animator>();
             maria.AddComponent<MapCharactorObject>().instanceId = 1;
+            // The decoration places: a story point's reward item + 100.
+            Table<TableStoryPoint> points = TSingleton<TableDB>.Singleton.StoryPointTable;
+            for (int i = 0; i < points.RowCount(); i++)
+            {
+                if (points.GetRowByIndex(i).m_RewardId > 0)
+                {
+                    new GameObject("Place" + points.GetRowByIndex(i).m_RewardId).AddComponent<MapItemObject>().instanceId = points.GetRowByIndex(i).m_RewardId + 100;
+                }
+            }
         }
         else if (scene == "GameScene")
         {

@@ -211,7 +211,7 @@ namespace UnityEngine
             return fields;
         }
 
-        private static void RemapFields(Component c, Func<object, object> remap)
+        private static void RemapFields(object c, Func<object, object> remap)
         {
             foreach (FieldInfo f in InstanceFields(c.GetType()))
             {
@@ -227,6 +227,10 @@ namespace UnityEngine
                 else if (value is IEngineCloneable)
                 {
                     f.SetValue(c, ((IEngineCloneable)value).CloneRemapped(remap));
+                }
+                else if (IsNested(value.GetType()))
+                {
+                    f.SetValue(c, RemapItem(value, remap));
                 }
                 else if (value is Array && ((Array)value).Rank == 1)
                 {
@@ -257,13 +261,30 @@ namespace UnityEngine
 
         private static bool IsRemapped(Type element)
         {
-            return typeof(Object).IsAssignableFrom(element) || typeof(IEngineCloneable).IsAssignableFrom(element);
+            return typeof(Object).IsAssignableFrom(element) || typeof(IEngineCloneable).IsAssignableFrom(element) || IsNested(element);
+        }
+
+        // A [Serializable] class of the game held in a field: copied with the component, as Unity does.
+        private static bool IsNested(Type type)
+        {
+            return type.IsClass && !typeof(Object).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false)
+                && type.Assembly != typeof(object).Assembly;
         }
 
         private static object RemapItem(object item, Func<object, object> remap)
         {
             IEngineCloneable cloneable = item as IEngineCloneable;
-            return cloneable != null ? cloneable.CloneRemapped(remap) : remap(item);
+            if (cloneable != null)
+            {
+                return cloneable.CloneRemapped(remap);
+            }
+            if (item != null && IsNested(item.GetType()))
+            {
+                object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(item, null);
+                RemapFields(copy, remap);
+                return copy;
+            }
+            return remap(item);
         }
 
         public static void Destroy(Object obj)
