@@ -55,6 +55,14 @@ public static class ScreenText
                 }
             }
         }
+        SoundManager sound = Object.FindObjectOfType<SoundManager>();
+        if (sound != null && sound.music != null)
+        {
+            AudioSource music = sound.music;
+            sb.AppendLine("audio: music " + (PlayerData.instance.IsMusicOpen ? "on" : "off") + ", " + (music.clip != null ? music.clip.name : "no clip")
+                + (music.isPlaying ? " playing" : " stopped") + " at volume " + music.volume.ToString("0.00")
+                + "; sounds " + (PlayerData.instance.isSoundOpen ? "on" : "off") + (sound.sound.isPlaying ? ", one playing" : ""));
+        }
         sb.Append(BoardText.Describe());
         return sb.ToString();
     }

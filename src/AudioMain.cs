@@ -22,8 +22,32 @@ public class AudioMain : TSingleton<AudioMain>
 
     }
 
+    /// <summary>
+    /// Plays the event's AudioFile row as a sound effect on bus 1; its AudioGlobal row gives the
+    /// milliseconds in which the same file does not start again.
+    /// </summary>
     public void eventInit(int eventID)
     {
+        GameObject go = new GameObject("Audio_" + eventID);
+        go.transform.SetParent(audio.transform, false);
+        audioManager = go.AddComponent<AudioManager>();
+        audioManager.Rule = "sfx";
+        audioManager.Action = 1;
+        audioManager.Bus = 1;
+        audioManager.Type = new List<int> { 0 };
+        fileList = audioManager.FileList;
+        fileInit(eventID);
+        if (fileList.Count > 0)
+        {
+            audioManager.File = fileList[0];
+            globalInit(eventID);
+            audioManager.audioSet();
+        }
+        // No file, or the same file still within its limit: nothing plays.
+        if (audioManager.AudioSource == null)
+        {
+            GameObject.Destroy(go);
+        }
     }
 
 

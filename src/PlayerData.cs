@@ -225,16 +225,20 @@ public class PlayerData
         set { GameRecord.User.LoadTestLevel = value; }
     }
 
+    /// <summary>
+    /// The music and sound switches are the system settings, which AudioManager reads too, saved
+    /// as they are set.
+    /// </summary>
     public bool IsMusicOpen
     {
-        get { return GameRecord.User.IsMusicOpen; }
-        set { GameRecord.User.IsMusicOpen = value; }
+        get { return GameRecord.System.IsMusicOn(); }
+        set { GameRecord.System.SetMusicToggle(value); }
     }
 
     public bool isSoundOpen
     {
-        get { return GameRecord.User.isSoundOpen; }
-        set { GameRecord.User.isSoundOpen = value; }
+        get { return GameRecord.System.IsEffectMusicOn(); }
+        set { GameRecord.System.SetEffectMusicToggle(value); }
     }
 
     public bool IsFirstGiftBox

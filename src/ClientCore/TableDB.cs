@@ -2,7 +2,7 @@ namespace ClientCore
 {
     /// <summary>
     /// Every table of the game, read from Resources "Tables/&lt;Name&gt;". The audio tables are
-    /// loaded first by LoadAudioTable (before the download step), the rest by LoadTables. A table
+    /// loaded first by LoadAudioTable (before the download step), all by LoadTables. A table
     /// that is not loaded yet is empty, not null.
     /// </summary>
     public class TableDB : TSingleton<TableDB>
@@ -51,10 +51,12 @@ namespace ClientCore
         }
 
         /// <summary>
-        /// Loads every table but the audio engine's (bus, file, global). Calling it again reads the files again.
+        /// Loads every table, the audio engine's again too (GameLauncher has no step before this).
+        /// Calling it again reads the files again.
         /// </summary>
         public void LoadTables()
         {
+            LoadAudioTable();
             m_GameConfigTable.Load();
             m_SoundFileTable.Load();
             m_PieceEffectTable.Load();
