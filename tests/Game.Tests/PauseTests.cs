@@ -1,5 +1,6 @@
 using ClientCore;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -51,6 +52,28 @@ namespace Game.Tests
             Assert.Equal(Global.MAIN_SCENE_NAME, SceneManager.GetActiveScene().name);
             Assert.Equal(2, GameRecord.User.level);
             Assert.Equal(lives, Stamina.instance.stamina);
+        }
+
+        [Fact]
+        public void QuitCannotBePressedOnceTheTargetsAreDone()
+        {
+            GridManager manager = Play(2);
+            TargetManager targets = manager.targetManager;
+            foreach (Grid grid in manager.m_grids)
+            {
+                if (grid != null && grid.middlePiece != null && targets.targetsDic.ContainsKey(grid.middlePiece.pieceColor))
+                {
+                    targets.CrushPiece(grid.middlePiece);
+                }
+            }
+            Assert.True(targets.isFinishTarget);
+            Pause();
+
+            PointerInput.Click(GameObject.Find(Popup + "GamePause/Quit"));
+            PlayerLoop.Run(0.5f);
+
+            Assert.True(Visible("GamePause"));
+            Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
         }
 
         [Fact]

@@ -7,8 +7,8 @@ using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
-    // The map's small windows: the settings' music toggle, the quit box of Escape, the update
-    // reward and NoLevel past the last level.
+    // The map's small windows: the settings' music toggle and sign-in, the quit box of Escape, the
+    // update reward and NoLevel past the last level.
     public class SettingTests
     {
         public SettingTests()
@@ -47,6 +47,31 @@ namespace Game.Tests
             finally
             {
                 PlayerData.instance.IsMusicOpen = true;
+            }
+        }
+
+        [Fact]
+        public void SigningInShowsSignOutAndShareAndSigningOutClosesTheSettings()
+        {
+            ToTheMap();
+            Click("MainPanel/Setting");
+            RunUntilVisible("GameSetting", 1f);
+            Assert.NotNull(GameObject.Find(Popup + "GameSetting/Login"));
+            try
+            {
+                Click("GameSetting/Login");
+                Assert.True(LoginGame.instance.isFBLogin());
+                Assert.Null(GameObject.Find(Popup + "GameSetting/Login"));
+                Assert.NotNull(GameObject.Find(Popup + "GameSetting/Share"));
+
+                Click("GameSetting/Logout");
+                PlayerLoop.Run(0.5f);
+                Assert.False(LoginGame.instance.isFBLogin());
+                Assert.False(Visible("GameSetting"));
+            }
+            finally
+            {
+                LoginGame.instance.OnClickFBLoginOut();
             }
         }
 
