@@ -48,6 +48,11 @@ public static class ScreenText
                 {
                     sb.AppendLine("  " + RelativePath(window.transform, t) + ": " + text.Replace("\n", " / "));
                 }
+                Image image = t.GetComponent<Image>();
+                if (image != null && image.isActiveAndEnabled && image.type == Image.Type.Filled)
+                {
+                    sb.AppendLine("  " + RelativePath(window.transform, t) + ": fill " + image.fillAmount.ToString("0.00"));
+                }
                 Button button = t.GetComponent<Button>();
                 if (button != null && button.isActiveAndEnabled)
                 {

@@ -135,6 +135,7 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
         {
             OpenFoodFestival();
         }
+        CheckJuiceActivity();
         CheckWatchVideo();
         // Level gates: gift boxes above 10, lucky button above 8, daily login above 5, rating
         // above 6.

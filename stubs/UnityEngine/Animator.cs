@@ -20,6 +20,8 @@ namespace UnityEngine
             public float length;
             public bool loop;
             public List<JsonElement> behaviours = new List<JsonElement>();
+            // Animation events of the state's clip: at a normalized time, a method of the animator's object.
+            public List<KeyValuePair<float, string>> events = new List<KeyValuePair<float, string>>();
         }
 
         internal sealed class Condition
@@ -92,6 +94,13 @@ namespace UnityEngine
                             foreach (JsonElement b in v.EnumerateArray())
                             {
                                 state.behaviours.Add(b.Clone());
+                            }
+                        }
+                        if (s.TryGetProperty("events", out v))
+                        {
+                            foreach (JsonElement e in v.EnumerateArray())
+                            {
+                                state.events.Add(new KeyValuePair<float, string>((float)e.GetProperty("time").GetDouble(), e.GetProperty("function").GetString()));
                             }
                         }
                         c.m_States.Add(state);
@@ -327,6 +336,13 @@ namespace UnityEngine
             RuntimeAnimatorController.State state = m_State;
             float before = NormalizedTime(state, m_StateTime);
             m_StateTime += Time.deltaTime;
+            foreach (KeyValuePair<float, string> e in state.events)
+            {
+                if (before < e.Key && e.Key <= NormalizedTime(state, m_StateTime) && Running() && m_State == state)
+                {
+                    gameObject.SendMessage(e.Value, null, SendMessageOptions.DontRequireReceiver);
+                }
+            }
             CallBehaviours(state, Info(state, m_StateTime), Callback.Update);
             if (!Running() || m_State != state)
             {

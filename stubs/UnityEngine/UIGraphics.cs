@@ -35,7 +35,14 @@ namespace UnityEngine.UI
 
         public Sprite sprite { get; set; }
 
-        public Type type { get; set; }
+        // Set by a prefab as Unity serializes it: "m_Type": "Filled".
+        private Type m_Type;
+
+        public Type type
+        {
+            get { return m_Type; }
+            set { m_Type = value; }
+        }
 
         public float fillAmount
         {
