@@ -55,6 +55,16 @@ public static class ScreenText
                 }
             }
         }
+        MapItemObject[] items = Object.FindObjectsOfType<MapItemObject>();
+        if (items.Length > 0)
+        {
+            sb.Append("[map items]");
+            foreach (MapItemObject item in items)
+            {
+                sb.Append(" " + item.name);
+            }
+            sb.AppendLine();
+        }
         sb.Append(BoardText.Describe());
         return sb.ToString();
     }
