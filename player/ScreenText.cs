@@ -68,6 +68,16 @@ public static class ScreenText
                 + (music.isPlaying ? " playing" : " stopped") + " at volume " + music.volume.ToString("0.00")
                 + "; sounds " + (PlayerData.instance.isSoundOpen ? "on" : "off") + (sound.sound.isPlaying ? ", one playing" : ""));
         }
+        MapItemObject[] items = Object.FindObjectsOfType<MapItemObject>();
+        if (items.Length > 0)
+        {
+            sb.Append("[map items]");
+            foreach (MapItemObject item in items)
+            {
+                sb.Append(" " + item.name);
+            }
+            sb.AppendLine();
+        }
         sb.Append(BoardText.Describe());
         return sb.ToString();
     }
