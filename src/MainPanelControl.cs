@@ -655,6 +655,11 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
             WatchVideoTime();
         }
 
+        if (specialButton.gameObject.activeSelf)
+        {
+            SpecialTimeSpeed();
+        }
+
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             // The quit confirmation is created on each Escape press. The game quits only when the
