@@ -44,6 +44,11 @@ namespace Game.Tests
         {
             LoginGame.instance.OnClickFBLoginOut();
             LoginGame.instance.FbInfoDic.Clear();
+            foreach (string id in new[] { Player, Alice, Bob })
+            {
+                LifeManager.instance.RemoveSender(id);
+                LifeManager.instance.RemoveRequester(id);
+            }
             TSingleton<GameRecord>.Singleton.LoadUserFromJson(user);
             server.Stop();
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
