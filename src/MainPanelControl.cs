@@ -899,6 +899,7 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
             // pop-up dequeued here will not reappear on the next OnShow.
             showQueue.showList.RemoveAt(0);
             PlayerData.instance.ShowActivity = JsonUtility.ToJson(showQueue);
+            TSingleton<GameRecord>.Singleton.SaveUser(true);
         }
     }
 

@@ -40,6 +40,13 @@ namespace Game.Tests
             RunUntilVisible("MainPanel", 15f);
         }
 
+        // The game started again: the user record as it was last saved.
+        private static void Restart()
+        {
+            TSingleton<GameRecord>.Singleton.LoadUser();
+            ToTheMap();
+        }
+
         private static void ClaimDailyReward()
         {
             RunUntilVisible("DailyLogin", 3f);
@@ -81,6 +88,12 @@ namespace Game.Tests
             PlayerLoop.Run(2f);
             Assert.False(Visible("RateUs"));
             Assert.Equal("{\"showList\":[]}", Queue());
+
+            // Back on the map later that day, none of them shows again.
+            SetClock(0, 10);
+            Restart();
+            PlayerLoop.Run(3f);
+            Assert.False(Visible("GiftBox") || Visible("DailyLogin") || Visible("ActiveHint") || Visible("RateUs"));
         }
 
         [Fact]
