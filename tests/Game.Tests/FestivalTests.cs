@@ -11,9 +11,17 @@ namespace Game.Tests
 {
     // The food festival (Gourmetfestival) over the won levels and the juice festival (JuiceFestival)
     // in a level, from the map as the game opens them.
-    public class FestivalTests
+    public class FestivalTests : IDisposable
     {
         private static bool s_begun;
+
+        // The festivals' flags outlive a new user, so none is left open for the tests after these.
+        public void Dispose()
+        {
+            PlayerData.instance.IsFoodActiveOpen = false;
+            PlayerData.instance.IsJuiceActiveOpen = false;
+            PlayerData.instance.JuiceHasCollect = 0;
+        }
 
         // A user with neither festival open, so each test opens the one it needs.
         private static void User(int level)
@@ -244,6 +252,24 @@ namespace Game.Tests
             Assert.True(collected > 9);
             WJuiceFestival juice = (WJuiceFestival)TSingleton<UIManager>.Singleton.GetWindow("JuiceFestival");
             Assert.Equal(Math.Min(1f, (float)collected / Constants.juice_collect_count), juice.JuiceImage.fillAmount, 1);
+        }
+
+        [Fact]
+        public void TheJuiceFestivalReopensOnlyTwoDaysAfterTheLastOne()
+        {
+            User(Constants.JuiceOpenLevel);
+            PlayerData.instance.LastJuiceTime = DateTime.Now.AddDays(-1).ToString();
+            TSingleton<GameRecord>.Singleton.SaveUser(true);
+            ToTheMap();
+            Assert.False(PlayerData.instance.IsJuiceActiveOpen);
+
+            // Four days or more roll at juice_open_rate[3], which is sure.
+            PlayerData.instance.LastJuiceTime = DateTime.Now.AddDays(-5).ToString();
+            PlayerData.instance.JusicCheckTime = DateTime.Now.AddDays(-5).ToString();
+            ToTheMap();
+            Assert.True(PlayerData.instance.IsJuiceActiveOpen);
+            Assert.Equal(DateTime.Now.Day, DateTime.Parse(PlayerData.instance.JusicCheckTime).Day);
+            Assert.True(DateTime.Parse(PlayerData.instance.LastJuiceTime) > DateTime.Now.AddMinutes(59));
         }
 
         [Fact]
