@@ -119,6 +119,7 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
                 GameRecord.User.isFoodOpen = true;
                 GameRecord.User.IntSpecialPark = 1;
             }
+            CheckPlot();
             TSingleton<GameRecord>.Singleton.SaveUser(true);
         }
         // IntSpecialPark 2 means the offer is active and its button shows. SpecialTimeSpeed moves

@@ -140,7 +140,7 @@ namespace ClientCore
             public int ActivePlayerDay = 0;
             public int DepositBoxCount = 0;
             public bool IsFirstProfits = true;
-            public string ProfitsTime = DateTime.Now.ToString();
+            public string ProfitsTime = SystemTime.instance.ServerTime.ToString();
             //GiftFood
             public bool isFoodOpen = false;
 
