@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using ClientCore;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -13,7 +14,7 @@ namespace Game.Tests
     public class StoryTests
     {
         // A user on the map whose story is at the given points, with the given line power.
-        private static void ToTheMap(int[] finished, int[] current, int linePower, int level = 2)
+        private static void ToTheMap(int[] finished, int[] current, int linePower, int level = 2, System.Action more = null)
         {
             NewUser("StoryTests", level);
             GameRecord.User.finishPoint = new List<int>(finished);
@@ -23,6 +24,9 @@ namespace Game.Tests
             // A new user's record keeps these from the last one.
             PlayerData.instance.IsFinishDrama = false;
             PlayerData.instance.playerName = string.Empty;
+            // So does a film an earlier test left playing.
+            TSingleton<GoodsManager>.Singleton.isPlayFilm = false;
+            more?.Invoke();
             TSingleton<GameRecord>.Singleton.SaveUser(true);
             TSingleton<UIManager>.Singleton.DestroyWindows();
             Launch();
@@ -236,6 +240,40 @@ namespace Game.Tests
             RunUntilVisible("MainPanel", 15f);
             PlayerLoop.Run(1f);
             Assert.Equal(new[] { 1112 }, GameRecord.User.LargeMapData);
+            Assert.StartsWith("Sign_Neon", MapObjectManager.instance.GetMapObject(1201).name);
+        }
+        // A decoration held on the map opens the hold bar: an owned one or one the gold pays is
+        // placed, one too dear is refused.
+        [Fact]
+        public void HeldDecorationOpensTheHoldBarWhichBuysOnlyWhatTheGoldPays()
+        {
+            ToTheMap(new[] { 1, 2 }, new[] { 3, 4 }, 0, 2, () =>
+            {
+                GameRecord.User.LargeMapData = new List<int> { 1111 };
+                GameRecord.User.HaveBuyID = new List<int> { 1111 };
+                GameRecord.User.silver = 150;
+            });
+            GameObject sign = MapObjectManager.instance.GetMapObject(1201).gameObject;
+            Assert.StartsWith("Sign_Wood", sign.name);
+            PointerInput.Press(sign);
+            PlayerLoop.Run(1.5f);
+            PointerInput.Release(sign);
+            PlayerLoop.Frame();
+            Assert.True(Visible("HoldBar"));
+            Assert.True(Active("HoldBar", "Buttons"));
+
+            Click("HoldBar/Buttons/Item2");
+            Click("HoldBar/Buttons/Choose");
+            Assert.True(Visible("TiShiFanKui"));
+            Assert.Equal(new[] { 1111 }, GameRecord.User.LargeMapData);
+            Assert.Equal(150, GameRecord.User.silver);
+
+            Click("HoldBar/Buttons/Item1");
+            Click("HoldBar/Buttons/Choose");
+            Assert.Equal(new[] { 1112 }, GameRecord.User.LargeMapData);
+            Assert.Contains(1112, GameRecord.User.HaveBuyID);
+            Assert.Equal(50, GameRecord.User.silver);
+            PlayerLoop.Run(1f);
             Assert.StartsWith("Sign_Neon", MapObjectManager.instance.GetMapObject(1201).name);
         }
     }
