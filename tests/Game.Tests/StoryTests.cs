@@ -105,6 +105,10 @@ namespace Game.Tests
             RunUntilVisible("MainPanel", 15f);
             Assert.Equal(award, LinePower.instance.linePower);
             Assert.Equal(award.ToString(), TextAt("MainPanel/Linepower/LinepowerCount"));
+            // The next point is paid for: the map's Drama button shows its red dot until opened.
+            Assert.True(Active("MainPanel", "Drama/DramaRed"));
+            Click("MainPanel/Drama");
+            Assert.False(Active("MainPanel", "Drama/DramaRed"));
         }
 
         [Fact]
