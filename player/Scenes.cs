@@ -36,11 +36,15 @@ public static class Scenes
         else if (scene == "MainScene")
         {
             GameObject sceneCamera = AddCamera("SceneCamera", "SceneCamera");
+            sceneCamera.transform.position = new Vector3(0f, 0f, -10f);
             sceneCamera.AddComponent<MapCamera>();
+            // The map's ground, always under the camera: a drag on the map reaches the camera.
+            sceneCamera.AddComponent<BoxCollider2D>().size = new Vector2(1000f, 1000f);
             new GameObject("MapObjectManager", typeof(MapObjectManager));
             GameObject maria = new GameObject("Maria");
             maria.AddComponent<Animator>();
             maria.AddComponent<MapCharactorObject>().instanceId = 1;
+            AddMapObjects();
         }
         else if (scene == "GameScene")
         {
@@ -58,6 +62,52 @@ public static class Scenes
             create.mask = mask.transform;
             pieces.SetActive(true);
         }
+    }
+
+    // The decoration places (map object id: a decoration's unlock content + 100, each in a spot of
+    // its own where its model goes), the clouds 201-203, and the movers with their path counts.
+    private static void AddMapObjects()
+    {
+        TableDB tables = TSingleton<TableDB>.Singleton;
+        System.Collections.Generic.List<int> places = new System.Collections.Generic.List<int>();
+        for (int i = 0; i < tables.ItemsTable.RowCount(); i++)
+        {
+            places.AddRange(tables.ItemsTable.GetRowByIndex(i).m_UnlockContent);
+        }
+        for (int i = 0; i < tables.NormalItemTable.RowCount(); i++)
+        {
+            places.AddRange(tables.NormalItemTable.GetRowByIndex(i).m_UnlockContent);
+        }
+        GameObject restaurant = new GameObject("Restaurant");
+        foreach (int content in places)
+        {
+            int id = content + 100;
+            if (restaurant.transform.Find("Spot" + id) != null)
+            {
+                continue;
+            }
+            GameObject spot = new GameObject("Spot" + id);
+            spot.transform.SetParent(restaurant.transform, false);
+            spot.transform.localPosition = new Vector3(-6f + 3f * restaurant.transform.childCount, 2f, 0f);
+            GameObject place = new GameObject("Place" + id);
+            place.transform.SetParent(spot.transform, false);
+            place.AddComponent<MapItemObject>().instanceId = id;
+        }
+        for (int i = 1; i <= 3; i++)
+        {
+            GameObject cloud = new GameObject("Cloud" + i);
+            cloud.transform.position = new Vector3(-24f + 12f * i, 8f, 0f);
+            cloud.AddComponent<MapObject>().instanceId = 200 + i;
+        }
+        new GameObject("PlayerMoveAi").AddComponent<PlayerMoveAi>().PathManagers = new SWS.PathManager[3];
+        GameObject car = new GameObject("Car", typeof(SWS.splineMove));
+        CarMoveAi carMove = car.AddComponent<CarMoveAi>();
+        carMove.PathName = "CarMove1";
+        carMove.speed = 4;
+        GameObject butterfly = new GameObject("Butterfly", typeof(SWS.splineMove), typeof(Animator));
+        butterfly.AddComponent<ButterflyMoveAi>().PathManagers = new SWS.PathManager[2];
+        GameObject seagull = new GameObject("SeaGull", typeof(SWS.splineMove), typeof(Animator));
+        seagull.AddComponent<SeaGullflyMoveAi>().pathManages = new SWS.PathManager[2];
     }
 
     private static GameObject AddCamera(string name, string tag)

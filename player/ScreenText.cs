@@ -55,6 +55,7 @@ public static class ScreenText
                 }
             }
         }
+        sb.Append(MapText.Describe());
         sb.Append(BoardText.Describe());
         return sb.ToString();
     }
