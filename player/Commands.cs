@@ -1,4 +1,4 @@
-// The player example: the commands it reads (wait, click, press, drag, key, screen, option, quit).
+// The player example: the commands it reads (wait, click, press, drag, pinch, key, screen, option, quit).
 using System;
 using System.Globalization;
 using System.Reflection;
@@ -37,6 +37,9 @@ public static class Commands
                 return true;
             case "drag":
                 Drag(new Vector3(Number(w[1]), Number(w[2]), 0f), new Vector3(Number(w[3]), Number(w[4]), 0f));
+                return true;
+            case "pinch":
+                Pinch(Number(w[1]));
                 return true;
             case "key":
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
@@ -100,6 +103,17 @@ public static class Commands
         {
             Console.WriteLine("! nothing to drag at " + world.x + "," + world.y);
         }
+        PlayerLoop.Frame();
+    }
+
+    // Two fingers at the middle of the screen, 200 pixels apart, move apart to the distance times
+    // the factor (below 1: together) in one frame.
+    private static void Pinch(float factor)
+    {
+        Vector2 middle = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        Vector2 move = new Vector2(100f * (factor - 1f), 0f);
+        Input.SetTouches(new Touch { position = middle - new Vector2(100f, 0f) - move, deltaPosition = Vector2.zero - move },
+                         new Touch { position = middle + new Vector2(100f, 0f) + move, deltaPosition = move });
         PlayerLoop.Frame();
     }
 

@@ -4,9 +4,9 @@ using ClientCore.Event;
 
 /// <summary>
 /// The map scene's camera (tagged "SceneCamera"). While operable, a drag that reaches it pans the
-/// view and sends DragStartEvent when it begins. FollowTarget glides to a transform at the given
-/// speed (world units per second) through MapCameraViewPointInfo, then keeps it centred until
-/// released with a null target.
+/// view and sends DragStartEvent when it begins; a pinch zooms it and sends ScaleStartEvent.
+/// FollowTarget glides to a transform at the given speed (world units per second) through
+/// MapCameraViewPointInfo, then keeps it centred until released with a null target.
 /// </summary>
 [RequireComponent(typeof(Camera))]
 public class MapCamera : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
@@ -19,6 +19,7 @@ public class MapCamera : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     private Camera _camera;
     private bool _operable = true;
     private bool _dragging;
+    private bool _scaling;
 
     private Transform _followTarget;
     private float _followSpeed;
@@ -151,6 +152,33 @@ public class MapCamera : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
             return transform.parent.InverseTransformPoint(world);
         }
         return world;
+    }
+
+    /// <summary>
+    /// Two fingers pinch the view: the size follows the change of the distance between them, and
+    /// ScaleStartEvent is sent when a pinch begins.
+    /// </summary>
+    void Update()
+    {
+        if (!_operable || Input.touchCount != 2)
+        {
+            _scaling = false;
+            return;
+        }
+        Touch a = Input.GetTouch(0);
+        Touch b = Input.GetTouch(1);
+        float now = (a.position - b.position).magnitude;
+        float before = (a.position - a.deltaPosition - (b.position - b.deltaPosition)).magnitude;
+        if (!_scaling)
+        {
+            _scaling = true;
+            FollowTarget(null);
+            MessageDispatcher.SendMessage(ScaleStartEvent, this);
+        }
+        if (now > 0f && before > 0f)
+        {
+            orthographicSize = orthographicSize * before / now;
+        }
     }
 
     public void OnBeginDrag(PointerEventData eventData)

@@ -176,11 +176,37 @@ namespace UnityEngine
             s_ButtonsDown.Add(button);
         }
 
+        private static Touch[] s_Touches = new Touch[0];
+
+        public static int touchCount
+        {
+            get { return s_Touches.Length; }
+        }
+
+        public static Touch GetTouch(int index)
+        {
+            return s_Touches[index];
+        }
+
+        // Not Unity's: the fingers on the screen for one frame, set by the player.
+        public static void SetTouches(params Touch[] touches)
+        {
+            s_Touches = touches;
+        }
+
         internal static void EndFrame()
         {
             s_KeysDown.Clear();
             s_ButtonsDown.Clear();
+            s_Touches = new Touch[0];
         }
+    }
+
+    public struct Touch
+    {
+        public Vector2 position { get; set; }
+        // The finger's move since the last frame, in pixels.
+        public Vector2 deltaPosition { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

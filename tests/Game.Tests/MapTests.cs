@@ -43,22 +43,35 @@ namespace Game.Tests
             PlayerLoop.Frame();
         }
 
+        // Two fingers 200 pixels apart spread to 400.
+        private static void PinchOut()
+        {
+            Input.SetTouches(new Touch { position = new Vector2(800f, 540f), deltaPosition = new Vector2(-100f, 0f) },
+                             new Touch { position = new Vector2(1200f, 540f), deltaPosition = new Vector2(100f, 0f) });
+            PlayerLoop.Frame();
+        }
+
         [Fact]
-        public void ADragOnTheMapMovesTheCameraOnlyWhileNoWindowIsOpen()
+        public void ADragOrPinchOnTheMapMovesOrZoomsTheCameraOnlyWhileNoWindowIsOpen()
         {
             ToTheMap();
-            Transform camera = MapCamera.current.transform;
+            MapCamera map = MapCamera.current;
+            Transform camera = map.transform;
             Vector3 start = camera.position;
             DragMap(0f, 0f, 2f, 1f);
             Assert.Equal(start.x - 2f, camera.position.x, 3);
             Assert.Equal(start.y - 1f, camera.position.y, 3);
             Assert.Equal(start.z, camera.position.z);
+            PinchOut();
+            Assert.Equal(2.5f, map.orthographicSize, 3);
 
             Click("MainPanel/Level/Start");
             RunUntilVisible("StartLevel", 2f);
             Vector3 held = camera.position;
             DragMap(0f, 0f, 2f, 1f);
+            PinchOut();
             Assert.Equal(held, camera.position);
+            Assert.Equal(2.5f, map.orthographicSize, 3);
         }
 
         [Fact]
@@ -80,7 +93,12 @@ namespace Game.Tests
         [Fact]
         public void TheMoversRunTheirPathsAndActAtTheirEnds()
         {
+            GameRecord.User.progressPlot = 13;
+            TSingleton<GameRecord>.Singleton.SaveUser(true);
             ToTheMap();
+            MapObject sitter = MapObjectManager.instance.GetMapObject(11);
+            Assert.Equal(3, sitter.GetComponent<Animator>().GetInteger("ConneryInt"));
+            Assert.Equal(new Vector3(-43.62f, 0f, 0.93f), sitter.transform.position);
             Animator butterfly = GameObject.Find("/Butterfly").GetComponent<Animator>();
             Animator seagull = GameObject.Find("/SeaGull").GetComponent<Animator>();
             // From the start of a flight: the movers start together, five seconds after the map.
