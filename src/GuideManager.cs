@@ -23,6 +23,7 @@ public class GuideManager
     public void CompleteGuide(int guideId)
     {
         PlayerData.instance.GuideId = 0;
+        PlayerPrefs.SetInt("Guide" + guideId, 1);
 
         if (guideId == 30)
         {//取消的闪烁效果

@@ -352,6 +352,11 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
                     PlayerData.instance.GuideId = 22;
                 }
 
+                // A finished step is not started again: the guide waits for the next level's.
+                if (GuideManager.instance.IsCompleteGuide(PlayerData.instance.GuideId))
+                {
+                    PlayerData.instance.GuideId = 0;
+                }
                 Table<TableNewbieGuide> NewbieGuideTable = TSingleton<TableDB>.Singleton.NewbieGuideTable;
                 if (NewbieGuideTable.ContainsRow(PlayerData.instance.GuideId))
                 {

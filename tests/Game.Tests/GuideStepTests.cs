@@ -1,0 +1,142 @@
+using System;
+using ClientCore;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+using static Game.Tests.TestGame;
+
+namespace Game.Tests
+{
+    // The guides the map starts by the player's level after level 1: window steps on the map and
+    // in StartLevel, the hammer's window step in GamePanel and its board tap step.
+    public class GuideStepTests : IDisposable
+    {
+        private const string Guide = "[GlobalUI_Root]/GlobalCanavs/Guide/NewbieGuide/";
+
+        public void Dispose()
+        {
+            if (GuideManager.instance.curGuideCfg != null)
+            {
+                GuideManager.instance.CompleteGuide(GuideManager.instance.curGuideCfg.m_ID);
+                NewbieGuideControl.instance.Hide();
+            }
+            PlayerData.instance.IsFinishGuide = true;
+        }
+
+        // A saved user at the level whose guide has not started.
+        private static void GuideUser(int level, int guideId)
+        {
+            NewUser("GuideStepTests", level);
+            GameRecord.User.GuideID = guideId;
+            GameRecord.User.IsFinishGuide = 0;
+            GameRecord.User.itemZhaDanCount = 1;
+            TSingleton<GameRecord>.Singleton.SaveUser(true);
+        }
+
+        private static void ToTheMap()
+        {
+            TestGame.Launch();
+            PlayerLoop.Run(5f);
+            Click("BeginGame/BeginButton");
+            RunUntilVisible("MainPanel", 15f);
+        }
+
+        private static string GuideText()
+        {
+            return GameObject.Find(Guide + "Dialog/Text").GetComponent<Text>().text;
+        }
+
+        private static void ClickGuided(string name)
+        {
+            GameObject target = GameObject.Find(Guide + name);
+            Assert.NotNull(target);
+            Assert.True(PointerInput.Click(target));
+            PlayerLoop.Frame();
+        }
+
+        [Fact]
+        public void TheMapsTipsStepGoesOnWithATapAndTheShopStepEndsWithTheShop()
+        {
+            GuideUser(3, 13);
+            ToTheMap();
+            RunUntilVisible("NewbieGuide", 2f);
+            Assert.Equal(TSingleton<TableDB>.Singleton.NewbieGuideTable[13].m_GuideContent, GuideText());
+            Assert.NotNull(GameObject.Find(Guide + "Gold"));
+
+            ClickGuided("TapBtn");
+            Assert.Equal(14, GuideManager.instance.curGuideCfg.m_ID);
+            Assert.NotNull(GameObject.Find(Popup + "MainPanel/Gold"));
+            Assert.Equal(TSingleton<TableDB>.Singleton.NewbieGuideTable[14].m_GuideContent, GuideText());
+
+            ClickGuided("ChickGold");
+            RunUntilVisible("Shop", 2f);
+            Assert.False(Visible("NewbieGuide"));
+            Assert.Null(GuideManager.instance.curGuideCfg);
+            Assert.Equal(0, PlayerData.instance.GuideId);
+            Assert.NotNull(MainPanelControl.instance.transform.Find("ChickGold"));
+        }
+
+        [Fact]
+        public void TheHammersBoardStepTakesOnlyTheGuidedTap()
+        {
+            GuideUser(4, 0);
+            ToTheMap();
+            Assert.Equal(22, GuideManager.instance.curGuideCfg.m_ID);
+            Assert.False(Visible("NewbieGuide"));
+            Click("MainPanel/Level/Start");
+            RunUntilVisible("StartLevel", 2f);
+            Click("StartLevel/Start");
+            RunUntilVisible("NewbieGuide", 20f);
+            GridManager manager = GridManager.Instance();
+            for (int i = 0; i < 20 && manager.touchLock; i++)
+            {
+                PlayerLoop.Run(0.5f);
+            }
+
+            ClickGuided("Item0");
+            Assert.Equal(23, GuideManager.instance.curGuideCfg.m_ID);
+            Assert.True(manager.itemLock);
+            Assert.Equal(17, manager.m_grids[5, 4].getHighestPiece().spriteRender.sortingOrder);
+
+            BasePiece other = manager.m_grids[3, 2].middlePiece;
+            Assert.True(PointerInput.Click(other.getGameObject()));
+            PlayerLoop.Run(1f);
+            Assert.Same(other, manager.m_grids[3, 2].middlePiece);
+            Assert.Equal(23, GuideManager.instance.curGuideCfg.m_ID);
+
+            BasePiece guided = manager.m_grids[5, 4].middlePiece;
+            Assert.True(PointerInput.Click(guided.getGameObject()));
+            PlayerLoop.Frame();
+            Assert.Null(GuideManager.instance.curGuideCfg);
+            Assert.False(Visible("NewbieGuide"));
+            PlayerLoop.Run(1f);
+            RunUntilStill(manager);
+            Assert.NotSame(guided, manager.m_grids[5, 4].middlePiece);
+        }
+
+        [Fact]
+        public void AFinishedGuideIsNotShownAgainAfterAReload()
+        {
+            GuideUser(3, 0);
+            ToTheMap();
+            RunUntilVisible("StartLevel", 2f);
+            RunUntilVisible("NewbieGuide", 2f);
+            Assert.Equal(TSingleton<TableDB>.Singleton.NewbieGuideTable[20].m_GuideContent, GuideText());
+
+            ClickGuided("Item0");
+            Assert.False(Visible("NewbieGuide"));
+            Assert.Equal(0, PlayerData.instance.GuideId);
+            Assert.NotNull(GameObject.Find(Popup + "StartLevel/Items/Item0"));
+            TSingleton<GameRecord>.Singleton.SaveUser(true);
+
+            TSingleton<GameRecord>.Singleton.LoadUser();
+            ToTheMap();
+            PlayerLoop.Run(2f);
+            Assert.False(Visible("StartLevel"));
+            Assert.False(Visible("NewbieGuide"));
+            Assert.Equal(0, PlayerData.instance.GuideId);
+        }
+    }
+}
