@@ -99,11 +99,10 @@ public class WGiftBox : BaseWindow
             GameRecord.User.itemZhaDanCount += table.m_ZhaDanAward;
             GameRecord.User.itemCaihongCount += table.m_CaiHongAward;
             GameRecord.User.itemZhaYaoCount += table.m_ZhaYaoAward;
-            // Saved before the gift flags are cleared and the entry button is hidden.
-            TSingleton<GameRecord>.Singleton.SaveUser(true);
             PlayerData.instance.IsFirstGiftBox = false;
             PlayerData.instance.IsSecondGiftBox = false;
             PlayerData.instance.IsThirdGiftBox = false;
+            TSingleton<GameRecord>.Singleton.SaveUser(true);
             MainPanelControl.instance.openFree.gameObject.SetActive(false);
             AndroidTools.instance.TakeSuperGift(System.DateTime.Now.Hour);
             Close();

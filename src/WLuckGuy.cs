@@ -212,8 +212,8 @@ public class WLuckGuy : BaseWindow
 
         // Saved right after crediting, so the reward is kept even if the fly animation never
         // plays.
-        ClientCore.TSingleton<ClientCore.GameRecord>.Singleton.SaveUser();
         PlayerData.instance.NewLuckly = 2;
+        ClientCore.TSingleton<ClientCore.GameRecord>.Singleton.SaveUser();
         infoItemId = luckyInfo.itemId;
     }
 

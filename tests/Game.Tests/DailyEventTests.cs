@@ -108,20 +108,20 @@ namespace Game.Tests
             Assert.Equal("600", MainPanelControl.instance.GoldCount.text);
 
             SetClock(0, 15);
-            ToTheMap();
+            Restart();
             PlayerLoop.Run(3f);
             Assert.False(Visible("DailyLogin"));
             Assert.Equal(2, GameRecord.User.OnDay);
 
             SetClock(1, 9);
-            ToTheMap();
+            Restart();
             ClaimDailyReward();
             Assert.Equal(1, GameRecord.User.itemZhaDanCount);
             Assert.Equal(3, GameRecord.User.OnDay);
 
             // A day left out starts the run again from its first day.
             SetClock(2, 9);
-            ToTheMap();
+            Restart();
             ClaimDailyReward();
             Assert.Equal(700, GameRecord.User.silver);
             Assert.Equal(2, GameRecord.User.OnDay);
@@ -161,7 +161,7 @@ namespace Game.Tests
             Assert.False(MainPanelControl.instance.openLuckButton.gameObject.activeSelf);
 
             SetClock(0, 15);
-            ToTheMap();
+            Restart();
             Assert.False(MainPanelControl.instance.openLuckButton.gameObject.activeSelf);
         }
 
@@ -181,15 +181,28 @@ namespace Game.Tests
             Assert.False(MainPanelControl.instance.openFree.gameObject.activeSelf);
 
             SetClock(0, 11);
-            ToTheMap();
+            Restart();
             PlayerLoop.Run(2f);
             Assert.False(Visible("GiftBox"));
             Assert.False(MainPanelControl.instance.openFree.gameObject.activeSelf);
 
+            // The next part of the day brings another, here taken through the map's button.
             SetClock(0, 13);
-            ToTheMap();
+            Restart();
             RunUntilVisible("GiftBox", 3f);
-            Assert.True(MainPanelControl.instance.openFree.gameObject.activeSelf);
+            Click("GiftBox/Close");
+            PlayerLoop.Run(0.5f);
+            Click("MainPanel/Free");
+            RunUntilVisible("GiftBox", 1f);
+            Click("GiftBox/Free");
+            PlayerLoop.Run(0.5f);
+            Assert.Equal(600, GameRecord.User.silver);
+
+            SetClock(0, 14);
+            Restart();
+            PlayerLoop.Run(2f);
+            Assert.False(Visible("GiftBox"));
+            Assert.False(MainPanelControl.instance.openFree.gameObject.activeSelf);
         }
     }
 }
