@@ -76,10 +76,8 @@ namespace Game.Tests
             RunUntilVisible("DailyLogin", 2f);
             Assert.False(Visible("GiftBox"));
 
-            Click("DailyLogin/Content/Get");
-            PlayerLoop.Run(1.5f);
-            Click("DailyLogin/Reward");
-            RunUntilVisible("ActiveHint", 3f);
+            ClaimDailyReward();
+            RunUntilVisible("ActiveHint", 1f);
             Assert.Equal("GOURMET\r\nFESTIVAL", ((WActiveHint)TSingleton<UIManager>.Singleton.GetWindow("ActiveHint")).TitleText.text);
 
             Click("ActiveHint/Close");
