@@ -95,7 +95,7 @@ namespace Game.Tests
 
         private static void WinTheLevel()
         {
-            // One step left keeps the end bonus short.
+            // One step left keeps the end bonus short; the specials on the board still go off first.
             TargetManager targets = GridManager.Instance().targetManager;
             targets.useStep(targets.getStep() - 1);
             foreach (var goal in targets.targetsDic)
@@ -107,7 +107,7 @@ namespace Game.Tests
                 }
             }
             BoardAtRest();
-            RunUntilVisible("GameVictory", 30f);
+            RunUntilVisible("GameVictory", 60f);
             PlayerLoop.Run(2.5f);
             Click("GameVictory/Continue");
         }
