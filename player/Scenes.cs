@@ -1,6 +1,7 @@
-// The player example: what each scene holds of the objects the game's code finds by name or tag.
+// The player example: what each scene holds of the objects the game's code finds by name, tag or id.
 // There are no scene files; each loaded scene is filled here.
 using System;
+using System.Collections.Generic;
 using ClientCore;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -69,7 +70,7 @@ public static class Scenes
     private static void AddMapObjects()
     {
         TableDB tables = TSingleton<TableDB>.Singleton;
-        System.Collections.Generic.List<int> places = new System.Collections.Generic.List<int>();
+        List<int> places = new List<int>();
         for (int i = 0; i < tables.ItemsTable.RowCount(); i++)
         {
             places.AddRange(tables.ItemsTable.GetRowByIndex(i).m_UnlockContent);
