@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using ClientCore;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -114,6 +115,32 @@ namespace Game.Tests
             PlayerLoop.Run(1f);
             RunUntilStill(manager);
             Assert.NotSame(guided, manager.m_grids[5, 4].middlePiece);
+        }
+
+        // Level 20 holds chess and clouds besides its conveyor.
+        [Fact]
+        public void TheConveyorsSwapStepLiftsTheConveyorsUntilTheGuidedSwap()
+        {
+            GuideUser(20, 0);
+            ToTheMap();
+            Click("MainPanel/Level/Start");
+            RunUntilVisible("StartLevel", 2f);
+            Click("StartLevel/Start");
+            RunUntilVisible("NewbieGuide", 20f);
+            GridManager manager = GridManager.Instance();
+            for (int i = 0; i < 20 && manager.touchLock; i++)
+            {
+                PlayerLoop.Run(0.5f);
+            }
+            Assert.Equal(30, GuideManager.instance.curGuideCfg.m_ID);
+            SpriteRenderer conveyor = manager.createManager._dicConveyor.Values.First();
+            Assert.Equal(16, conveyor.sortingOrder);
+
+            Drag(4, 1, 1, 0);
+
+            Assert.Null(GuideManager.instance.curGuideCfg);
+            Assert.Equal(5, conveyor.sortingOrder);
+            RunUntilStill(manager);
         }
 
         [Fact]

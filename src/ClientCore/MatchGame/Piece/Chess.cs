@@ -16,6 +16,7 @@ namespace ClientCore.MatchGame.Piece
 
             setType(111);
             m_piece = TSingleton<PrefabPoolManager>.Singleton.SpawnObject("chess", PREFAB_TYPE.PIECE, 1);
+            _spriteRender = m_piece.GetComponent<SpriteRenderer>();
             setPosition(x, y);
 
             id = 111;
