@@ -352,9 +352,14 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
                     PlayerData.instance.GuideId = 22;
                 }
 
-                // A finished step is not started again: the guide waits for the next level's.
+                // A finished step is not started again: the guide waits for the next level's, and a
+                // step left unfinished after it (23 after 22) ends with it.
                 if (GuideManager.instance.IsCompleteGuide(PlayerData.instance.GuideId))
                 {
+                    if (GuideManager.instance.curGuideCfg != null)
+                    {
+                        GuideManager.instance.CompleteGuide(GuideManager.instance.curGuideCfg.m_ID);
+                    }
                     PlayerData.instance.GuideId = 0;
                 }
                 Table<TableNewbieGuide> NewbieGuideTable = TSingleton<TableDB>.Singleton.NewbieGuideTable;

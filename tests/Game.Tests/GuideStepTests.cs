@@ -117,6 +117,33 @@ namespace Game.Tests
             Assert.NotSame(guided, manager.m_grids[5, 4].middlePiece);
         }
 
+        // Back on the map, the hammer's tap step returns to step 22, which is finished: the guide
+        // ends and the next level plays without it.
+        [Fact]
+        public void LeavingTheLevelDuringTheTapStepEndsTheGuide()
+        {
+            GuideUser(4, 0);
+            ToTheMap();
+            Click("MainPanel/Level/Start");
+            RunUntilVisible("StartLevel", 2f);
+            Click("StartLevel/Start");
+            RunUntilVisible("NewbieGuide", 20f);
+            GridManager manager = GridManager.Instance();
+            for (int i = 0; i < 20 && manager.touchLock; i++)
+            {
+                PlayerLoop.Run(0.5f);
+            }
+            ClickGuided("Item0");
+            Assert.Equal(23, PlayerData.instance.GuideId);
+            TSingleton<GameRecord>.Singleton.SaveUser(true);
+
+            ToTheMap();
+
+            Assert.Null(GuideManager.instance.curGuideCfg);
+            Assert.Equal(0, PlayerData.instance.GuideId);
+            Assert.Null(manager.clickDeleaget);
+        }
+
         // Level 20 holds chess and clouds besides its conveyor.
         [Fact]
         public void TheConveyorsSwapStepLiftsTheConveyorsUntilTheGuidedSwap()
