@@ -34,7 +34,7 @@ public static class Program
         Scenes.Launcher = launcher;
         GameServer.Server server = StartServer();
         SceneManager.sceneLoaded += (scene, mode) => Scenes.Fill(scene.name);
-        SceneManager.LoadScene(Scenes.First);
+        SceneManager.LoadScene(Scenes.FirstScene);
         PlayerLoop.Frame();
         TextReader input = script == null ? Console.In : new StreamReader(script);
         string line;

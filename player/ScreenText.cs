@@ -55,6 +55,15 @@ public static class ScreenText
                 }
             }
         }
+        foreach (ChooseLevel chooser in Object.FindObjectsOfType<ChooseLevel>())
+        {
+            sb.Append("[levels]");
+            for (int i = 0; i < chooser.content.childCount; i++)
+            {
+                sb.Append(" " + chooser.content.GetChild(i).Find("Text").GetComponent<Text>().text);
+            }
+            sb.AppendLine();
+        }
         sb.Append(BoardText.Describe());
         return sb.ToString();
     }

@@ -182,7 +182,6 @@ public class ClientApp : MonoBehaviour
 				m_bInitedBeforeDownload = true;
 				ToolsFunctions.Log("ClientApp::Update::InitBeforeDownload start");
 				InitBeforeDownload();
-				ShowBeginPanel();
 				ToolsFunctions.Log("ClientApp::Update::InitBeforeDownload end");
 			}
 
@@ -197,6 +196,7 @@ public class ClientApp : MonoBehaviour
 			{
 				m_bInitedAfterDownload = true;
 				InitAfterDownload();
+				ShowBeginPanel();
 				// Returns after creation, so the first MainLoop call runs on the next frame.
 				return;
 			}
