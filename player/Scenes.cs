@@ -32,7 +32,7 @@ public static class Scenes
             Type launcher = Type.GetType(name + ", Game");
             if (launcher == null)
             {
-                throw new ArgumentException("No launcher " + Launcher);
+                throw new ArgumentException("No launcher " + name);
             }
             GameObject launcherObject = new GameObject(name, launcher);
             // The launcher keeps itself across scenes; its child SoundManager holds the two sources.
