@@ -69,6 +69,15 @@ public static class ScreenText
                 + "; sounds " + (PlayerData.instance.isSoundOpen ? "on" : "off") + (sound.sound.isPlaying ? ", one playing" : ""));
         }
         sb.Append(MapText.Describe());
+        foreach (ChooseLevel chooser in Object.FindObjectsOfType<ChooseLevel>())
+        {
+            sb.Append("[levels]");
+            for (int i = 0; i < chooser.content.childCount; i++)
+            {
+                sb.Append(" " + chooser.content.GetChild(i).Find("Text").GetComponent<Text>().text);
+            }
+            sb.AppendLine();
+        }
         sb.Append(BoardText.Describe());
         return sb.ToString();
     }
