@@ -6,9 +6,9 @@ using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
-    // The story points 10-13 played as the Drama window's task plays them: the point becomes the
-    // story's progress and the map loads its people and plays its cutscene, whose events fire at
-    // their times.
+    // The story points 7-10 (cutscenes Story_10 to Story_13) played as the Drama window's task
+    // plays them: the point becomes the story's progress and the map loads its people and plays
+    // its cutscene, whose events fire at their times.
     public class CutsceneEventTests
     {
         public CutsceneEventTests()
@@ -43,7 +43,7 @@ namespace Game.Tests
         [Fact]
         public void TheFilmFollowsItsPersonWithTheCameraAndGivesTheMapBack()
         {
-            PlayStory(10);
+            PlayStory(7);
             Assert.True(Visible("BlackBar"));
             Assert.False(Visible("MainPanel"));
             Assert.True(TSingleton<GoodsManager>.Singleton.isPlayFilm);
@@ -57,6 +57,11 @@ namespace Game.Tests
             Assert.False(Visible("BlackBar"));
             Assert.True(Visible("MainPanel"));
             Assert.False(TSingleton<GoodsManager>.Singleton.isPlayFilm);
+            // The film reopens Drama, which holds the map until it is closed.
+            Assert.True(Visible("Drama"));
+            Assert.False(MapCamera.current.operable);
+            Click("Drama/Close");
+            PlayerLoop.Run(1f);
             Assert.True(MapCamera.current.operable);
             // Released: the camera stays where the film left it.
             AssertAt(8f, 3f, camera.position);
@@ -65,7 +70,7 @@ namespace Game.Tests
         [Fact]
         public void ThePeopleOfTheFilmAppearMoveAlongTheirPathAndLeave()
         {
-            PlayStory(10);
+            PlayStory(7);
             MapObject waiter = OnMap(16);
             Assert.NotNull(waiter);
             MapObject cook = OnMap(17);
@@ -100,7 +105,7 @@ namespace Game.Tests
         [Fact]
         public void TheFilmMovesTheCloudAwayAndChangesAndRemovesTheMapItems()
         {
-            PlayStory(11);
+            PlayStory(8);
             MapObject cloud = OnMap(201);
             Transform spot = OnMap(150).transform.parent;
             PlayerLoop.Run(1.5f);
@@ -123,7 +128,7 @@ namespace Game.Tests
         [Fact]
         public void TheFilmLoadsAndRemovesItsFoodAndUnlocksTheDish()
         {
-            PlayStory(12);
+            PlayStory(9);
             PlayerLoop.Run(0.5f);
             MapObject food = OnMap(10020);
             Assert.NotNull(food);
@@ -142,7 +147,7 @@ namespace Game.Tests
         [Fact]
         public void TheFilmFadesOutAndInAndEndsInTheLevelStart()
         {
-            PlayStory(13);
+            PlayStory(10);
             PlayerLoop.Run(1.5f);
             GameObject black = GameObject.Find("[GlobalUI_Root]/GlobalCanavs/UIBlackScreen");
             Assert.True(black.activeSelf);

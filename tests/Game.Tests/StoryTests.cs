@@ -151,10 +151,10 @@ namespace Game.Tests
             Assert.Equal(new[] { 3, 4 }, GameRecord.User.currentPoint);
         }
 
-        // The point before the end marks the story finished: the tasks give way to the wait, and
-        // the chapter's reward is paid when the gift is tapped.
+        // The chapter's last paid point fills its progress, and the chapter's reward is paid when
+        // the gift is tapped; the story goes on with the chapter's closing point.
         [Fact]
-        public void LastPointEndsTheContentAndPaysTheChapterReward()
+        public void ChaptersLastPointPaysTheChapterRewardAndTheStoryGoesOn()
         {
             ToTheMap(new[] { 1, 2, 3, 4 }, new[] { 5 }, 3);
             int silver = GameRecord.User.silver;
@@ -163,9 +163,9 @@ namespace Game.Tests
             EndDialog();
             RunUntilVisible("Drama", 3f);
             PlayerLoop.Run(4f);
-            Assert.True(PlayerData.instance.IsFinishDrama);
-            Assert.True(Active("Drama", "Tasks/OverWait"));
-            Assert.False(Active("Drama", "Tasks/Task0"));
+            Assert.False(PlayerData.instance.IsFinishDrama);
+            Assert.False(Active("Drama", "Tasks/OverWait"));
+            Assert.Equal("Closing Time", TextAt("Drama/Tasks/Task0/Title"));
             Assert.Equal("100%", TextAt("Drama/Progress/Text"));
 
             TableDailyReward reward = TSingleton<TableDB>.Singleton.DailyRewardTable[1];
@@ -174,6 +174,25 @@ namespace Game.Tests
             PlayerLoop.Run(2f);
             Assert.Equal(silver + reward.m_GoldAward, GameRecord.User.silver);
             Assert.Equal(hammers + reward.m_ChuiZiAward, GameRecord.User.itemChuiziCount);
+        }
+
+        // The point before the end marks the story finished: the tasks give way to the wait, with
+        // the last chapter full.
+        [Fact]
+        public void LastPointEndsTheContent()
+        {
+            ToTheMap(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9 }, new[] { 10 }, 1);
+            OpenDrama();
+            Click("Drama/Tasks/Task0/DoIt");
+            // Its film ends in the level start.
+            RunUntilVisible("StartLevel", 8f);
+            Assert.True(PlayerData.instance.IsFinishDrama);
+            Click("StartLevel/Close");
+            PlayerLoop.Run(1f);
+            OpenDrama();
+            Assert.True(Active("Drama", "Tasks/OverWait"));
+            Assert.False(Active("Drama", "Tasks/Task0"));
+            Assert.Equal("100%", TextAt("Drama/Progress/Text"));
         }
 
         [Fact]
