@@ -484,6 +484,7 @@ public class WDrama : BaseWindow
         yield return new WaitForSeconds(0.33f);
         // The window is destroyed only after the 0.33 s close animation has had time to play.
         this.OnDestroy();
+        MainPanelControl.instance.DesActiveHit();
     }
 
     private void intiParams()
