@@ -85,6 +85,7 @@ public class GuideManager
         if (curGuideCfg != null)
         {
             UIManager.instance.ShowWindow("NewbieGuide", new object[] { curGuideCfg },UILayer.Guide);
+            UIManager.instance.OnDateChange("NewbieGuide");
             NewbieGuideControl.instance.SetDeleaget();
             if (curGuideCfg.m_GuideType == 2)
             {

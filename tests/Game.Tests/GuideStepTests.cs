@@ -10,8 +10,8 @@ using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
-    // The guides the map starts by the player's level after level 1: window steps on the map and
-    // in StartLevel, the hammer's window step in GamePanel and its board tap step.
+    // The guides the map starts by the player's level after level 1: window steps on the map, in
+    // Drama and in StartLevel, the hammer's window step in GamePanel and its board tap step.
     public class GuideStepTests : IDisposable
     {
         private const string Guide = "[GlobalUI_Root]/GlobalCanavs/Guide/NewbieGuide/";
@@ -57,26 +57,51 @@ namespace Game.Tests
             PlayerLoop.Frame();
         }
 
+        // Level 2's guide: the Drama window shows the story task's step; its button ends it and
+        // hands on to the map's tips.
         [Fact]
-        public void TheMapsTipsStepGoesOnWithATapAndTheShopStepEndsWithTheShop()
+        public void TheDramaStepEndsWithTheStoryTaskAndHandsOnToTheTips()
         {
-            GuideUser(3, 13);
+            GuideUser(2, 0);
+            GameRecord.User.linePower = 5;
+            ToTheMap();
+            Assert.Equal(8, GuideManager.instance.curGuideCfg.m_ID);
+            Assert.False(Visible("NewbieGuide"));
+
+            Click("MainPanel/Drama");
+            RunUntilVisible("NewbieGuide", 2f);
+            Assert.Equal(TSingleton<TableDB>.Singleton.NewbieGuideTable[8].m_GuideContent, GuideText());
+            ClickGuided("DoIt");
+            Assert.False(Visible("NewbieGuide"));
+            Assert.Equal(13, GuideManager.instance.curGuideCfg.m_ID);
+            Assert.NotNull(GameObject.Find(Popup + "Drama/Tasks/Task0/DoIt"));
+        }
+
+        // Step 13 shows the tips and no tap to go on: the guided + button ends it, and the window it
+        // opens shows step 14.
+        [Fact]
+        public void TheMapsTipsStepWaitsForTheGuidedButton()
+        {
+            GuideUser(2, 13);
             ToTheMap();
             RunUntilVisible("NewbieGuide", 2f);
             Assert.Equal(TSingleton<TableDB>.Singleton.NewbieGuideTable[13].m_GuideContent, GuideText());
-            Assert.NotNull(GameObject.Find(Guide + "Gold"));
+            Assert.NotNull(GameObject.Find(Guide + "Tips"));
+            Assert.Null(GameObject.Find(Guide + "TapBtn"));
 
-            ClickGuided("TapBtn");
+            ClickGuided("Gold/Add");
+            Assert.False(Visible("NewbieGuide"));
             Assert.Equal(14, GuideManager.instance.curGuideCfg.m_ID);
-            Assert.NotNull(GameObject.Find(Popup + "MainPanel/Gold"));
+            Assert.NotNull(GameObject.Find(Popup + "MainPanel/Gold/Add"));
+            RunUntilVisible("ClickGold", 2f);
+            RunUntilVisible("NewbieGuide", 3f);
             Assert.Equal(TSingleton<TableDB>.Singleton.NewbieGuideTable[14].m_GuideContent, GuideText());
 
-            ClickGuided("ChickGold");
-            RunUntilVisible("Shop", 2f);
+            ClickGuided("Play");
             Assert.False(Visible("NewbieGuide"));
             Assert.Null(GuideManager.instance.curGuideCfg);
             Assert.Equal(0, PlayerData.instance.GuideId);
-            Assert.NotNull(MainPanelControl.instance.transform.Find("ChickGold"));
+            RunUntilVisible("StartLevel", 2f);
         }
 
         [Fact]
