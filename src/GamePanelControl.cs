@@ -146,7 +146,7 @@ public class GamePanelControl : BaseWindow, DataDirtyInterface
 
     void CheckGuide()
     {
-        if (GuideManager.instance.curGuideCfg != null) {
+        if (GuideManager.instance.curGuideCfg != null && GuideManager.instance.curGuideCfg.m_Scene == (int)TSingleton<ClientCore.Scene>.Singleton.SceneType) {
             GuideManager.instance.ShowGuide ();
         }
     }

@@ -42,14 +42,14 @@ namespace ClientCore {
             GridManager.Instance().createManager = this;
 
             // The guide is hidden and the mask shown by default; CreateBoard reverses this only
-            // when a guide config is present.
+            // when the current guide step belongs to the level.
             guide.gameObject.SetActive(false);
             mask.gameObject.SetActive(true);
         }
 
         public void CreateBoard()
         {
-            if (GuideManager.instance.curGuideCfg != null)
+            if (GuideManager.instance.curGuideCfg != null && GuideManager.instance.curGuideCfg.m_Scene == (int)TSingleton<ClientCore.Scene>.Singleton.SceneType)
             {
                 guide.gameObject.SetActive(true);
                 mask.gameObject.SetActive(false);

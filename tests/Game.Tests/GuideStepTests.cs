@@ -77,6 +77,31 @@ namespace Game.Tests
             Assert.NotNull(GameObject.Find(Popup + "Drama/Tasks/Task0/DoIt"));
         }
 
+        // The Drama step waits for the Drama window: a level played first shows no guide, and the
+        // Drama window shows the step afterwards.
+        [Fact]
+        public void ALevelPlayedBeforeTheDramaStepLeavesItForTheDramaWindow()
+        {
+            GuideUser(2, 0);
+            ToTheMap();
+            Click("MainPanel/Level/Start");
+            RunUntilVisible("StartLevel", 2f);
+            Click("StartLevel/Start");
+            RunUntilVisible("GamePanel", 20f);
+            GridManager manager = GridManager.Instance();
+            for (int i = 0; i < 20 && manager.touchLock; i++)
+            {
+                PlayerLoop.Run(0.5f);
+            }
+            Assert.False(Visible("NewbieGuide"));
+            Assert.False(manager.createManager.guide.gameObject.activeSelf);
+
+            ToTheMap();
+            Click("MainPanel/Drama");
+            RunUntilVisible("NewbieGuide", 2f);
+            Assert.Equal(TSingleton<TableDB>.Singleton.NewbieGuideTable[8].m_GuideContent, GuideText());
+        }
+
         // Step 13 shows the tips and no tap to go on: the guided + button ends it, and the window it
         // opens shows step 14.
         [Fact]
