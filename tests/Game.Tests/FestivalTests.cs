@@ -87,7 +87,8 @@ namespace Game.Tests
 
         private static void WinTheLevel()
         {
-            // One step left keeps the end bonus short.
+            // One step left keeps the end bonus short; the specials left on the board are still set
+            // off one by one first, up to some 35 s of game time.
             TargetManager targets = GridManager.Instance().targetManager;
             targets.useStep(targets.getStep() - 1);
             foreach (var goal in targets.targetsDic)
@@ -99,7 +100,7 @@ namespace Game.Tests
                 }
             }
             BoardAtRest();
-            RunUntilVisible("GameVictory", 30f);
+            RunUntilVisible("GameVictory", 60f);
             PlayerLoop.Run(2.5f);
             Click("GameVictory/Continue");
         }
