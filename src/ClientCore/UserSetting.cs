@@ -195,6 +195,7 @@ namespace ClientCore
                 this.ThroughCount = 0;
                 this.FoodOverLevel = 0;
                 this.foodTime = string.Empty;
+                this.IsFoodActiveOpen = false;
                 this.LargeMapData = new List<int>();
                 this.HaveBuyID = new List<int>();
                 this.fBRequestId = new List<string>();

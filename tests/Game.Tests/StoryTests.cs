@@ -22,7 +22,6 @@ namespace Game.Tests
             GameRecord.User.linePower = linePower;
             // A new user's record keeps these from the last one.
             PlayerData.instance.IsFinishDrama = false;
-            PlayerData.instance.IsFoodActiveOpen = false;
             PlayerData.instance.playerName = string.Empty;
             TSingleton<GameRecord>.Singleton.SaveUser(true);
             TSingleton<UIManager>.Singleton.DestroyWindows();
