@@ -95,7 +95,8 @@ namespace Game.Tests
 
         private static void WinTheLevel()
         {
-            // One step left keeps the end bonus short; the specials on the board still go off first.
+            // One step left keeps the end bonus short; the specials left on the board are still set
+            // off one by one first, up to some 35 s of game time.
             TargetManager targets = GridManager.Instance().targetManager;
             targets.useStep(targets.getStep() - 1);
             foreach (var goal in targets.targetsDic)
@@ -251,7 +252,9 @@ namespace Game.Tests
             int collected = PlayerData.instance.JuiceHasCollect;
             Assert.True(collected > 9);
             WJuiceFestival juice = (WJuiceFestival)TSingleton<UIManager>.Singleton.GetWindow("JuiceFestival");
-            Assert.Equal(Math.Min(1f, (float)collected / Constants.juice_collect_count), juice.JuiceImage.fillAmount, 1);
+            // The bar grows 0.01 a frame up to the count, so it may stop up to 0.01 past it.
+            float progress = Math.Min(1f, (float)collected / Constants.juice_collect_count);
+            Assert.InRange(juice.JuiceImage.fillAmount, progress - 0.001f, progress + 0.011f);
         }
 
         [Fact]
