@@ -248,6 +248,7 @@ namespace Game.Tests
             // Level 15 starts with two bombs side by side: swapping them crushes the pieces round.
             Drag(4, 4, 1, 0);
             RunUntilStill(GridManager.Instance());
+            PlayerLoop.Run(2f);
 
             int collected = PlayerData.instance.JuiceHasCollect;
             Assert.True(collected > 9);
