@@ -74,25 +74,6 @@ namespace Game.Tests
             PlayerData.instance.ShowActivity = string.Empty;
         }
 
-        private static void StartLevelFromTheMap()
-        {
-            Click("MainPanel/Level/Start");
-            RunUntilVisible("StartLevel", 2f);
-            Click("StartLevel/Start");
-            RunUntilVisible("GamePanel", 15f);
-            GridManager manager = GridManager.Instance();
-            for (int i = 0; i < 20 && manager.touchLock; i++)
-            {
-                PlayerLoop.Run(0.5f);
-            }
-        }
-
-        private static void BoardAtRest()
-        {
-            GridManager.Instance().getMain().GetFSM().ChangeState(MainState_Idle.Instance());
-            PlayerLoop.Frame();
-        }
-
         private static void WinTheLevel()
         {
             // One step left keeps the end bonus short; the specials left on the board are still set

@@ -43,28 +43,6 @@ namespace Game.Tests
             RunUntilVisible("MainPanel", 15f);
         }
 
-        // Opens StartLevel from the map panel and starts the level; returns once the board is
-        // built and GamePanel shows.
-        private static void StartLevelFromTheMap()
-        {
-            Click("MainPanel/Level/Start");
-            RunUntilVisible("StartLevel", 2f);
-            Click("StartLevel/Start");
-            RunUntilVisible("GamePanel", 15f);
-            GridManager manager = GridManager.Instance();
-            for (int i = 0; i < 20 && manager.touchLock; i++)
-            {
-                PlayerLoop.Run(0.5f);
-            }
-        }
-
-        // What the board does when it comes to rest after a move.
-        private static void BoardAtRest()
-        {
-            GridManager.Instance().getMain().GetFSM().ChangeState(MainState_Idle.Instance());
-            PlayerLoop.Frame();
-        }
-
         private static void RunOutOfSteps()
         {
             TargetManager targets = GridManager.Instance().targetManager;

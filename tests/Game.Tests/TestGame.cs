@@ -107,5 +107,27 @@ namespace Game.Tests
             Assert.True(PointerInput.Click(target));
             PlayerLoop.Frame();
         }
+
+        // Opens StartLevel from the map panel and starts the level; returns once the board is
+        // built and GamePanel shows.
+        public static void StartLevelFromTheMap()
+        {
+            Click("MainPanel/Level/Start");
+            RunUntilVisible("StartLevel", 2f);
+            Click("StartLevel/Start");
+            RunUntilVisible("GamePanel", 15f);
+            GridManager manager = GridManager.Instance();
+            for (int i = 0; i < 20 && manager.touchLock; i++)
+            {
+                PlayerLoop.Run(0.5f);
+            }
+        }
+
+        // What the board does when it comes to rest after a move.
+        public static void BoardAtRest()
+        {
+            GridManager.Instance().getMain().GetFSM().ChangeState(MainState_Idle.Instance());
+            PlayerLoop.Frame();
+        }
     }
 }
