@@ -23,6 +23,9 @@ namespace Game.Tests
         public void TheOptionsChangeStaminaLinePowerGuideLevelAndTargets()
         {
             NewUser("DebugOptionTests", 10);
+            // Below the maximum, where a life added is not cut off.
+            GameRecord.User.stamina = 3;
+            TSingleton<GameRecord>.Singleton.SaveUser(true);
             Launch();
             PlayerLoop.Run(5f);
             Click("BeginGame/BeginButton");

@@ -84,15 +84,8 @@ namespace Game.Tests
         {
             GuideUser(2, 0);
             ToTheMap();
-            Click("MainPanel/Level/Start");
-            RunUntilVisible("StartLevel", 2f);
-            Click("StartLevel/Start");
-            RunUntilVisible("GamePanel", 20f);
+            StartLevelFromTheMap();
             GridManager manager = GridManager.Instance();
-            for (int i = 0; i < 20 && manager.touchLock; i++)
-            {
-                PlayerLoop.Run(0.5f);
-            }
             Assert.False(Visible("NewbieGuide"));
             Assert.False(manager.createManager.guide.gameObject.activeSelf);
 
@@ -136,15 +129,9 @@ namespace Game.Tests
             ToTheMap();
             Assert.Equal(22, GuideManager.instance.curGuideCfg.m_ID);
             Assert.False(Visible("NewbieGuide"));
-            Click("MainPanel/Level/Start");
-            RunUntilVisible("StartLevel", 2f);
-            Click("StartLevel/Start");
-            RunUntilVisible("NewbieGuide", 20f);
+            StartLevelFromTheMap();
+            RunUntilVisible("NewbieGuide", 5f);
             GridManager manager = GridManager.Instance();
-            for (int i = 0; i < 20 && manager.touchLock; i++)
-            {
-                PlayerLoop.Run(0.5f);
-            }
 
             ClickGuided("Item0");
             Assert.Equal(23, GuideManager.instance.curGuideCfg.m_ID);
@@ -174,15 +161,9 @@ namespace Game.Tests
         {
             GuideUser(4, 0);
             ToTheMap();
-            Click("MainPanel/Level/Start");
-            RunUntilVisible("StartLevel", 2f);
-            Click("StartLevel/Start");
-            RunUntilVisible("NewbieGuide", 20f);
+            StartLevelFromTheMap();
+            RunUntilVisible("NewbieGuide", 5f);
             GridManager manager = GridManager.Instance();
-            for (int i = 0; i < 20 && manager.touchLock; i++)
-            {
-                PlayerLoop.Run(0.5f);
-            }
             ClickGuided("Item0");
             Assert.Equal(23, PlayerData.instance.GuideId);
             TSingleton<GameRecord>.Singleton.SaveUser(true);
@@ -200,15 +181,9 @@ namespace Game.Tests
         {
             GuideUser(20, 0);
             ToTheMap();
-            Click("MainPanel/Level/Start");
-            RunUntilVisible("StartLevel", 2f);
-            Click("StartLevel/Start");
-            RunUntilVisible("NewbieGuide", 20f);
+            StartLevelFromTheMap();
+            RunUntilVisible("NewbieGuide", 5f);
             GridManager manager = GridManager.Instance();
-            for (int i = 0; i < 20 && manager.touchLock; i++)
-            {
-                PlayerLoop.Run(0.5f);
-            }
             Assert.Equal(30, GuideManager.instance.curGuideCfg.m_ID);
             SpriteRenderer conveyor = manager.createManager._dicConveyor.Values.First();
             Assert.Equal(16, conveyor.sortingOrder);

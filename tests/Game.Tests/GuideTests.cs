@@ -46,15 +46,9 @@ namespace Game.Tests
             RunUntilVisible("MainPanel", 5f);
             Assert.Equal(1, PlayerData.instance.GuideId);
 
-            Click("MainPanel/Level/Start");
-            RunUntilVisible("StartLevel", 2f);
-            Click("StartLevel/Start");
-            RunUntilVisible("NewbieGuide", 20f);
+            StartLevelFromTheMap();
+            RunUntilVisible("NewbieGuide", 5f);
             GridManager manager = GridManager.Instance();
-            for (int i = 0; i < 20 && manager.touchLock; i++)
-            {
-                PlayerLoop.Run(0.5f);
-            }
             Assert.False(manager.touchLock);
             return manager;
         }
