@@ -37,9 +37,9 @@ namespace Game.Tests
             SceneManager.LoadScene(Scenes.Chooser);
             PlayerLoop.Run(1f);
 
-            // Levels 1 to 4, then the first gap at 5 ends the list.
+            // Levels 1 to 36, then the first gap at 37 ends the list.
             ChooseLevel chooser = UnityEngine.Object.FindObjectOfType<ChooseLevel>();
-            Assert.Equal(4, chooser.content.childCount);
+            Assert.Equal(36, chooser.content.childCount);
             Transform first = chooser.content.GetChild(0);
             Assert.Equal("1", first.Find("Text").GetComponent<Text>().text);
 

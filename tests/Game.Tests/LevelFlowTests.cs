@@ -106,6 +106,23 @@ namespace Game.Tests
             Assert.Equal("2", MainPanelControl.instance.CurrentLevelCout.text);
         }
 
+        // Level 5, after the guide's first levels, has its file and rows: it starts with its board
+        // and goals.
+        [Fact]
+        public void TheLevelAfterFourStartsWithItsBoardAndGoals()
+        {
+            GameRecord.User.level = 5;
+            TSingleton<GameRecord>.Singleton.SaveUser(true);
+            ToTheMap();
+            StartLevelFromTheMap();
+
+            GridManager manager = GridManager.Instance();
+            Assert.Equal(5, manager.level.levelId);
+            Assert.False(manager.touchLock);
+            Assert.NotEmpty(manager.targetManager.targetsDic);
+            Assert.NotEmpty(manager.GetNormalPieceList());
+        }
+
         [Fact]
         public void StepsOutOpensBuyStepsAndBuyingAddsFiveStepsForGold()
         {
