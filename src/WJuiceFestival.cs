@@ -41,8 +41,8 @@ public class WJuiceFestival : BaseWindow,DataDirtyInterface
             RewardObj.SetActive(true);
             // Gold is granted and saved as soon as the reward shows, before the player taps.
             GameRecord.User.silver += TSingleton<TableDB>.Singleton.ActivityTable[13].m_GoldAward;
-            TSingleton<GameRecord>.Singleton.SaveUser(true);
             PlayerData.instance.IsJuiceActiveOpen = false;
+            TSingleton<GameRecord>.Singleton.SaveUser(true);
             exitType = (EXIT_TYPE)os[1];
         }
     }
