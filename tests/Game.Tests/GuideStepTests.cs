@@ -187,12 +187,15 @@ namespace Game.Tests
             Assert.Equal(30, GuideManager.instance.curGuideCfg.m_ID);
             SpriteRenderer conveyor = manager.createManager._dicConveyor.Values.First();
             Assert.Equal(16, conveyor.sortingOrder);
+            BasePiece end = manager.m_grids[8, 1].middlePiece;
 
             Drag(4, 1, 1, 0);
 
             Assert.Null(GuideManager.instance.curGuideCfg);
             Assert.Equal(5, conveyor.sortingOrder);
             RunUntilStill(manager);
+            Assert.Equal(19, manager.targetManager.getStep());
+            Assert.Same(end, manager.m_grids[2, 1].middlePiece);
         }
 
         [Fact]
