@@ -201,6 +201,7 @@ namespace ClientCore
                 {
                     logic.GetFSM().ChangeState(MainState_CheckAndCrush.instance);
                 };
+                MoveHelper.resetPiece();
                 logic.GetFSM().ChangeState(MainState_PrepareRainbow.instance);
                 TSingleton<ItemManager>.Singleton.rainbowCount--;
             }

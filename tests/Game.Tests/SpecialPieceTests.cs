@@ -125,6 +125,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheFullEnergyBarsRainbowLeavesTheBoardToTakeSwaps()
+        {
+            // Level 10, idle long enough for the move hint to pulse, then the energy bar filled.
+            GridManager manager = Play(10);
+            PlayerLoop.Run(6f);
+            for (int i = 0; i < 5; i++)
+            {
+                SROptions.Current.AddEngrey();
+            }
+            RunUntilStill(manager);
+            Assert.Single(manager.GetPieceList(piece => piece.getGameObject().name == "rainbow"));
+
+            // (5, 1) up lines up four reds.
+            Drag(5, 1, 0, 1);
+            RunUntilStill(manager);
+            Assert.Equal(19, manager.targetManager.getStep());
+
+            BasePiece rainbow = manager.GetPieceList(piece => piece.getGameObject().name == "rainbow")[0];
+            Drag(rainbow.x, rainbow.y, rainbow.x < 8 ? 1 : -1, 0);
+            PlayerLoop.Run(1f);
+            RunUntilStill(manager);
+            Assert.Equal(18, manager.targetManager.getStep());
+            Assert.False(OnBoard(manager, rainbow));
+        }
+
+        [Fact]
         public void AWinWithStepsLeftSpendsThemOnBombsBeforeGameVictory()
         {
             // Level 18: three reds win it on the first swap, with 9 of its 10 steps left.
