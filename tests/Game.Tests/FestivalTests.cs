@@ -58,19 +58,7 @@ namespace Game.Tests
         // The map panel, with the activity queue of its OnShow left empty.
         private static void ToTheMap()
         {
-            if (!s_begun)
-            {
-                TSingleton<UIManager>.Singleton.DestroyWindows();
-                Launch();
-                PlayerLoop.Run(5f);
-                Click("BeginGame/BeginButton");
-                s_begun = true;
-            }
-            else
-            {
-                TSingleton<ClientCore.Scene>.Singleton.EnterScene((int)SceneType.HALL, GameRecord.User.level);
-            }
-            RunUntilVisible("MainPanel", 15f);
+            TestGame.ToTheMap(ref s_begun);
             PlayerData.instance.ShowActivity = string.Empty;
         }
 

@@ -18,19 +18,7 @@ namespace Game.Tests
             NewUser("FoodsMenuTests", 3);
             GameRecord.User.UnlockFoods = new List<int> { 1, 8 };
             TSingleton<GameRecord>.Singleton.SaveUser(true);
-            if (!s_begun)
-            {
-                TSingleton<UIManager>.Singleton.DestroyWindows();
-                Launch();
-                PlayerLoop.Run(5f);
-                Click("BeginGame/BeginButton");
-                s_begun = true;
-            }
-            else
-            {
-                TSingleton<ClientCore.Scene>.Singleton.EnterScene((int)SceneType.HALL, GameRecord.User.level);
-            }
-            RunUntilVisible("MainPanel", 15f);
+            ToTheMap(ref s_begun);
             PlayerData.instance.ShowActivity = string.Empty;
             PlayerLoop.Run(1.5f);
         }

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using ClientCore;
 using Facebook.Unity;
 using UnityEngine;
@@ -28,14 +26,7 @@ namespace Game.Tests
 
         public FriendTests()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
-            ServerConfig.instance.Init();
-            server = new GameServer.Server(new Uri(ServerConfig.instance.GetUrl("login")), BaseGameRequest.APP_KEY);
-            server.Start();
+            server = StartServer();
             LoginGame.instance.OnClickFBLoginOut();
             NewUser("FriendTests", 10);
         }

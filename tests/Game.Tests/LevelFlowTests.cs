@@ -24,23 +24,9 @@ namespace Game.Tests
 
         private static bool s_begun;
 
-        // The map panel shows: the first time the game starts and begins, later it goes back to
-        // the map as a level's end does.
         private static void ToTheMap()
         {
-            if (!s_begun)
-            {
-                TSingleton<UIManager>.Singleton.DestroyWindows();
-                TestGame.Launch();
-                PlayerLoop.Run(5f);
-                Click("BeginGame/BeginButton");
-                s_begun = true;
-            }
-            else
-            {
-                TSingleton<ClientCore.Scene>.Singleton.EnterScene((int)SceneType.HALL, GameRecord.User.level);
-            }
-            RunUntilVisible("MainPanel", 15f);
+            TestGame.ToTheMap(ref s_begun);
         }
 
         private static void RunOutOfSteps()

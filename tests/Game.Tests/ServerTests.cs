@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using ClientCore;
 using UnityEngine;
 using Xunit;
@@ -22,14 +20,7 @@ namespace Game.Tests
         public ServerTests()
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "ServerTests_" + Guid.NewGuid().ToString("N"));
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
-            ServerConfig.instance.Init();
-            server = new GameServer.Server(new Uri(ServerConfig.instance.GetUrl("login")), BaseGameRequest.APP_KEY);
-            server.Start();
+            server = TestGame.StartServer();
             TestGame.Launch();
             PlayerLoop.Run(5f);
         }

@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Sockets;
 using ClientCore;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -97,6 +99,39 @@ namespace Game.Tests
             GameRecord.User.GuideID = 1;
             GameRecord.User.IsFinishGuide = 1;
             TSingleton<GameRecord>.Singleton.SaveUser(true);
+        }
+
+        // The map panel shows: the first time a test class asks, the game starts and begins; later
+        // it goes back to the map as a level's end does.
+        public static void ToTheMap(ref bool begun)
+        {
+            if (!begun)
+            {
+                TSingleton<UIManager>.Singleton.DestroyWindows();
+                Launch();
+                PlayerLoop.Run(5f);
+                Click("BeginGame/BeginButton");
+                begun = true;
+            }
+            else
+            {
+                TSingleton<ClientCore.Scene>.Singleton.EnterScene((int)SceneType.HALL, GameRecord.User.level);
+            }
+            RunUntilVisible("MainPanel", 15f);
+        }
+
+        // The server stand-in on a free loopback port, with GAME_SERVER_URL pointing the game at it.
+        public static GameServer.Server StartServer()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
+            ServerConfig.instance.Init();
+            GameServer.Server server = new GameServer.Server(new System.Uri(ServerConfig.instance.GetUrl("login")), BaseGameRequest.APP_KEY);
+            server.Start();
+            return server;
         }
 
         // Clicks a window's object by its path under the popup layer.
