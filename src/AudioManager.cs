@@ -236,8 +236,8 @@ class AudioManager : MonoBehaviour {
 				mBusStart ();
 				this.bus_volume -= this.bus_resume_volume_now * Time.deltaTime;
 				// Clamps once the ramp passes its target, so a large deltaTime cannot overshoot.
-				if (this.bus_resume_volume_now > 0 && this.bus_volume < this.bus_resume_volume_now ||
-					this.bus_resume_volume_now < 0 && this.bus_volume > this.bus_resume_volume_now) {
+				if (this.bus_resume_volume_now > 0 && this.bus_volume < this.bus_resume_now ||
+					this.bus_resume_volume_now < 0 && this.bus_volume > this.bus_resume_now) {
 					this.bus_volume = this.bus_resume_now;
 					mVolume (1);
 				} else {
