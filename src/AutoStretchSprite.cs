@@ -43,15 +43,14 @@ public class AutoStretchSprite : MonoBehaviour
 
 		//  スケーリング
 		if (keepAspect) {
-			Vector2 aspectRatio = new Vector2 (sw / sh, sh / sw);
 			// With aspect kept, the larger scale factor is used, so the sprite covers the view and
 			// may crop on one axis.
 			if ((cx / sw) > (cy / sh)) {
 				s.x = cx / sw;
-				s.y = s.x * aspectRatio.y;		
+				s.y = s.x;
 			} else {
 				s.y = cy / sh;
-				s.x = s.y * aspectRatio.x;
+				s.x = s.y;
 			}
 		} else {
 			s.x = cx / sw;
