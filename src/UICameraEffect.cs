@@ -42,7 +42,7 @@ public class UICameraEffect : MonoBehaviour
             {
                 if (gos[i] != null || gObjects[i] != null)
                 {
-                    if (!gos[i].Equals(gObjects[i]))
+                    if (!object.Equals(gos[i], gObjects[i]))
                     {
                         return false;
                     }
@@ -253,7 +253,8 @@ public class UICameraEffect : MonoBehaviour
             DelayHide(immediate);
         }
         foreach(GameObject go in gameObjects)
-            go.transform.SetParent(WindowRoot.current.transform);
+            if (go != null)
+                go.transform.SetParent(WindowRoot.current.transform);
     }
 
     private UIEffectObject GetEffectObject()
@@ -310,7 +311,8 @@ public class UICameraEffect : MonoBehaviour
         if (showBlur)
         {
             foreach (GameObject go in gameObjects)
-                go.transform.SetParent(UICameraEffect.parent.transform);
+                if (go != null)
+                    go.transform.SetParent(UICameraEffect.parent.transform);
             // A hide scheduled for this frame is cancelled instead of restarting the blur, because
             // the camera is still on.
             if (nextFrameHideBlur)
@@ -404,7 +406,7 @@ public class UICameraEffect : MonoBehaviour
                 Destroy(pbos[i]);
             }
         }
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; list != null && i < list.Count; i++)
         {
             list[i].Reset();
         }

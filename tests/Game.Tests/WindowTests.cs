@@ -75,5 +75,36 @@ namespace Game.Tests
             PlayerLoop.Run(0.35f);
             Assert.True(Vector3.Distance(new Vector3(3f, 4f, -10f), cameraObject.transform.position) < 0.001f);
         }
+
+        [Fact]
+        public void AHighlightGroupWithAnEmptySlotIsShown()
+        {
+            GameObject mainCamera = new GameObject("MainCamera");
+            mainCamera.tag = "MainCamera";
+            mainCamera.AddComponent<Camera>();
+            GameObject highLightCamera = new GameObject("HighLightCamera");
+            highLightCamera.tag = "highLightCamera";
+            highLightCamera.AddComponent<Camera>();
+            GameObject canvas = new GameObject("HighLightCanvas");
+            canvas.tag = "highLightCanvas";
+            GameObject first = new GameObject("First");
+            GameObject second = new GameObject("Second");
+            first.layer = second.layer = 5;
+            try
+            {
+                UICameraEffect.Singleton.Show(true, true, first, second);
+                UICameraEffect.Singleton.Show(true, true, first, null);
+
+                Assert.Equal(15, first.layer);
+                Assert.Equal(5, second.layer);
+                Assert.Equal(canvas.transform, first.transform.parent);
+            }
+            finally
+            {
+                Object.DestroyImmediate(highLightCamera);
+                Object.DestroyImmediate(canvas);
+                Object.DestroyImmediate(mainCamera);
+            }
+        }
     }
 }
