@@ -96,11 +96,10 @@ public class SoundManager : MonoBehaviour {
 
 		if(audioClip != null)             
 		{
-			// A positive delay goes through LeanTween instead of the effects source, and the sound
-			// setting is not checked on that path.
-			if(delay>0)
-				LeanTween.delayedSound(audioClip, Vector3.zero, 1);
-			else if (PlayerData.instance.isSoundOpen)
+			// A positive delay goes through LeanTween instead of the effects source.
+			if(delay>0 && PlayerData.instance.isSoundOpen)
+				LeanTween.delayedSound(audioClip, Vector3.zero, 1).setDelay(delay);
+			else if (delay<=0 && PlayerData.instance.isSoundOpen)
             {
                 sound.PlayOneShot(audioClip);
             }
@@ -150,7 +149,7 @@ public class SoundManager : MonoBehaviour {
 
         // This runs after the fade setup, so with music off the source is stopped even though the
         // fade flags stay set.
-        if (PlayerData.instance.IsMusicOpen)
+        if (play && PlayerData.instance.IsMusicOpen)
         {
             music.Play();
         }else if (!PlayerData.instance.IsMusicOpen)

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using ClientCore;
 using UnityEngine;
@@ -73,6 +74,56 @@ namespace Game.Tests
             }
             finally
             {
+                PlayerData.instance.isSoundOpen = true;
+            }
+        }
+
+        [Fact]
+        public void TheMusicThatPlaysGoesOnWhenItIsPlayedAgain()
+        {
+            SoundManager sounds = SoundManager.instance;
+            sounds.music.Stop();
+            sounds.PlayMusic("bgm_main", false);
+            PlayerLoop.Run(0.5f);
+
+            sounds.PlayMusic("bgm_main", false);
+            PlayerLoop.Run(0.6f);
+            Assert.False(sounds.music.isPlaying);
+        }
+
+        [Fact]
+        public void ADelayedSoundWaitsItsDelayAndIsSilentWithSoundsOff()
+        {
+            SoundManager sounds = SoundManager.instance;
+            List<float> heard = new List<float>();
+            IEnumerator Listen()
+            {
+                while (true)
+                {
+                    if (GameObject.Find("One shot audio") != null)
+                    {
+                        heard.Add(Time.time);
+                    }
+                    yield return null;
+                }
+            }
+            Coroutine listening = sounds.StartCoroutine(Listen());
+            try
+            {
+                PlayerData.instance.isSoundOpen = false;
+                sounds.PlayAudio(11, 0.5f);
+                PlayerLoop.Run(1f);
+                Assert.Empty(heard);
+
+                PlayerData.instance.isSoundOpen = true;
+                float start = Time.time;
+                sounds.PlayAudio(11, 0.5f);
+                PlayerLoop.Run(1f);
+                Assert.True(Assert.Single(heard) > start + 0.45f);
+            }
+            finally
+            {
+                sounds.StopCoroutine(listening);
                 PlayerData.instance.isSoundOpen = true;
             }
         }
