@@ -46,20 +46,17 @@ public class Gradient : BaseMeshEffect
             UIVertex uiVertex = vertexList[i];
             y = uiVertex.position.y;
 
-            // Because of the else, a vertex that raises topY is never tested against bottomY. A
-            // first vertex at the lowest height therefore leaves bottomY at MaxValue unless a
-            // later vertex falls below it.
             if (y > topY)
             {
                 topY = y;
             }
-            else if (y < bottomY)
+            if (y < bottomY)
             {
                 bottomY = y;
             }
         }
 
-        // A zero height, as with a flat or empty mesh, makes the lerp factor divide by zero.
+        // A flat mesh has no height to divide by, and takes the bottom colour.
         float uiElementHeight = topY - bottomY;
 
         for (int i = 0; i < vertexList.Count; i++)
@@ -68,7 +65,7 @@ public class Gradient : BaseMeshEffect
             // The gradient multiplies the existing vertex colour rather than replacing it. For
             // example, at the midpoint with white and black, a white vertex becomes about 50%
             // grey.
-            UnityEngine.Color v = uiVertex.color * UnityEngine.Color32.Lerp(bottomColor, topColor, (uiVertex.position.y - bottomY) / uiElementHeight);
+            UnityEngine.Color v = (UnityEngine.Color)uiVertex.color * UnityEngine.Color32.Lerp(bottomColor, topColor, uiElementHeight > 0 ? (uiVertex.position.y - bottomY) / uiElementHeight : 0f);
             uiVertex.color = new UnityEngine.Color32((byte)(v.r * 255), (byte)(v.g * 255), (byte)(v.b * 255), (byte)(v.a * 255));
             vertexList[i] = uiVertex;
         }

@@ -87,12 +87,5 @@ namespace UnityEngine
         {
             return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
         }
-
-        // Unity's Mono compiler took Color32 * Color32 through the conversion to Color (Gradient.cs
-        // relies on it); Roslyn only looks at the operands' own operators, so it is spelled out here.
-        public static Color operator *(Color32 a, Color32 b)
-        {
-            return (Color)a * (Color)b;
-        }
     }
 }
