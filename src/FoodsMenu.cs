@@ -104,8 +104,9 @@ public class FoodsMenu : BaseWindow
 
     public void ChangeScrollPosWithID(int id)
     {
-        // Converts a food id to its column, two per column, e.g. id 7 goes to column 4.
-        int _id = (id + 1) / 2;
+        // Converts a food id to its 1-based column among the shown foods, two per column, e.g.
+        // id 7 (the 7th dish) goes to column 4 and id 15 (the 12th, after the excluded ids) to 6.
+        int _id = _ItemList.FindIndex(item => item.GetComponent<Fooditem>().fooid == id) / 2 + 1;
         float posindex = 0;
         // Columns near either end clamp to the start or end of the scroll, which keeps the lookup
         // inside the range of computed positions.
@@ -118,7 +119,7 @@ public class FoodsMenu : BaseWindow
             posindex = 1;
         }
         else
-            posindex = itemPositions[_id];
+            posindex = itemPositions[_id - 1];
 
         foodScroll.horizontalNormalizedPosition = posindex;
     }

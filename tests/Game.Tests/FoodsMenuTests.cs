@@ -54,6 +54,22 @@ namespace Game.Tests
             Assert.Equal(dishes.Length, menu.GetComponentsInChildren<Fooditem>().Length);
         }
 
+        // 17 dishes in 9 columns; the scroll runs from column 3 (0-based) at 0 to column 7 at 1.
+        [Fact]
+        public void TheMenuScrollsToTheColumnOfTheShownDish()
+        {
+            Click("MainPanel/FoodsMenu");
+            PlayerLoop.Run(0.5f);
+            FoodsMenu menu = (FoodsMenu)TSingleton<UIManager>.Singleton.GetWindow("FoodsMenu");
+
+            // Apple pie (15) is the 12th dish, after the three excluded cakes: column 5.
+            menu.ChangeScrollPosWithID(15);
+            Assert.Equal(0.5f, menu.foodScroll.horizontalNormalizedPosition, 3);
+            // Spaghetti (8) is the 8th dish: column 3.
+            menu.ChangeScrollPosWithID(8);
+            Assert.Equal(0f, menu.foodScroll.horizontalNormalizedPosition, 3);
+        }
+
         [Fact]
         public void AShowFoodsEventUnlocksItsFoodAndHoldsTheCutsceneUntilClosed()
         {
