@@ -40,7 +40,7 @@ public class ButterflyMoveAi : MonoBehaviour {
 		myEvent.AddListener(() =>
 			{
 				this.transform.GetComponent<Animator> ().SetBool ("Butterfly", false);
-				events.RemoveAt(endPoint);
+				myEvent.RemoveAllListeners ();
 				StartCoroutine (FlyAi());
 			});
     }

@@ -38,7 +38,7 @@ public class SeaGullflyMoveAi : MonoBehaviour
         // starts, which again waits 5 seconds.
         myEvent.AddListener(() => {
             this.transform.GetComponent<Animator>().SetInteger("IntSeagul", 2);
-            events.RemoveAt(endPoint);
+            myEvent.RemoveAllListeners();
             StartCoroutine(FlyAi());
         });
     }

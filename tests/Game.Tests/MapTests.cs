@@ -129,6 +129,12 @@ namespace Game.Tests
             Assert.Equal(0, butterfly.GetInteger("Butterfly"));
             Assert.Equal(2, seagull.GetInteger("IntSeagul"));
             Assert.True(walker == null);
+            // The flight's end leaves each waypoint its event for the next flights.
+            foreach (Animator flier in new[] { butterfly, seagull })
+            {
+                SWS.splineMove move = flier.GetComponent<SWS.splineMove>();
+                Assert.True(move.events.Count >= move.pathContainer.GetWaypointCount());
+            }
         }
     }
 }
