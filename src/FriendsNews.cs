@@ -86,7 +86,6 @@ public class FriendsNews : MonoBehaviour
 
 		int newNum = 0;
 		List<string> uesridList = new List<string>();
-		List<GameRequestType> requestTypeList = new List<GameRequestType>();
 
 		// Only news from ids in the user's get or send lists is gathered here; an id in both lists
 		// is still added once.
@@ -98,10 +97,6 @@ public class FriendsNews : MonoBehaviour
 				{
 					uesridList.Add(ClientCore.TSingleton<GoodsManager>.Singleton._newsID[i]);
 				}
-				if(!requestTypeList.Contains(ClientCore.TSingleton<GoodsManager>.Singleton._newRequestType[i]))
-				{
-					requestTypeList.Add(ClientCore.TSingleton<GoodsManager>.Singleton._newRequestType[i]);
-				}
 			}
 			
 			if(GameRecord.User.FBSendId.Contains(ClientCore.TSingleton<GoodsManager>.Singleton._newsID[i]))
@@ -110,26 +105,17 @@ public class FriendsNews : MonoBehaviour
 				{
 					uesridList.Add(ClientCore.TSingleton<GoodsManager>.Singleton._newsID[i]);
 				}
-				if(!requestTypeList.Contains(ClientCore.TSingleton<GoodsManager>.Singleton._newRequestType[i]))
-				{
-					requestTypeList.Add(ClientCore.TSingleton<GoodsManager>.Singleton._newRequestType[i]);
-				}
 			}
 		}
 
+		// Each entry of these friends goes with its own type, so the two lists stay paired.
 		for (int i = 0; i < uesridList.Count; i++)
 		{
-			if(ClientCore.TSingleton<GoodsManager>.Singleton._newsID.Contains(uesridList[i]))
+			while(ClientCore.TSingleton<GoodsManager>.Singleton._newsID.Contains(uesridList[i]))
 			{
-				ClientCore.TSingleton<GoodsManager>.Singleton._newsID.Remove(uesridList[i]);
-			}
-		}
-
-		for (int i = 0; i < requestTypeList.Count; i++)
-		{
-			if(ClientCore.TSingleton<GoodsManager>.Singleton._newRequestType.Contains(requestTypeList[i]))
-			{
-				ClientCore.TSingleton<GoodsManager>.Singleton._newRequestType.Remove(requestTypeList[i]);
+				int index = ClientCore.TSingleton<GoodsManager>.Singleton._newsID.IndexOf(uesridList[i]);
+				ClientCore.TSingleton<GoodsManager>.Singleton._newsID.RemoveAt(index);
+				ClientCore.TSingleton<GoodsManager>.Singleton._newRequestType.RemoveAt(index);
 			}
 		}
 

@@ -40,6 +40,8 @@ namespace Game.Tests
                 LifeManager.instance.RemoveSender(id);
                 LifeManager.instance.RemoveRequester(id);
             }
+            TSingleton<GoodsManager>.Singleton._newsID.Clear();
+            TSingleton<GoodsManager>.Singleton._newRequestType.Clear();
             TSingleton<GameRecord>.Singleton.LoadUserFromJson(user);
             server.Stop();
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
@@ -130,6 +132,26 @@ namespace Game.Tests
             Assert.Contains(Alice, GameRecord.User.FBGetId);
             PlayerLoop.Run(61f);
             Assert.Empty(Rows("Messages"));
+        }
+
+        // Pending news from friends answered today is skipped, each entry with its own type.
+        [Fact]
+        public void TheNewsListSkipsTheAnsweredFriendsAndShowsTheRest()
+        {
+            ToTheMap();
+            OpenFriends("Request");
+            GoodsManager goods = TSingleton<GoodsManager>.Singleton;
+            goods._newsID.AddRange(new[] { Alice, Bob, Player });
+            goods._newRequestType.AddRange(new[] { GameRequestType.SendLife, GameRequestType.SendLife, GameRequestType.RequestLife });
+            GameRecord.User.FBGetId.AddRange(new[] { Alice, Bob });
+            LoginGame.instance.FbInfoDic[Player] = "Test Player";
+
+            FriendsNews.instance.Init();
+            PlayerLoop.Frame();
+
+            FBFriendInfo asked = Assert.Single(Rows("Messages"));
+            Assert.Equal("Test Player", asked.NameText.text);
+            Assert.Equal("has ask you one life", asked.NewsText.text);
         }
 
         [Fact]
