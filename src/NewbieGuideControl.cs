@@ -119,7 +119,8 @@ public class NewbieGuideControl : BaseWindow,DataDirtyInterface
         var temp=param[0] as TableNewbieGuide;
         guideText.text = guideText2.text = guideTemp.text = temp.m_GuideContent;
         // Type 2 is a board step: the full-screen image is turned off so the board shows through,
-        // and the settings button is disabled until OnHide turns it back on in GameScene.
+        // and the settings button is disabled until OnHide turns it back on in GameScene. Other
+        // steps show the image again.
         if (temp.m_GuideType == 2)
         {
             gameObject.GetComponent<Image>().enabled = false;
@@ -127,6 +128,10 @@ public class NewbieGuideControl : BaseWindow,DataDirtyInterface
             {
                 GamePanelControl.instance.SettingButton.GetComponent<Button>().enabled = false;
             }
+        }
+        else
+        {
+            gameObject.GetComponent<Image>().enabled = true;
         }
         if (temp.m_needTap2 == 1)
         {
@@ -237,7 +242,12 @@ public class NewbieGuideControl : BaseWindow,DataDirtyInterface
     {
         finger.gameObject.SetActive(false);
         finger.SetParent(transform);
-        _lastTrans.SetParent(_lastParent);
+        // A tap step without a window element has moved nothing here.
+        if (_lastTrans != null)
+        {
+            _lastTrans.SetParent(_lastParent);
+            _lastTrans = null;
+        }
 
         Hide();
         var guideCfg = GuideManager.instance.curGuideCfg;
@@ -269,6 +279,7 @@ public class NewbieGuideControl : BaseWindow,DataDirtyInterface
         var buts = _lastTrans.GetComponentsInChildren<Button>();
         if (buts.Length > 0)
             buts[0].onClick.RemoveListener(OnClick);
+        _lastTrans = null;
 
         var guideCfg = GuideManager.instance.curGuideCfg;
         GuideManager.instance.CompleteGuide(guideCfg.m_ID);
