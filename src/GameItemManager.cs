@@ -33,7 +33,7 @@ public class GameItemManager : MonoBehaviour
 
     /// <summary>
     /// Tells the active tool it was cancelled before dropping it. Then releases itemLock and
-    /// restores every count label.
+    /// restores every count label whose add button is hidden.
     /// </summary>
     void cancelUseItem()
     {
@@ -50,7 +50,7 @@ public class GameItemManager : MonoBehaviour
         for (int i = 0; i < items.Length; i++)
         {
             items[i].gouImage.gameObject.SetActive(false);
-            items[i].numText.gameObject.SetActive(true);
+            items[i].numText.gameObject.SetActive(!items[i].addImage.gameObject.activeSelf);
         }
     }
 
@@ -120,7 +120,7 @@ public class GameItemManager : MonoBehaviour
             {
                 cancelUseItem();
                 GamePanelControl.instance.itemsMask.gameObject.SetActive(false);
-                items[index].transform.SetParent(GamePanelControl.instance.propsItems.transform);
+                items[select_index].transform.SetParent(GamePanelControl.instance.propsItems.transform);
             }
             
             if (isEnable && (TSingleton<TableDB>.Singleton.ItemTable[opening_item[index]].m_ItemLockedLevel <= mLevel))

@@ -440,8 +440,7 @@ public class GamePanelControl : BaseWindow, DataDirtyInterface
             statParam.Add(StatEventParam.Level, levelname);
             statParam.Add(StatEventParam.Item_Id, TSingleton<TableDB>.Singleton.GoodsTable[1004].m_StatisticsId.ToString());
             StatManager.instance.Event(StatEvent.Level_UseItem, statParam);
-            // The cumulative hammer count for this panel is reported, not 1.
-            StatManager.instance.Use(TSingleton<TableDB>.Singleton.GoodsTable[1004].m_StatisticsId.ToString(), UseHammerCount, TSingleton<TableDB>.Singleton.GoodsTable[1004].m_Price);
+            StatManager.instance.Use(TSingleton<TableDB>.Singleton.GoodsTable[1004].m_StatisticsId.ToString(), 1, TSingleton<TableDB>.Singleton.GoodsTable[1004].m_Price);
         }
         else {
             // buybomb selects which item the BuyBomb window offers: 4 for the hammer, 5 for swap.
