@@ -193,11 +193,11 @@ namespace ClientCore
             }
 
             // For a purely vertical flight both control x values would equal from.x and the path
-            // would be straight. One control x is therefore set to plus or minus one gap, chosen
-            // at random, to give it a bend. It is an absolute x, not an offset from from.x.
+            // would be straight. One control x is therefore moved one gap to either side of
+            // from.x, chosen at random, to give it a bend.
             if (from.x == to.x)
             {
-                blockPos1.x = ToolsFunctions.GetRandom(0, 2) != 0 ? -Constants.gapoffest : Constants.gapoffest;
+                blockPos1.x = from.x + (ToolsFunctions.GetRandom(0, 2) != 0 ? -Constants.gapoffest : Constants.gapoffest);
             }
 
             // LeanTween reads a bezier as start, end control, start control, end. So blockPos1 (at
@@ -341,22 +341,17 @@ namespace ClientCore
             {
                 effct.SetActive(true);
             });
-            // Only the non-coloring bomb is moved and reported here. With isColoring, the effect
-            // stays at from, action is not called, and this method does not pool it.
-            if (!isColoring)
+            // easeInQuad starts slowly and speeds up toward the target.
+            LeanTween.move(effct, to, speed).setOnComplete(() =>
             {
-                // easeInQuad starts slowly and speeds up toward the target.
-                LeanTween.move(effct, to, speed).setOnComplete(() =>
-                {
-                    action();
-                    FrameScheduler.Instance().add(25, () =>
-                        {
-                            effct.SetActive(false);
+                action();
+                FrameScheduler.Instance().add(25, () =>
+                    {
+                        effct.SetActive(false);
 
-                            PrefabPoolManager.Singleton.DespawnObject(effct, PREFAB_TYPE.EFFECT);
-                        });
-                }).setEase(LeanTweenType.easeInQuad);
-            }
+                        PrefabPoolManager.Singleton.DespawnObject(effct, PREFAB_TYPE.EFFECT);
+                    });
+            }).setEase(LeanTweenType.easeInQuad);
         }
 
         /**
@@ -948,6 +943,7 @@ namespace ClientCore
             LeanTween.moveZ(effct, 0, 0.8f).setOnComplete(() =>
             {
                 PrefabPoolManager.Singleton.DespawnObject(effct, PREFAB_TYPE.EFFECT);
+                action();
             });
         }
 
@@ -1105,10 +1101,10 @@ namespace ClientCore
             {
                 effct.SetActive(true);
             });
-            LeanTween.move(effct, tar, 0.25f).setOnComplete(() =>
+            LeanTween.move(effct, tar, time).setOnComplete(() =>
             {
-                // After the 0.25 s flight, the effect waits 7 frames, is pooled, and only then is
-                // action called.
+                // After the flight of the given time, the effect waits 7 frames, is pooled, and
+                // only then is action called.
                 FrameScheduler.Instance().add(7, () =>
                 {
                     PrefabPoolManager.Singleton.DespawnObject(effct, PREFAB_TYPE.EFFECT);
@@ -1306,6 +1302,7 @@ namespace ClientCore
             LeanTween.delayedCall(0.6f, () =>
             {
                 PrefabPoolManager.Singleton.DespawnObject(effct, PREFAB_TYPE.EFFECT);
+                action();
             });
         }
 
