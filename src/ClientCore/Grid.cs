@@ -344,9 +344,8 @@ namespace ClientCore
 
         public bool isNoNeedToCompute()
         {
-            // Parsed as (obstacle and no compute needed) or crushing. When the cell is not an
-            // obstacle, the right side reads getHighestPiece(), so a piece must be present.
-            return this.isObstacle() && !Common.isStringAObstacleNeedCompute(this.getHighestPiece().name) || this.getHighestPiece().isCrushing;
+            // Parsed as empty, or (obstacle and no compute needed), or crushing.
+            return this.getHighestPiece() == null || this.isObstacle() && !Common.isStringAObstacleNeedCompute(this.getHighestPiece().name) || this.getHighestPiece().isCrushing;
         }
 
         public bool isObstacle()
@@ -425,6 +424,12 @@ namespace ClientCore
             this.enabled = _enabled;
             if (this.enabled)
             {
+                // A cell built disabled has no grid object yet; it gets the one the constructor
+                // would have given it.
+                if (this.m_grid == null)
+                {
+                    this.m_grid = TSingleton<PrefabPoolManager>.Singleton.SpawnObject("game_elementgrid_0" + (this.y % 2 != 0 ? (2 - this.x % 2) : (1 + this.x % 2)), PREFAB_TYPE.PIECE, 1);
+                }
                 this.setPosition();
             }
 

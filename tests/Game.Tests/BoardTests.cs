@@ -157,6 +157,27 @@ namespace Game.Tests
             Assert.Equal(new[] { new Vector2(4, 4), new Vector2(4, 3), new Vector2(4, 5) }, graph.getGraph());
         }
 
+        [Fact]
+        public void ACellOffTheBoardHoldsNothingToMatch()
+        {
+            GridManager manager = Play(1);
+
+            Assert.False(manager.m_grids[0, 0].enabled);
+            Assert.True(manager.m_grids[0, 0].isNoNeedToCompute());
+        }
+
+        [Fact]
+        public void ACellOffTheBoardTurnedOnGetsItsTile()
+        {
+            GridManager manager = Play(1);
+            Grid grid = manager.m_grids[0, 0];
+
+            grid.refreshGrid(true);
+
+            Assert.NotNull(grid.getGameObject());
+            Assert.Equal(Common.getGridPosition(0, 0), grid.getGameObject().transform.position);
+        }
+
         private static bool ColumnsStill(GridManager manager, int fromX, int toX)
         {
             for (int x = fromX; x <= toX; x++)
