@@ -430,7 +430,7 @@ namespace ClientCore {
                             LeanTween.alpha(_dicBorder[new Vector2(i, j)][z].gameObject, 1f, alphaShow).delay = delay;
                         }
                     }
-                    if (_dicHidden.ContainsKey(new Vector2(i, j)))
+                    if (_dicHidden.ContainsKey(new Vector2(i, j)) && _dicHidden[new Vector2(i, j)] != null)
                     {
                         LeanTween.alpha(_dicHidden[new Vector2(i, j)].gameObject, 1f, alphaShow).delay = delay;
                     }
