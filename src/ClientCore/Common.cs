@@ -363,8 +363,8 @@ namespace ClientCore
                 }
                 else
                 {
-                    // The last swing returns the object to originPos.
-                    LeanTween.move(obj, originPos, time);
+                    // After the last swing the object returns to originPos.
+                    LeanTween.move(obj, originPos, time).setDelay(time + offset);
                 }
             }
         }

@@ -107,12 +107,13 @@ namespace ClientCore
 						}
 					}
 
+					var gridFrame = frame;
 					if (shouldNext)
 					{
 						FrameScheduler.Instance().add(frame, delegate
 						                                   {
 							                                   sendEventToGrid(grid, eventName, direction, color,
-							                                                   true, frame);
+							                                                   true, gridFrame);
 						                                   });
 					}
 					else
@@ -120,7 +121,7 @@ namespace ClientCore
 						FrameScheduler.Instance().add(frame, delegate
 						                                   {
 							                                   sendEventToGrid(grid, eventName, direction, color,
-							                                                   false, frame);
+							                                                   false, gridFrame);
 						                                   });
 					}
 
