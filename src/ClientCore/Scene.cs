@@ -142,7 +142,7 @@ namespace ClientCore
 
 		public static bool IsLoading()
 		{
-			BaseWindow w = TSingleton<UIManager>.Singleton.GetWindow("Loader");
+			BaseWindow w = TSingleton<UIManager>.Singleton.GetWindow("Loading");
 			var ret = false;
 			if (w != null)
 			{

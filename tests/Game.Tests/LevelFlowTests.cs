@@ -54,6 +54,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheSceneIsLoadingWhileTheLoadingWindowShows()
+        {
+            ToTheMap();
+            TSingleton<ClientCore.Scene>.Singleton.EnterScene(3, 1);
+            PlayerLoop.Frame();
+            Assert.True(Visible("Loading"));
+            Assert.True(ClientCore.Scene.IsLoading());
+
+            RunUntilVisible("GamePanel", 15f);
+            Assert.False(ClientCore.Scene.IsLoading());
+        }
+
+        [Fact]
         public void GoalsMetWinsRaisesTheLevelAndSavesIt()
         {
             ToTheMap();
