@@ -338,12 +338,19 @@ namespace ClientCore
                         string path = string.IsNullOrEmpty(config.m_Path) ? "Prefabs/UI" : config.m_Path;
                         if (config.m_LoadedDisplay == 1)
                         {
-                            ShowWindow(config.m_Name,null,(UILayer)config.layer,null);
+                            if (!Common.isStringNoSound(config.m_Name))
+                            {
+                                SoundManager.instance.PlayAudio(33, 0);
+                            }
+                            ShowWindow(path, config.m_Name, null, true, null, (UILayer)config.layer, null);
                         }
                         else
                         {
                             BaseWindow baseWindow=  CreateWindow(path, list[i].m_Name, (UILayer)config.layer);
-                            baseWindow.Hide() ;
+                            if (baseWindow != null)
+                            {
+                                baseWindow.Hide() ;
+                            }
                         }
                     }
                 }

@@ -1,3 +1,4 @@
+using ClientCore;
 using UnityEngine;
 using Xunit;
 
@@ -44,6 +45,34 @@ namespace Game.Tests
 
             Assert.True(tip.visible);
             Assert.True(tip.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Show"));
+        }
+
+        // Preloads the UIConfig rows (a table text without its header) for the scene type.
+        private static void PreLoad(int sceneType, string rows, System.Action onLoadEnd)
+        {
+            TestGame.Launch();
+            PlayerLoop.Run(5f);
+            Table<TableRowUIConfig> table = TSingleton<TableDB>.Singleton.UIConfigTable;
+            table.LoadText("m_ID\tm_Name\tm_Path\tm_SceneType\tm_IsPreLoad\tm_LoadedDisplay\tlayer\n" + rows);
+            TSingleton<UIManager>.Singleton.Init();
+            table.Load();
+            TSingleton<UIManager>.Singleton.PreLoadWindow(sceneType, onLoadEnd);
+        }
+
+        [Fact]
+        public void APreloadedWindowShownAtOnceComesFromItsRowsPath()
+        {
+            PreLoad(8, "900\tVersionTipWindow\tTest\t8\t1\t1\t0", null);
+            Assert.True(TestGame.Visible("VersionTipWindow"));
+            TSingleton<UIManager>.Singleton.DestroyWindow("VersionTipWindow");
+        }
+
+        [Fact]
+        public void PreloadingARowThatIsNoWindowStillEnds()
+        {
+            bool ended = false;
+            PreLoad(9, "901\tNoWindow\tTest\t9\t1\t0\t0", () => ended = true);
+            Assert.True(ended);
         }
 
         [Fact]
