@@ -43,7 +43,7 @@ public class BaseGameRequest
         if (response == null)
         {
             // A null response means the request never got an answer, and it is reported as code
-            // -1.
+            // -1, as is an answer that is empty or not the server's JSON.
             OnResponseFailure(-1, "异常,可能是网络或服务器问题");
             return;
         }
@@ -54,12 +54,14 @@ public class BaseGameRequest
             var retObject = BestHTTP.JSON.Json.Decode(ret);
             if (retObject == null)
             {
+                OnResponseFailure(-1, "异常,可能是网络或服务器问题");
                 return;
             }
             var dictRet = retObject as System.Collections.Generic.Dictionary<string, object>;
-            // Replies without a result key are ignored, so neither callback runs.
-            if (!dictRet.ContainsKey("result"))
+            // A reply that is not an object with a result key is a failure as well.
+            if (dictRet == null || !dictRet.ContainsKey("result"))
             {
+                OnResponseFailure(-1, "异常,可能是网络或服务器问题");
                 return;
             }
             int result = int.Parse(dictRet["result"].ToString());
@@ -82,6 +84,10 @@ public class BaseGameRequest
                 int errorCode = int.Parse(dictRet["errorCode"].ToString());
                 OnResponseFailure(errorCode, s);
             }
+        }
+        else
+        {
+            OnResponseFailure(-1, "异常,可能是网络或服务器问题");
         }
     }
 

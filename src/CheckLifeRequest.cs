@@ -13,7 +13,7 @@ public class CheckLifeRequest : BaseGameRequest
     }
     protected override void OnResponseSuccess(string msg, object retContent)
     {
-        base.OnResponseSuccess(msg, content);
+        base.OnResponseSuccess(msg, retContent);
         if (retContent != null)
         {
             var retDatas = retContent as System.Collections.Generic.Dictionary<string, object>;

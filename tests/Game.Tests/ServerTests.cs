@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Text;
 using ClientCore;
 using UnityEngine;
 using Xunit;
@@ -74,6 +76,29 @@ namespace Game.Tests
             new TakeLifeRequest(Alice).Send();
             PlayerLoop.Run(2f);
             Assert.Equal(stamina + 1, Stamina.instance.stamina);
+        }
+
+        [Fact]
+        public void AnErrorPageForAnAnswerFailsTheLogin()
+        {
+            server.Stop();
+            using (HttpListener gateway = new HttpListener())
+            {
+                gateway.Prefixes.Add(new Uri(ServerConfig.instance.GetUrl("login")).GetLeftPart(UriPartial.Authority) + "/");
+                gateway.Start();
+                gateway.GetContextAsync().ContinueWith(t =>
+                {
+                    byte[] page = Encoding.UTF8.GetBytes("<html><body>502 Bad Gateway</body></html>");
+                    t.Result.Response.OutputStream.Write(page, 0, page.Length);
+                    t.Result.Response.Close();
+                });
+                WBeginGame window = TSingleton<UIManager>.Singleton.GetWindow<WBeginGame>("BeginGame");
+                window.isLoging = true;
+                new LoginRequest(new ReqLoginInfo { loginId = Alice, loginType = 1 }).Send();
+                PlayerLoop.Run(2f);
+
+                Assert.False(window.isLoging);
+            }
         }
 
         [Fact]
