@@ -251,9 +251,10 @@ namespace ClientCore
                 {
                     ToolsFunctions.LogError("load user data error!");
                 }
-                // Assigned even when FromJson returned null, in which case every later property
-                // access on this instance throws.
-                userData = d;
+                else
+                {
+                    userData = d;
+                }
             }
         }
 
@@ -353,15 +354,14 @@ namespace ClientCore
         }
 
         /// <summary>
-        /// Unlike diamond, silver is stored first, so every notification reports the new value in
-        /// both the old and new slots.
+        /// Like diamond, the notifications carry the old value and the new one; silver is stored
+        /// just before MainPanel is told, because its handler reads the amount back.
         /// </summary>
         public int silver
         {
             get { return StringUtils.Base64StringToInt(userData.silver); }
             set
             {
-                userData.silver = StringUtils.IntToBase64String(value);
                 object[] param = new object[] { MAIN_UI_UPDATE_TYPE.SILVER, StringUtils.Base64StringToInt(userData.silver), value };
                 TSingleton<UIManager>.Singleton.OnDateChange("UIMainTop", true, param);
                 object[] paramOpen = new object[] { MAIN_UI_UPDATE_TYPE.SILVER, StringUtils.Base64StringToInt(userData.silver) };
@@ -375,6 +375,7 @@ namespace ClientCore
                 TSingleton<UIManager>.Singleton.OnDateChange("Shop", true, param3);
 
                 object[] updateParam = new object[] { MAIN_UI_UPDATE_TYPE.SILVER, StringUtils.Base64StringToInt(userData.silver), value };
+                userData.silver = StringUtils.IntToBase64String(value);
                 // MainPanel takes a nested array: an action name followed by the usual
                 // type/old/new triple.
                 TSingleton<UIManager>.Singleton.OnDateChange("MainPanel", new object[] { "ChangeGold", updateParam });
@@ -411,9 +412,7 @@ namespace ClientCore
         }
 
         /// <summary>
-        /// A negative stored count is clamped to 0 on read. The setter checks the stored value
-        /// rather than the new one, so a negative value passed in is still stored, and a write is
-        /// dropped whenever the stored value is negative.
+        /// A negative count is clamped to 0, on read and on write.
         /// </summary>
         public int itemZhaDanCount
         {
@@ -427,7 +426,7 @@ namespace ClientCore
             }
             set
             {
-                if (userData.itemZhaDanCount < 0)
+                if (value < 0)
                 {
                     userData.itemZhaDanCount = 0;
                 }
@@ -450,7 +449,7 @@ namespace ClientCore
             }
             set
             {
-                if (userData.itemZhaYaoCount < 0)
+                if (value < 0)
                 {
                     userData.itemZhaYaoCount = 0;
                 }
@@ -473,7 +472,7 @@ namespace ClientCore
             }
             set
             {
-                if (userData.itemCaihongCount < 0)
+                if (value < 0)
                 {
                     userData.itemCaihongCount = 0;
                 }
@@ -496,7 +495,7 @@ namespace ClientCore
             }
             set
             {
-                if (userData.itemChuiziCount < 0)
+                if (value < 0)
                 {
                     userData.itemChuiziCount = 0;
                 }
@@ -519,7 +518,7 @@ namespace ClientCore
             }
             set
             {
-                if (userData.itemSwitchCount < 0)
+                if (value < 0)
                 {
                     userData.itemSwitchCount = 0;
                 }
