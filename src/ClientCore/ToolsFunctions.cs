@@ -176,7 +176,7 @@ namespace ClientCore
 #if UNITY_IPHONE
          return DevPlatform.AppPlatform.Md5(stringMessage);
 #else
-            byte[] input = new ASCIIEncoding().GetBytes(stringMessage);
+            byte[] input = new UTF8Encoding().GetBytes(stringMessage);
             MD5 md5 = new MD5CryptoServiceProvider();
             return BitConverter.ToString(md5.ComputeHash(input)).Replace("-", string.Empty).ToLower();
 #endif
@@ -200,7 +200,7 @@ namespace ClientCore
         public static bool IsEquals(double sdouble, double ddouble)
         {
             //验证是否相等
-            if (sdouble - ddouble <= double.Epsilon && sdouble - ddouble >= -double.Epsilon)//double.Epsilon双精度最小值
+            if (Math.Abs(sdouble - ddouble) <= 1e-9 * Math.Max(1.0, Math.Max(Math.Abs(sdouble), Math.Abs(ddouble))))//允许舍入误差
             {
                 //相等
                 return true;
@@ -220,7 +220,7 @@ namespace ClientCore
         public static bool IsEquals(float sfloat, float dfloat)
         {
             //验证是否相等
-            if (sfloat - dfloat <= float.Epsilon && sfloat - dfloat >= -float.Epsilon)//float.Epsilon单精度最小值
+            if (Math.Abs(sfloat - dfloat) <= 1e-6f * Math.Max(1f, Math.Max(Math.Abs(sfloat), Math.Abs(dfloat))))//允许舍入误差
             {
 
                 return true;//相等
