@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using ClientCore;
 using ClientCore.MatchGame.Piece;
@@ -159,6 +160,40 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnUncoveredBearOfTwoCellsFliesToItsGoalAsItsOwnKind()
+        {
+            // Level 25's bear at (3, 3)-(4, 3) is neither square nor 2 x 3: the bear2 prefab.
+            GridManager manager = Play(25);
+
+            Assert.True(SwapLineSeeing(manager, () => GameObject.Find("/bear2") != null));
+        }
+
+        [Fact]
+        public void ARocketBearCrushedTwiceSendsOutItsFiveFishOnce()
+        {
+            GridManager manager = Play(25);
+            BearRocket bear = new BearRocket(new Point(5, 5), new Point(6, 5));
+
+            bear.onCrush("Special");
+            bear.onCrush("Special");
+            PlayerLoop.Run(0.25f);
+
+            Assert.Equal(5, manager.runningSpecialCount);
+        }
+
+        [Fact]
+        public void ARocketBearFadesOutWithTheBoard()
+        {
+            GridManager manager = Play(25);
+            BearRocket bear = new BearRocket(new Point(5, 5), new Point(6, 5));
+
+            manager.createManager.GridHide();
+            PlayerLoop.Run(2.5f);
+
+            Assert.Equal(0f, bear.m_piece.GetComponentInChildren<SpriteRenderer>().color.a);
+        }
+
+        [Fact]
         public void AConveyorCarriesItsPiecesOneCellAMoveAndRoundFromItsEnd()
         {
             GridManager manager = Play(26);
@@ -258,6 +293,61 @@ namespace Game.Tests
             Assert.True(reset);
             Assert.True(jam);
             Assert.True(regrown);
+        }
+
+        private static T Put<T>(GridManager manager, T piece) where T : BasePiece
+        {
+            Grid grid = manager.m_grids[piece.x, piece.y];
+            UnityEngine.Object.Destroy(grid.middlePiece.getGameObject());
+            grid.middlePiece = piece;
+            return piece;
+        }
+
+        private static List<Grid> Cells(GridManager manager, Func<Grid, bool> match)
+        {
+            List<Grid> cells = new List<Grid>();
+            foreach (Grid grid in manager.m_grids)
+            {
+                if (grid != null && match(grid))
+                {
+                    cells.Add(grid);
+                }
+            }
+            return cells;
+        }
+
+        [Fact]
+        public void TwoStrawberriesBrokenTogetherThrowTheirJamOnDifferentCells()
+        {
+            GridManager manager = Play(30);
+            Strawberry first = Assert.IsType<Strawberry>(manager.m_grids[3, 4].middlePiece);
+            Strawberry second = Put(manager, new Strawberry(7, 6, 1));
+
+            first.onCrush("Special");
+            second.onCrush("Special");
+            List<Grid> aimed = Cells(manager, grid => grid.isTargetByStrawberry);
+            PlayerLoop.Run(1f);
+
+            Assert.NotEmpty(aimed);
+            Assert.All(aimed, grid => Assert.NotNull(grid.jamPiece));
+            Assert.Equal(aimed.Count, Cells(manager, grid => grid.jamPiece != null).Count);
+        }
+
+        [Fact]
+        public void TwoTreesRegrownTogetherRecolourEightDifferentPieces()
+        {
+            GridManager manager = Play(30);
+            ClientCore.MatchGame.Piece.Tree first = Assert.IsType<ClientCore.MatchGame.Piece.Tree>(manager.m_grids[2, 3].middlePiece);
+            ClientCore.MatchGame.Piece.Tree second = Put(manager, new ClientCore.MatchGame.Piece.Tree("blue", 7, 6, 1));
+
+            first.onCrush("Special");
+            second.onCrush("Special");
+            manager.checkTrees();
+            List<BasePiece> aimed = Cells(manager, grid => grid.isTargetByTree).ConvertAll(grid => grid.middlePiece);
+            PlayerLoop.Run(1.5f);
+
+            Assert.Equal(8, aimed.Count);
+            Assert.All(aimed, piece => Assert.Equal("blue", piece.pieceColor));
         }
 
         [Fact]

@@ -82,9 +82,7 @@ namespace ClientCore.MatchGame.Piece
             {
                 m_piece = TSingleton<RPrefab>.Singleton.Instantiate("Prefabs/Objects", "bear2", null);
                 m_BearType = BEAR_TYPE.BEAR1;
-                // The else branch also sets name to "bear3", the same as the branch above, while
-                // using the bear2 prefab.
-                name = "bear3";
+                name = "bear2";
             }
 
             Vector2 pos = new Vector2(x, y);

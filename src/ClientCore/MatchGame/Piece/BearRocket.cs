@@ -40,21 +40,30 @@ namespace ClientCore.MatchGame.Piece
 
         private void createSprite()
         {
+            SpriteRenderer replaced = m_piece.GetComponentInChildren<SpriteRenderer>();
             TSingleton<PrefabPoolManager>.Singleton.DespawnObject(m_piece, PREFAB_TYPE.PIECE);
 
 			if(isBox)
                 m_piece = TSingleton<RPrefab>.Singleton.Instantiate("Prefabs/Objects", "hidden2_zs", null);
 			else
                 m_piece = TSingleton<RPrefab>.Singleton.Instantiate("Prefabs/Objects", "hidden1_zs", null);
+
+            // The base constructor registered the replaced sprite for hiding; the new one takes its place.
+            Vector2 pos = new Vector2(x, y);
+            if (GridManager.Instance().createManager._dicHidden.ContainsKey(pos) && GridManager.Instance().createManager._dicHidden[pos] == replaced)
+                GridManager.Instance().createManager._dicHidden[pos] = m_piece.GetComponentInChildren<SpriteRenderer>();
         }
 
         public override void onCrush(string origin)
         {
+            bool wasCrushing = isCrushing;
             base.onCrush(origin);
-            // Fish and the firework play on every crush call; only the base bear's crush is
-            // guarded by isCrushing.
-            createFishes();
-            EffectManager.playWeeklyFireworkExplosiveEffect(m_piece.transform.position);
+            // Fish and the firework play once, with the bear's first crush.
+            if (!wasCrushing)
+            {
+                createFishes();
+                EffectManager.playWeeklyFireworkExplosiveEffect(m_piece.transform.position);
+            }
         }
     }
 }

@@ -43,9 +43,8 @@ namespace ClientCore.MatchGame.Piece
                 GridManager manager = GridManager.Instance();
                 for (int i = 0; i < u; i++)
                 {
-                    // The flag is set on the strawberry's own cell, while targets are cleared per
-                    // cell on landing, so candidates are not reserved while in flight.
-                    manager.m_grids[x, y].isTargetByStrawberry = true;
+                    // The target is reserved while the jam flies and freed on landing.
+                    manager.m_grids[list[i].x, list[i].y].isTargetByStrawberry = true;
                     createJamInGrid(list[i]);
                 }
             }

@@ -159,7 +159,7 @@ namespace ClientCore.MatchGame.Piece
                 GridManager manager = GridManager.Instance();
                 for (int i = 0; i < r; i++)
                 {
-                    manager.m_grids[x, y].isTargetByTree = true;
+                    manager.m_grids[list[i].x, list[i].y].isTargetByTree = true;
                     changePiece(list[i]);
                 }
             }
