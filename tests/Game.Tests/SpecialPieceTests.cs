@@ -109,6 +109,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACrushedColoringPieceLeavesTheBoardAfterItsColours()
+        {
+            GridManager manager = Play(14);
+            Grid grid = manager.m_grids[6, 2];
+            UnityEngine.Object.Destroy(grid.middlePiece.getGameObject());
+            ClientCore.MatchGame.Piece.Coloring coloring = new ClientCore.MatchGame.Piece.Coloring(6, 2, "red");
+            grid.middlePiece = coloring;
+
+            coloring.onCrush("Special");
+            PlayerLoop.Run(5f);
+
+            Assert.False(OnBoard(manager, coloring));
+            Assert.Equal(0, manager.runningSpecialCount);
+        }
+
+        [Fact]
         public void ARainbowSwappedWithAPieceCrushesEveryPieceOfItsColour()
         {
             // Level 14: a rainbow at (4, 4) beside a red at (5, 4).

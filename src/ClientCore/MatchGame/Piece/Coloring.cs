@@ -20,6 +20,7 @@ public class Coloring : NormalPiece {
 		searchColor = pieceColor;
 		specialScore = Constants.score_special_coloring;
 		m_piece = (GameObject)TSingleton<RPrefab>.Singleton.Instantiate ("Prefabs/Objects", "bigboom_" + pieceColor);
+		_animator = m_piece.GetComponentInChildren<Animator>(true);
 		setPosition( x, y  );
 		
 		createEffect();
@@ -65,8 +66,9 @@ public class Coloring : NormalPiece {
 				
 				// The delay grows with the number of targets: 5 targets give 5*12+30 = 90 frames.
 				FrameScheduler.Instance().add ( effetLists.Count * 12 +30, ()=>{
-					// Runs while isCrushing is still false, which re-enters onCrush; noEffect has
-					// to be true by then to reach the base crush instead of a second search.
+					// Runs while isCrushing is still false, which re-enters onCrush; noEffect is
+					// set first so that it reaches the base crush instead of a second search.
+					noEffect = true;
 					this.onCrush(origin);
 					isCrushing = true;
 
