@@ -76,7 +76,7 @@ public class NormalPiece : BasePiece
 
 	public override void onCrush (string origin)
 	{	
-        if (PlayerData.instance.IsJuiceActiveOpen && origin.Equals("Special") && !this.pieceColor.Equals("striped"))
+        if (PlayerData.instance.IsJuiceActiveOpen && origin.Equals("Special") && !isCrushing && !this.pieceColor.Equals("striped"))
         {
             TSingleton<UIManager>.Singleton.OnDateChange("JuiceFestival", "add", 1);
         }

@@ -97,6 +97,7 @@ namespace ClientCore.MatchGame.Piece
             {
                 isCrushing = true;
                 stopBreath();
+                isRemoved = true;
 
                 GridManager.Instance().beesManager.isOnCrush = true;
                 // Added from the grid's top piece, which is this bees instance after setPosition.

@@ -86,6 +86,7 @@ public class Coom : BaseObstacle
         {
             base.isCrushing = true;
             this.stopBreath();
+            this.isRemoved = true;
             // Scaled to zero over 0.01s so only the disappear effect shows; onDisappear runs when
             // that effect finishes.
             LeanTween.scale(this.m_piece, new Vector3(0f, 0f, 1f), 0.01f);

@@ -37,8 +37,7 @@ namespace ClientCore.MatchGame.Piece
         }
 
         /// <summary>
-        /// Registers the particle systems under the bomb's cell; all entries share one list, so
-        /// later cells reuse the first.
+        /// Registers each particle system under the bomb's cell, in the cell's list.
         /// </summary>
         void AddDic()
         {
@@ -48,8 +47,7 @@ namespace ClientCore.MatchGame.Piece
             {
                 if (GridManager.Instance().createManager._dicParticle.ContainsKey(new Vector2(x, y)))
                 {
-                    temp.Add(item);
-                    GridManager.Instance().createManager._dicParticle[new Vector2(x, y)].Add(temp[0]);
+                    GridManager.Instance().createManager._dicParticle[new Vector2(x, y)].Add(item);
                 }
 
                 if(!GridManager.Instance().createManager._dicParticle.ContainsKey(new Vector2(x, y)))
