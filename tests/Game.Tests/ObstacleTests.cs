@@ -12,10 +12,10 @@ using static Game.Tests.TestGame;
 namespace Game.Tests
 {
     // The obstacles and level features on the player loop: each test enters one of the levels
-    // 20-39, plays a swap that crushes a line beside the obstacle, and reads what it did. In each
-    // level the swap up from (5, 2) makes a red line on row 3 at x 3 to 5. What the random draws
-    // decide (cascades, jumps, honey, rockets) is read back, not foretold, and no level can be won
-    // in one move, so each test ends with the board at rest.
+    // 20-39, plays a swap that crushes a line beside the obstacle (or crushes the obstacle itself),
+    // and reads what it did. In each level the swap up from (5, 2) makes a red line on row 3 at x 3
+    // to 5. What the random draws decide (cascades, jumps, honey, rockets) is read back, not
+    // foretold, and no level can be won in one move, so each swap ends with the board at rest.
     public class ObstacleTests
     {
         public ObstacleTests()
