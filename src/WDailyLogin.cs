@@ -256,14 +256,22 @@ public class WDailyLogin : BaseWindow {
 		if(activity.m_ChuiZiAward>0||activity.m_ZhaDanAward>0||activity.m_CaiHongAward>0||activity.m_ZhaYaoAward>0||activity.m_InfiniteStrength>0){
 			MainPanelControl.instance.StartImage.GetComponent<Animator>().SetBool("isGet",true);
 		}
-		// Days other than 7 credit every field; m_InfiniteStrength is displayed and logged on
-		// those days but not credited here.
+		// Days other than 7 credit every field; m_InfiniteStrength minutes extend a running
+		// infinite stamina or start one from now.
 		if(GameRecord.User.OnDay!=7){
 			GameRecord.User.silver += activity.m_GoldAward;
 			GameRecord.User.itemChuiziCount += activity.m_ChuiZiAward;
 			GameRecord.User.itemZhaDanCount += activity.m_ZhaDanAward;
 			GameRecord.User.itemCaihongCount += activity.m_CaiHongAward;
 			GameRecord.User.itemZhaYaoCount += activity.m_ZhaYaoAward;
+			if(activity.m_InfiniteStrength>0){
+				if(Stamina.instance.staminaIsInfinite){
+					GameRecord.User.myTime = System.DateTime.Parse(GameRecord.User.myTime).AddMinutes(activity.m_InfiniteStrength).ToString();
+				}else{
+					GameRecord.User.myTime = System.DateTime.Now.AddMinutes(activity.m_InfiniteStrength).ToString();
+					GameRecord.User.staminaIsInfinite = 1;
+				}
+			}
 		}
 		if(GameRecord.User.OnDay == 7){
 			StatManager.instance.FirstEvent(StatEvent.SignIn_SevenDay);

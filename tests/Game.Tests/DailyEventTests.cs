@@ -126,6 +126,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void InfiniteLivesInTheRowOfADayBeforeTheSeventhAreGiven()
+        {
+            NewPlayer(6);
+            SetClock(1, 9);
+            ToTheMap();
+            TableActivity day = TSingleton<TableDB>.Singleton.ActivityTable[1];
+            day.m_InfiniteStrength = 30;
+            try
+            {
+                ClaimDailyReward();
+                Assert.True(Stamina.instance.staminaIsInfinite);
+                Assert.True(DateTime.Parse(GameRecord.User.myTime) > DateTime.Now.AddMinutes(29));
+            }
+            finally
+            {
+                day.m_InfiniteStrength = 0;
+            }
+        }
+
+        [Fact]
         public void ASpinAddsTheDrawnItemAndSpendsTheSpinOfTheDay()
         {
             NewPlayer(9);
