@@ -79,7 +79,7 @@ public class WDialogBox : BaseWindow {
 				dialogContent.Add(TSingleton<TableDB>.Singleton.CharactersDialogTable[dialogIdInts[i]]);
 				// The content is replaced in the shared table row itself, so later opens see the
 				// name already filled in.
-				dialogContent[i].m_Content = dialogContent[i].m_Content.Replace("Maria", PlayerData.instance.playerName);
+				dialogContent[dialogContent.Count - 1].m_Content = dialogContent[dialogContent.Count - 1].m_Content.Replace("Maria", PlayerData.instance.playerName);
 			}
 		}
     	showDialog ();

@@ -68,6 +68,7 @@ public class WDrama : BaseWindow
     public Sprite[] _videoSprite;
 
     private bool _isShowDaily;
+    private Coroutine _showDailyRoutine;
 
     [System.Serializable]
     public class TaskItem
@@ -147,9 +148,10 @@ public class WDrama : BaseWindow
                     else
                     {
                         // While the energy animation runs, the close button and every task button
-                        // are disabled, so the window cannot be closed and no second task can
-                        // start before doTaskById runs.
+                        // are disabled and the tabs blocked, so the window cannot be closed and no
+                        // second task can start before doTaskById runs.
                         parent.CloseImage.GetComponent<Button>().enabled = false;
+                        parent.cancleClick = true;
                         DoIt.GetComponent<Animator>().SetInteger("state", 0);
                         for (int i = 0; i < parent.TaskItems.Length; i++)
                         {
@@ -252,6 +254,7 @@ public class WDrama : BaseWindow
         GiftGroup.gameObject.SetActive(false);
         GiftEffect.gameObject.SetActive(false);
         CloseImage.GetComponent<Button>().enabled = true;
+        cancleClick = false;
         isTexiaoRotate = false;
         texiaoImage.gameObject.SetActive(false);
         intiParams();
@@ -441,7 +444,7 @@ public class WDrama : BaseWindow
 
     public void ShowDaily()
     {
-        StartCoroutine(waitForShow());
+        _showDailyRoutine = StartCoroutine(waitForShow());
     }
 
     private void CloseDaily()
@@ -449,8 +452,8 @@ public class WDrama : BaseWindow
         showDailyReward.gameObject.SetActive(false);
         rewardButton.enabled = true;
         _isShowDaily = false;
-        // This stops every coroutine on the window, including the auto-hide of the preview.
-        StopAllCoroutines();
+        // Only the preview's auto-hide is stopped; the window's other coroutines run on.
+        StopCoroutine(_showDailyRoutine);
     }
 
     private IEnumerator waitForShow()
@@ -1088,18 +1091,18 @@ public class WDrama : BaseWindow
         if (info.m_ZhaYaoAward > 0)
         {
             ItemsGroup.gameObject.SetActive(true);
-            rewardItems[3].itemsObj.SetActive(true);
-            rewardItems[3].itemsImage.sprite = TSingleton<RTexture>.Singleton.LoadSprite(rewardImageInfo.m_RewardSalute);
-            rewardItems[3].itemsText.text = info.m_ZhaYaoAward.ToString();
+            rewardItems[4].itemsObj.SetActive(true);
+            rewardItems[4].itemsImage.sprite = TSingleton<RTexture>.Singleton.LoadSprite(rewardImageInfo.m_RewardSalute);
+            rewardItems[4].itemsText.text = info.m_ZhaYaoAward.ToString();
             rewardFly.sprite = TSingleton<RTexture>.Singleton.LoadSprite(rewardImageInfo.m_RewardSalute);
         }
 
         if (info.m_InfiniteStrength > 0)
         {
             ItemsGroup.gameObject.SetActive(true);
-            rewardItems[4].itemsObj.SetActive(true);
-            rewardItems[4].itemsImage.sprite = TSingleton<RTexture>.Singleton.LoadSprite(rewardImageInfo.m_RewardInfiniteStrength);
-            rewardItems[4].itemsText.text = info.m_InfiniteStrength.ToString();
+            rewardItems[5].itemsObj.SetActive(true);
+            rewardItems[5].itemsImage.sprite = TSingleton<RTexture>.Singleton.LoadSprite(rewardImageInfo.m_RewardInfiniteStrength);
+            rewardItems[5].itemsText.text = info.m_InfiniteStrength.ToString();
             rewardFly.sprite = TSingleton<RTexture>.Singleton.LoadSprite(rewardImageInfo.m_RewardInfiniteStrength);
         }
     }

@@ -214,6 +214,60 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DialogWithARepeatedIdPlaysEachLineOnce()
+        {
+            ToTheMap(new[] { 1 }, new[] { 2 }, 0);
+            TSingleton<UIManager>.Singleton.ShowWindow("DialogBox", new object[] { "1|1|2" });
+            Table<TableCharactersDialog> lines = TSingleton<TableDB>.Singleton.CharactersDialogTable;
+            foreach (int id in new[] { 1, 2 })
+            {
+                PlayerLoop.Run(1f);
+                Assert.Equal(lines[id].m_Content, TextAt("DialogBox/Content"));
+                Click("DialogBox/Next");
+            }
+            PlayerLoop.Run(0.5f);
+            Assert.False(Visible("DialogBox"));
+        }
+
+        // A tab pressed while a task's line power flies in does not free the other task.
+        [Fact]
+        public void TabPressedWhileATaskIsPaidStartsNoSecondTask()
+        {
+            ToTheMap(new[] { 1, 2 }, new[] { 3, 4 }, 5);
+            OpenDrama();
+            Click("Drama/Tasks/Task0/DoIt");
+            PlayerLoop.Run(0.3f);
+            Click("Drama/Tabs/Tab1");
+            PointerInput.Click(GameObject.Find(Popup + "Drama/Tasks/Task1/DoIt"));
+            RunUntilVisible("DialogBox", 6f);
+            PlayerLoop.Run(3f);
+            Assert.Equal(3, LinePower.instance.linePower);
+            Assert.Equal(new[] { 1, 2, 3 }, GameRecord.User.finishPoint);
+        }
+
+        [Fact]
+        public void ChapterRewardShowsTheRainbowAndTheDynamiteInTheirOwnSlots()
+        {
+            ToTheMap(new[] { 1, 2 }, new[] { 3, 4 }, 0);
+            OpenDrama();
+            TableDailyReward reward = TSingleton<TableDB>.Singleton.DailyRewardTable[2];
+            reward.m_CaiHongAward = 2;
+            reward.m_ZhaYaoAward = 1;
+            try
+            {
+                ((WDrama)TSingleton<UIManager>.Singleton.GetWindow("Drama")).InitReward(2);
+                PlayerLoop.Run(3f);
+                Assert.Equal("2", TextAt("Drama/DayAward/Items/Rainbow/Count"));
+                Assert.Equal("1", TextAt("Drama/DayAward/Items/Salute/Count"));
+            }
+            finally
+            {
+                reward.m_CaiHongAward = 0;
+                reward.m_ZhaYaoAward = 0;
+            }
+        }
+
+        [Fact]
         public void NameGivenIsKeptAndAnEmptyOneRefused()
         {
             ToTheNaming();
