@@ -355,8 +355,8 @@ public class WDrama : BaseWindow
     private void WatchVideoTime()
     {
         // This is the time left until the stored next-allowed moment. Zero or more keeps the
-        // button locked. Once it is past, the button unlocks and IsWatchVideo turns back on, which
-        // stops these per-frame checks.
+        // button locked. Once it is past, the button unlocks if views remain and IsWatchVideo
+        // turns back on, which stops these per-frame checks.
         double time = (System.DateTime.Parse(PlayerData.instance.WatchVideoTime) - System.DateTime.Now).TotalSeconds;
         if (time >= 0)
         {
@@ -365,7 +365,7 @@ public class WDrama : BaseWindow
         }
         else
         {
-            watchButton.enabled = true;
+            watchButton.enabled = PlayerData.instance.WatchVideoCount > 0;
             PlayerData.instance.IsWatchVideo = true;
         }
     }

@@ -288,7 +288,7 @@ public class WShop : BaseWindow {
         }
         else
         {
-            watchButton.enabled = true;
+            watchButton.enabled = PlayerData.instance.WatchVideoCount > 0;
             PlayerData.instance.IsWatchVideo = true;
         }
     }

@@ -112,6 +112,25 @@ namespace Game.Tests
             Assert.True(watch.enabled);
         }
 
+        // The shop as a level opens it when gold is short for a booster, with no map panel.
+        [Fact]
+        public void TheLastVideoWatchedInALevelLeavesTheWatchButtonOffAfterTheWait()
+        {
+            TestGame.Play(1);
+            PlayerData.instance.WatchVideoCount = 1;
+            PlayerData.instance.IsWatchVideo = true;
+            TSingleton<UIManager>.Singleton.ShowWindow("Shop", new UnityEngine.Object[0], UILayer.Popup, null);
+            RunUntilVisible("Shop", 2f);
+            Button watch = GameObject.Find(Popup + "Shop/First/Video/Watch").GetComponent<Button>();
+            Click("Shop/First/Video/Watch");
+            PlayerLoop.Run(1f);
+            Assert.Equal(0, PlayerData.instance.WatchVideoCount);
+
+            PlayerData.instance.WatchVideoTime = DateTime.Now.AddSeconds(-1).ToString();
+            PlayerLoop.Frame();
+            Assert.False(watch.enabled);
+        }
+
         [Fact]
         public void TheGoldButtonOpensClickGold()
         {
