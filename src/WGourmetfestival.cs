@@ -127,7 +127,8 @@ public class WGourmetfestival : BaseWindow
                 }
             }
         }
-        if (Input.GetKeyDown(KeyCode.Escape))
+        // Escape takes the milestone reward only while it is shown, as its button does.
+        if (Input.GetKeyDown(KeyCode.Escape) && rewardId >= 0 && RewardImage[rewardId].activeInHierarchy)
             CloseReward();
     }
 

@@ -173,6 +173,22 @@ namespace Game.Tests
             Assert.True(PlayerData.instance.IsFoodActiveOpen);
         }
 
+        // At the second stage, its gift taken, the festival shows with StartLevel: Escape gives
+        // nothing.
+        [Fact]
+        public void EscapeWithNoGiftShownGivesNothing()
+        {
+            User(Constants.FoodOpenLevel);
+            OpenFoodFestival(2);
+            ToTheMap();
+            Click("MainPanel/Level/Start");
+            RunUntilVisible("Gourmetfestival", 1f);
+            int silver = GameRecord.User.silver;
+            Input.PressKey(KeyCode.Escape);
+            PlayerLoop.Run(1f);
+            Assert.Equal(silver, GameRecord.User.silver);
+        }
+
         [Fact]
         public void TheTwelfthWonLevelEndsTheFoodFestivalWithItsLastGift()
         {
