@@ -28,10 +28,14 @@ public class WProfits : BaseWindow
         progressImage.fillAmount = 
             ClientCore.GameRecord.User.DepositBoxCount*1f / 1000f;
 
-        // Only disabled, never enabled here, so it depends on the button's state from earlier.
+        // Usable only while the box holds gold, whatever an earlier show left.
         if (ClientCore.GameRecord.User.DepositBoxCount <= 0)
         {
             collectButton.enabled = false;
+        }
+        else
+        {
+            collectButton.enabled = true;
         }
         if (MainPanelControl.instance!=null)
         {
@@ -62,9 +66,9 @@ public class WProfits : BaseWindow
         string morningEnd = "12:59";
         TimeSpan beginTime = DateTime.Parse(morningBegin).TimeOfDay;
         TimeSpan endTime = DateTime.Parse(morningEnd).TimeOfDay;
-        // Both comparisons are strict, so the exact boundary minutes and 00:00-09:00 enable no
-        // button; for example 12:59:30 is already outside the morning slot.
-        if (myTime> beginTime && myTime < endTime && ClientCore.GameRecord.User.GetFirstProfits == 1)
+        // A slot runs from its first minute to the end of its last, so 12:59:30 is still in the
+        // morning slot; 00:00-09:00 enables no button.
+        if (myTime >= beginTime && myTime < endTime.Add(TimeSpan.FromMinutes(1)) && ClientCore.GameRecord.User.GetFirstProfits == 1)
         {
             receiveButton[0].enabled = true;
         }
@@ -73,7 +77,7 @@ public class WProfits : BaseWindow
         string afteronsEnd = "19:59";
         TimeSpan beginTime1 = DateTime.Parse(afteronsBegin).TimeOfDay;
         TimeSpan endTime1 = DateTime.Parse(afteronsEnd).TimeOfDay;
-        if (myTime > beginTime1 && myTime < endTime1 && ClientCore.GameRecord.User.GetSecondProfits == 1)
+        if (myTime >= beginTime1 && myTime < endTime1.Add(TimeSpan.FromMinutes(1)) && ClientCore.GameRecord.User.GetSecondProfits == 1)
         {
             receiveButton[1].enabled = true;
         }
@@ -82,7 +86,7 @@ public class WProfits : BaseWindow
         string nightEnd = "23:59";
         TimeSpan beginTime2 = DateTime.Parse(nightBegin).TimeOfDay;
         TimeSpan endTime2 = DateTime.Parse(nightEnd).TimeOfDay;
-        if (myTime > beginTime2 && myTime < endTime2 && ClientCore.GameRecord.User.GetThirdProfits == 1)
+        if (myTime >= beginTime2 && myTime < endTime2.Add(TimeSpan.FromMinutes(1)) && ClientCore.GameRecord.User.GetThirdProfits == 1)
         {
             receiveButton[2].enabled = true;
         }

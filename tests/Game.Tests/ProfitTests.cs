@@ -126,6 +126,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheBoxFilledSinceAnEmptyShowIsCollected()
+        {
+            ToTheMap();
+            WProfits profits = OpenProfits();
+            Assert.False(profits.collectButton.enabled);
+            Click("Profits/Close");
+            PlayerLoop.Run(1f);
+
+            GameRecord.User.DepositBoxCount = 300;
+            OpenProfits();
+            Click("Profits/Box/Collect");
+            TakeReward();
+            Assert.Equal(800, GameRecord.User.silver);
+        }
+
+        [Fact]
         public void ABonusRollAddsItsItemWithTheGold()
         {
             ClockTo(21);
