@@ -39,13 +39,12 @@ public class WStartGame : BaseWindow {
     private static WStartGame _instance;
 
     /// <summary>
-    /// Creates the window with new rather than finding the scene instance, so this accessor does
-    /// not reach the object Unity set up.
+    /// The StartLevel window UIManager created; null until it is first shown.
     /// </summary>
     public static WStartGame instance {
         get {
             if (_instance == null)
-                _instance = new WStartGame();
+                _instance = TSingleton<UIManager>.Singleton.GetWindow<WStartGame>("StartLevel");
 
             return _instance;
         }
