@@ -142,6 +142,7 @@ public class UIHoldBar : BaseWindow
             GoldCountText[i].text = TSingleton<TableDB>.Singleton.ItemsTable[items.m_UnlockContent[i]].m_BuyPrice.ToString();
             furnNameText[i].text = TSingleton<TableDB>.Singleton.ItemsTable[items.m_UnlockContent[i]].m_ItemName;
             XianshiImage[i].gameObject.SetActive(false);
+            purchasedText[i].gameObject.SetActive(false);
             GoldImage[i].gameObject.SetActive(false);
         }
 

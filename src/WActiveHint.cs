@@ -28,8 +28,8 @@ public class WActiveHint : BaseWindow
     }
 
     /// <summary>
-    /// Countdown refreshed every frame. The gourmet timer adds whole days to the hours, so 1 day 3
-    /// h shows as 27. The juice timer shows Hours alone, so any span of a day or more wraps.
+    /// Countdown refreshed every frame. Both timers add whole days to the hours, so 1 day 3 h
+    /// shows as 27.
     /// </summary>
     void Update()
     {
@@ -46,7 +46,8 @@ public class WActiveHint : BaseWindow
         {
             DateTime endTime = DateTime.Parse(PlayerData.instance.LastJuiceTime);
             TimeSpan haveTime = endTime - DateTime.Now;
-            TimeText.text = haveTime.Hours.ToString().PadLeft(2, '0') + ":" + haveTime.Minutes.ToString().PadLeft(2, '0') + ":" +
+            int h = haveTime.Hours + haveTime.Days * 24;
+            TimeText.text = h.ToString().PadLeft(2, '0') + ":" + haveTime.Minutes.ToString().PadLeft(2, '0') + ":" +
                             haveTime.Seconds.ToString().PadLeft(2, '0');
         }
     }

@@ -181,7 +181,6 @@ public class WBuyBomb : BaseWindow {
             }
         }
 
-        // Unlike the other types, this purchase sends no StatManager.Buy event.
         if (TSingleton<ItemManager>.Singleton.buybomb == 5)
         {
             TableGoods goods = TSingleton<TableDB>.Singleton.GoodsTable[1005];
@@ -195,6 +194,7 @@ public class WBuyBomb : BaseWindow {
                 TSingleton<GoodsManager>.Singleton.TiShiType = 2;
                 TSingleton<UIManager>.Singleton.ShowWindow("TiShiFanKui", new UnityEngine.Object[0], UILayer.Popup, null);
                 GamePanelControl.instance.UseSwitch();
+                StatManager.instance.Buy(TSingleton<TableDB>.Singleton.GoodsTable[1005].m_StatisticsId.ToString(), goods.m_Count, goods.m_Price);
             }
             else
             {

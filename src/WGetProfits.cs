@@ -40,6 +40,7 @@ public class WGetProfits : BaseWindow
         itemFly.transform.position = itemsImage.transform.position;
         rewardObj.GetComponent<Button>().enabled = true;
         goldCount = 0;
+        goldText.text = goldCount.ToString();
         itemsCount = 0;
         rewardtype = RewardType.None;
         personObj.gameObject.SetActive(true);
