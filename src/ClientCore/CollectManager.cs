@@ -88,7 +88,8 @@ namespace ClientCore
         /// <summary>
         /// Passes when the current step equals the entry's needStep (needStep 5 at step 5 gives
         /// true), or when fewer collect pieces are on the board than ItemManager's _collectCount
-        /// holds. lastCollect then stays true until getCollectType consumes an entry.
+        /// holds, and the entry's score, previous and random checks pass too. lastCollect then
+        /// stays true until getCollectType consumes an entry.
         /// </summary>
         public bool isAllConditionPass(int index)
         {
@@ -106,16 +107,15 @@ namespace ClientCore
 
             if (GridManager.Instance().targetManager.getStep() == collectList[index].needStep)
             {
-                return true;
+                return isScorePass(index) && isPreviousPass(index) && isRandomPass(index);
             }
 
             if (collectcount < TSingleton<ItemManager>.Singleton._collectCount.Count)
             {
                 lastCollect = true;
-                return lastCollect;
             }
 
-            return lastCollect;
+            return lastCollect && isScorePass(index) && isPreviousPass(index) && isRandomPass(index);
         }
 
         public bool isPreviousPass(int index)

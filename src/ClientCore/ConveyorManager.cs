@@ -72,9 +72,8 @@ namespace ClientCore {
                     Point np = conveyor[i][nextIndex];
                     bool isStraightFlag = this.isStraight(conveyor[i],nextIndex);
                     // When the next point is not adjacent (a jump across the board), the angle is
-                    // taken from the step after it. If that jump lands on the final index,
-                    // nextIndex+1 runs past the list.
-                    float nextRotation = this.isGridNear(GridManager.Instance().m_grids[p.x,p.y],GridManager.Instance().m_grids[np.x,np.y]) ? this.getRotation(p,np): this.getRotation(np,conveyor[i][nextIndex+1]);
+                    // taken from the step after it, which wraps to 0 past the final index.
+                    float nextRotation = this.isGridNear(GridManager.Instance().m_grids[p.x,p.y],GridManager.Instance().m_grids[np.x,np.y]) ? this.getRotation(p,np): this.getRotation(np,conveyor[i][(nextIndex+1) % conveyor[i].Count]);
                 
 
                     // A flip is only asked for on corner pieces; straight pieces never flip.
@@ -175,10 +174,9 @@ namespace ClientCore {
 					BasePiece prevMiddlePiece = GridManager.Instance().m_grids[p.x,p.y].middlePiece;
 					BasePiece prevTopPiece = GridManager.Instance().m_grids[p.x,p.y].topPiece;
 					BasePiece prevBottomPiece = GridManager.Instance().m_grids[p.x,p.y].bottomPiece;
-					// Its bottomPiece is not cleared here; the j == last iteration overwrites the
-					// slot if a piece moves in.
 					GridManager.Instance().m_grids[p.x,p.y].middlePiece = null;
 					GridManager.Instance().m_grids[p.x,p.y].topPiece = null;
+					GridManager.Instance().m_grids[p.x,p.y].bottomPiece = null;
 
 					for (int j = (ports[i].Count -1); j >= 0; j--)
 					{

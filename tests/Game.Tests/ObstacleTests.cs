@@ -182,6 +182,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AConveyorRingMayJumpAcrossTheBoardToItsLastPoint()
+        {
+            GridManager manager = Play(26);
+            // From (8, 1) back across to (2, 2), beside the first point (2, 1).
+            manager.getLevelConfig().getConveyor()[0].Add(new Point(2, 2));
+
+            manager.conveyorManager.initConveyors();
+
+            Assert.NotNull(manager.m_grids[2, 2].conveyorPiece);
+        }
+
+        [Fact]
+        public void AConveyorCarriesTheIceUnderItsLastCellRoundToItsFirst()
+        {
+            GridManager manager = Play(26);
+            BasePiece ice = PieceCreater.createPieceByConfigName("ice_1", 8, 1);
+            manager.m_grids[8, 1].bottomPiece = ice;
+            Assert.Null(manager.m_grids[7, 1].bottomPiece);
+
+            manager.conveyorManager.unlockConveyor();
+            manager.conveyorManager.moveConveyor();
+
+            Assert.Same(ice, manager.m_grids[2, 1].bottomPiece);
+            Assert.Null(manager.m_grids[8, 1].bottomPiece);
+        }
+
+        [Fact]
         public void APieceFallsThroughAPortalAndADispenserHandsOutItsPieces()
         {
             GridManager manager = Play(27);
@@ -209,6 +236,25 @@ namespace Game.Tests
 
             Assert.True(collect.m_piece == null);
             Assert.True(manager.targetManager.GetTargetNum("collect").leftValue <= 2);
+        }
+
+        [Fact]
+        public void ACollectibleWaitsForTheScoreItsEntryNeeds()
+        {
+            GridManager manager = Play(28);
+            foreach (var entry in manager.getLevelConfig().getRawConfig().target_collect)
+            {
+                entry.needScore = 100000;
+            }
+            manager.collectManager = new CollectManager();
+
+            SwapLine(manager);
+
+            Assert.True(manager.targetManager.getScore() < 100000);
+            foreach (Grid grid in manager.m_grids)
+            {
+                Assert.False(grid.middlePiece is Collect);
+            }
         }
 
         [Fact]
