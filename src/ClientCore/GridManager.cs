@@ -705,21 +705,22 @@ namespace ClientCore {
         }
 
         /// <summary>
-        /// Puts one bomb on a random normal piece when the start item was bought, then clears the
-        /// flag so it is used only once.
+        /// Puts one bomb on a random normal piece when the start item was bought and the board
+        /// holds one, then clears the flag so it is used only once.
         /// </summary>
         public void initOpeningByItem() {
             if (this.isBuyBombStartItem) {
                 int x, y;
-                do {
-                    // x is drawn from the row count and y from the column count, the reverse of
-                    // how the grid is indexed. This loops with no limit until it finds a normal
-                    // piece.
-                    x = ToolsFunctions.GetRandom(0, this.level.getRow());
-                    y = ToolsFunctions.GetRandom(0, this.level.getColumn());
-                } while (this.m_grids[x, y].getHighestPiece() == null ||
-                         this.m_grids[x, y].getHighestPiece().name != "normal");
-                this.m_grids[x, y].middlePiece.ToSpecial("bomb");
+                if (this.GetNormalPieceList().Count > 0) {
+                    do {
+                        // x is drawn from the column count and y from the row count, as the grid
+                        // is indexed. This loops until it finds a normal piece.
+                        x = ToolsFunctions.GetRandom(0, this.level.getColumn());
+                        y = ToolsFunctions.GetRandom(0, this.level.getRow());
+                    } while (this.m_grids[x, y].getHighestPiece() == null ||
+                             this.m_grids[x, y].getHighestPiece().name != "normal");
+                    this.m_grids[x, y].middlePiece.ToSpecial("bomb");
+                }
                 this.isBuyBombStartItem = false;
             }
         }

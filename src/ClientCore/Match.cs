@@ -18,8 +18,8 @@ namespace ClientCore
         private List<MatchSpecialType> specialList = new List<MatchSpecialType>();
         private List<bool> streamList = new List<bool>();
         /// <summary>
-        /// (-1,-1) means no swap. getNewResult overwrites these only when both pieces are given;
-        /// otherwise earlier values stay.
+        /// (-1,-1) means no swap. getNewResult sets these from the two pieces when both are given
+        /// and clears them otherwise; a single piece's check clears them too.
         /// </summary>
         private UnityEngine.Vector2 pieceFrom = new UnityEngine.Vector2(-1, -1);
         private UnityEngine.Vector2 pieceTo = new UnityEngine.Vector2(-1, -1);
@@ -222,16 +222,24 @@ namespace ClientCore
                 pieceFrom = new UnityEngine.Vector2(from.x, from.y);
                 pieceTo = new UnityEngine.Vector2(to.x, to.y);
             }
+            else
+            {
+                pieceFrom = new UnityEngine.Vector2(-1, -1);
+                pieceTo = new UnityEngine.Vector2(-1, -1);
+            }
             clearVars();
             initComputeMap();
             compute();
         }
 
         /// <summary>
-        /// Checks only the group through one piece, keeping any earlier swap positions.
+        /// Checks only the group through one piece; no swap made it, so earlier swap positions
+        /// are cleared.
         /// </summary>
         public void getSinglePieceResult(BasePiece piece)
         {
+            pieceFrom = new UnityEngine.Vector2(-1, -1);
+            pieceTo = new UnityEngine.Vector2(-1, -1);
             clearVars();
             initComputeMap();
             findConnectedGraph(piece.x, piece.y, false);

@@ -157,6 +157,47 @@ namespace Game.Tests
             Assert.Equal(new[] { new Vector2(4, 4), new Vector2(4, 3), new Vector2(4, 5) }, graph.getGraph());
         }
 
+        [Fact]
+        public void ACascadeAfterASwapPutsTheSpecialOfAnLOnItsCorner()
+        {
+            GridManager manager = Play(1);
+            Drag(7, 1, 0, 1);
+            RunUntilStill(manager);
+            // An orange L with its corner at (4, 3), as a cascade may leave it.
+            foreach (Point cell in new[] { new Point(2, 3), new Point(3, 3), new Point(4, 3), new Point(4, 4), new Point(4, 5) })
+            {
+                manager.m_grids[cell.x, cell.y].middlePiece.pieceColor = "orange";
+            }
+
+            manager.cleanSavedSwitchPiece();
+            manager.getMatchResult();
+
+            Assert.Equal(ConnectedGraphs.SHAPE_CROSS, ((NormalPiece)manager.m_grids[4, 3].middlePiece).specialType);
+            Assert.Equal(string.Empty, ((NormalPiece)manager.m_grids[2, 3].middlePiece).specialType);
+        }
+
+        [Fact]
+        public void ABoughtStartBombGoesOnTheOnlyNormalPieceOfAWideBoardOrNowhere()
+        {
+            GridManager manager = Play(1);
+            for (int x = 2; x <= 8; x++)
+            {
+                for (int y = 1; y <= 7; y++)
+                {
+                    manager.m_grids[x, y].topPiece = PieceCreater.createPieceByConfigName("coom", x, y);
+                }
+            }
+            manager.isBuyBombStartItem = true;
+            manager.initOpeningByItem();
+            Assert.Empty(manager.GetPieceList(piece => piece.name == "bomb"));
+            Assert.False(manager.isBuyBombStartItem);
+
+            manager.m_grids[8, 7].topPiece = null;
+            manager.isBuyBombStartItem = true;
+            manager.initOpeningByItem();
+            Assert.Equal("bomb", manager.m_grids[8, 7].middlePiece.name);
+        }
+
         private static bool ColumnsStill(GridManager manager, int fromX, int toX)
         {
             for (int x = fromX; x <= toX; x++)
