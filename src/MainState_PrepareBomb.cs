@@ -115,9 +115,9 @@ public class MainState_PrepareBomb : ClientCore.State<ClientCore.LogicMain>
 
     private void GoBoom(List<BasePiece> pieces)
     {
-        // The hand-off to CheckBomb is fixed at 36 frames, while crushes are spaced 18 frames
-        // apart. Three pieces crush at frames 18, 36 and 54.
-        ClientCore.FrameSchedulerEx.Instance().Add(36, () =>
+        // Crushes are spaced 18 frames apart (three pieces crush at frames 18, 36 and 54), and
+        // the hand-off to CheckBomb comes 18 frames after the last one.
+        ClientCore.FrameSchedulerEx.Instance().Add((pieces.Count + 1) * 18, () =>
         {
             MainState_CheckBomb.instance.onChecked = onFinished;
             Target.GetFSM().ChangeState(MainState_CheckBomb.instance);

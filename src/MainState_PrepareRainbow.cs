@@ -32,6 +32,15 @@ public class MainState_PrepareRainbow : ClientCore.State<ClientCore.LogicMain>
     {
         // Candidates are normal pieces whose color is not one of the level's target colors.
         List<BasePiece> _piece = gridManager.GetPieceList(piece => !gridManager.targetManager.targetsDic.Keys.Contains(piece.pieceColor) && piece.name.Equals("normal"));
+        // With no candidate no rainbow is made, and play goes on at once.
+        if (_piece.Count == 0)
+        {
+            if (onCreated != null)
+            {
+                onCreated();
+            }
+            return;
+        }
 
         UnityEngine.GameObject effect = null;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using ClientCore;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -148,6 +149,45 @@ namespace Game.Tests
             RunUntilStill(manager);
             Assert.Equal(18, manager.targetManager.getStep());
             Assert.False(OnBoard(manager, rainbow));
+        }
+
+        [Fact]
+        public void TheEnergyBarsRainbowFindingOnlyGoalColoursLeavesTheBoardToTakeSwaps()
+        {
+            // Level 10 with every colour on its board made a goal.
+            GridManager manager = Play(10);
+            foreach (BasePiece piece in manager.GetNormalPieceList())
+            {
+                manager.targetManager.targetsDic.TryAdd(piece.pieceColor, new TargetNum(10));
+            }
+            for (int i = 0; i < 5; i++)
+            {
+                SROptions.Current.AddEngrey();
+            }
+            RunUntilStill(manager);
+
+            Assert.IsType<MainState_Idle>(manager.main.GetFSM().CurrentState());
+            Assert.Empty(manager.GetPieceList(piece => piece.getGameObject().name == "rainbow"));
+        }
+
+        [Fact]
+        public void TheEndBonusHandsOverToCheckBombOnlyOnceItsSpecialsAreSetOff()
+        {
+            // Level 18 as below: the nine steps left make nine specials.
+            GridManager manager = Play(18);
+            Drag(5, 1, 0, 1);
+            HashSet<BasePiece> bonus = new HashSet<BasePiece>();
+            for (int i = 0; i < 2400 && !(bonus.Count > 0 && manager.main.GetFSM().CurrentState() is MainState_CheckBomb); i++)
+            {
+                if (manager.main.GetFSM().CurrentState() is MainState_PrepareBomb && !bonus.Any(piece => piece.isCrushing))
+                {
+                    bonus.UnionWith(manager.GetPieceList(piece => piece.name == "striped"));
+                }
+                PlayerLoop.Frame();
+            }
+
+            Assert.Equal(9, bonus.Count);
+            Assert.All(bonus, piece => Assert.True(piece.isCrushing));
         }
 
         [Fact]
