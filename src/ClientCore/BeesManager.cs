@@ -110,9 +110,9 @@ namespace ClientCore
 			if (target == null && normalList.Count > 0)
 			{
 				var iterator = normalList.GetEnumerator();
-				// The loop bound is re-rolled on every pass, so the choice is not uniform; with
-				// one candidate the first is always taken.
-				for (int i = 0; i <= ToolsFunctions.GetRandom(0, normalList.Count); i++)
+				// One draw, so each candidate is taken equally often.
+				int pick = ToolsFunctions.GetRandom(0, normalList.Count);
+				for (int i = 0; i <= pick; i++)
 				{
 					if (iterator.MoveNext())
 					{
@@ -146,10 +146,11 @@ namespace ClientCore
 				_isBeesSecond = true;
 				EffectManager.playBeesFenlieEffect(Common.getPiecePosition(grid.x, grid.y), new Vector3(0, 0, 0),()=>{
 					// If a coom already landed there, it is destroyed and another spread is tried
-					// from the same candidates before a new coom is placed.
+					// from the other candidates before a new coom is placed.
 					if(target.topPiece!=null && target.topPiece.name == "coom")
 					{
 						UnityEngine.Object.Destroy(target.topPiece.getGameObject());
+						normalList.Remove(target);
 						applyBeesToRandomGrid(normalList,grid);
 					}
 					if(target.topPiece != null && target.topPiece.name == "bees")

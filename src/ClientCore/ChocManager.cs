@@ -69,7 +69,8 @@ namespace ClientCore
                 var it = normalList.GetEnumerator();
                 // Steps the enumerator a random number of times and keeps the last entry reached.
                 // The choice therefore follows the dictionary's enumeration order.
-                for (int i = 0; i <= ToolsFunctions.GetRandom(0, normalList.Count); i++)
+                int pick = ToolsFunctions.GetRandom(0, normalList.Count);
+                for (int i = 0; i <= pick; i++)
                 {
                     if (it.MoveNext())
                     {
@@ -83,7 +84,8 @@ namespace ClientCore
             if (target == null && specialList.Count > 0)
             {
                 var it2 = specialList.GetEnumerator();
-                for (int i = 0; i <= ToolsFunctions.GetRandom(0, specialList.Count); i++)
+                int pick = ToolsFunctions.GetRandom(0, specialList.Count);
+                for (int i = 0; i <= pick; i++)
                 {
                     if (it2.MoveNext())
                     {
@@ -123,7 +125,8 @@ namespace ClientCore
             if (normalList.Count > 0)
             {
                 var it = normalList.GetEnumerator();
-                for (int i = 0; i <= ToolsFunctions.GetRandom(0, normalList.Count); i++)
+                int pick = ToolsFunctions.GetRandom(0, normalList.Count);
+                for (int i = 0; i <= pick; i++)
                 {
                     if (it.MoveNext())
                     {
@@ -137,7 +140,8 @@ namespace ClientCore
             if (target == null && specialList.Count > 0)
             {
                 var it2 = specialList.GetEnumerator();
-                for (int i = 0; i <= ToolsFunctions.GetRandom(0, specialList.Count); i++)
+                int pick = ToolsFunctions.GetRandom(0, specialList.Count);
+                for (int i = 0; i <= pick; i++)
                 {
                     if (it2.MoveNext())
                     {
