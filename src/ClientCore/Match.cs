@@ -72,63 +72,63 @@ namespace ClientCore
             // Shape "3" makes no special. The placement defaults to the first cell; after a swap
             // it is the first group cell matching either swapped cell, otherwise the crossing
             // cell.
-            if (graph.shape != "3")
+            if (graph.shape != ConnectedGraphs.SHAPE_3)
             {
-                MatchSpecialType saa = new MatchSpecialType();
-                saa.position = elimlist[0];
+                MatchSpecialType special = new MatchSpecialType();
+                special.position = elimlist[0];
                 if (isManualCrush()) //for search of cross when two piece swap
                 {
                     for (int i = 0; i < elimlist.Count; i++)
                     {
                         if (Common.isVector2Same(elimlist[i], pieceTo))
                         {
-                            saa.position = elimlist[i];
+                            special.position = elimlist[i];
                             break;
                         }
                         else if (Common.isVector2Same(elimlist[i], pieceFrom))
                         {
-                            saa.position = elimlist[i];
+                            special.position = elimlist[i];
                             break;
                         }
                     }
                 }
                 else if (graph.getCrossPosition().x != -1)
                 {
-                    saa.position = graph.getCrossPosition();
+                    special.position = graph.getCrossPosition();
                 }
 
-                if (!GridManager.Instance().m_grids[(int)saa.position.x, (int)saa.position.y].isObstacle())
+                if (!GridManager.Instance().m_grids[(int)special.position.x, (int)special.position.y].isObstacle())
                 {
                     // The piece at the placement cell must be a NormalPiece, or the cast throws.
-                    NormalPiece init = (NormalPiece)GridManager.Instance().m_grids[(int)saa.position.x, (int)saa.position.y].middlePiece;
+                    NormalPiece placedPiece = (NormalPiece)GridManager.Instance().m_grids[(int)special.position.x, (int)special.position.y].middlePiece;
                     for (int i = 0; i < elimlist.Count; ++i)
                     {
                         // Other group members are sent toward the placement cell so they merge
                         // into it.
-                        if (elimlist[i] != saa.position)
+                        if (elimlist[i] != special.position)
                         {
                             /*将除合成位置之外的其余棋子记录下其应向之移动的位置*/
                             if (GridManager.Instance().m_grids[(int)elimlist[i].x, (int)elimlist[i].y].middlePiece is NormalPiece)
                             {
                                 (GridManager.Instance().m_grids[(int)elimlist[i].x, (int)elimlist[i].y].middlePiece as NormalPiece).movePosition =
-                                    Common.getPiecePosition((int)saa.position.x, (int)saa.position.y);
+                                    Common.getPiecePosition((int)special.position.x, (int)special.position.y);
                             }
                         }
                     }
-                    saa.type = graph.shape;
+                    special.type = graph.shape;
                     /*为消除位置的棋子指定special*/
-                    saa.color = GridManager.Instance().m_grids[(int)saa.position.x, (int)saa.position.y].middlePiece.pieceColor;
-                    init.specialType = graph.shape;
-                    specialList.Add(saa);
+                    special.color = GridManager.Instance().m_grids[(int)special.position.x, (int)special.position.y].middlePiece.pieceColor;
+                    placedPiece.specialType = graph.shape;
+                    specialList.Add(special);
 
-                    string[] paray = new string[4];
-                    paray[0] = init.pieceColor;
-                    paray[1] = "2";
-                    paray[2] = init.x.ToString();
-                    paray[3] = init.y.ToString();
+                    string[] scoreArgs = new string[4];
+                    scoreArgs[0] = placedPiece.pieceColor;
+                    scoreArgs[1] = "2";
+                    scoreArgs[2] = placedPiece.x.ToString();
+                    scoreArgs[3] = placedPiece.y.ToString();
 
                     // The compose score depends on both shape and group size.
-                    GridManager.Instance().targetManager.addScore(SpecialPiece.getSpecialComposeScore(graph.shape, elimlist.Count), paray);
+                    GridManager.Instance().targetManager.addScore(SpecialPiece.getSpecialComposeScore(graph.shape, elimlist.Count), scoreArgs);
 
                 }
             }
