@@ -265,9 +265,9 @@ namespace ClientCore {
             bool IsFlip = false;
             for (int i = 0; i < 12; i++) {
                 for (int j = 0; j < 9; j++) {
-                    FlipDoor FlipDoor = this.m_grids[i, j].underPiece as FlipDoor;
-                    if ((FlipDoor != null) && (FlipDoor.name == "flipdoor")) {
-                        if (FlipDoor.isFlipDoor == true) {
+                    FlipDoor door = this.m_grids[i, j].underPiece as FlipDoor;
+                    if ((door != null) && (door.name == "flipdoor")) {
+                        if (door.isFlipDoor == true) {
                             IsFlip = true;
                         }
                     }
@@ -462,7 +462,7 @@ namespace ClientCore {
                     return;
                 }
                 // The tutorial step is advanced only once the drag hook has accepted the move.
-                SetNectGuide();
+                SetNextGuide();
             }
 
             MoveHelper.resetPiece();
@@ -730,8 +730,7 @@ namespace ClientCore {
         /// portals that are not hidden.
         /// </summary>
         public void initPortal() {
-            List<PortalType> list =
-                (List<PortalType>)this.getLevelConfig().getPortal();
+            List<PortalType> list = this.getLevelConfig().getPortal();
             for (int i = 0; i < list.Count; i++) {
                 this.m_grids[(int)list[i].portal_in.x, (int)list[i].portal_in.y].createPortal(list[i]);
                 this.m_grids[(int)list[i].portal_out.x, (int)list[i].portal_out.y].isPortalOut = true;
@@ -944,7 +943,7 @@ namespace ClientCore {
                 if (!clickDeleaget(x, y)) {
                     return false;
                     }
-                SetNectGuide();
+                SetNextGuide();
                 return true;
             }
             return true;
@@ -955,7 +954,7 @@ namespace ClientCore {
         /// Only type 2 guides are completed here. When there is a next guide it is set and shown;
         /// the current hint and the guide object are hidden in every case.
         /// </summary>
-        private  void SetNectGuide() {
+        private  void SetNextGuide() {
             var curGuide = GuideManager.instance.curGuideCfg;
             if (curGuide != null && curGuide.m_GuideType == 2) {
                 GuideManager.instance.ResetSortingOrder(false);
@@ -998,8 +997,7 @@ namespace ClientCore {
                     this.chocManager.clearVars();
                     if (this.pieceTouched.name == "striped") {
                         // A rejected tutorial click leaves the piece selected and spends no move.
-                        bool guideBool = GuideSelected(this.pieceTouched.x, this.pieceTouched.y);
-                        if (!guideBool) {
+                        if (!GuideSelected(this.pieceTouched.x, this.pieceTouched.y)) {
                             return;
                         }
 
@@ -1178,7 +1176,7 @@ namespace ClientCore {
             this.m_grids[piece2.x, piece2.y].middlePiece = piece1;
          
 
-            Vector2 vector = new Vector2((float)piece1.x, (float)piece1.y);
+            Vector2 vector = new Vector2(piece1.x, piece1.y);
             piece1.x = piece2.x;
             piece1.y = piece2.y;
             piece2.x = (int)vector.x;
@@ -1205,7 +1203,7 @@ namespace ClientCore {
                     // assumes the selected piece is still on the board.
                     BasePiece toPiece =
                         Instance().m_grids[piece.x + direction.x, piece.y + direction.y].middlePiece;
-                    if (((int) Mathf.Abs((float) direction.x) + (int) Mathf.Abs((float) direction.y)) > 1) {
+                    if ((Mathf.Abs(direction.x) + Mathf.Abs(direction.y)) > 1) {
                         return false;
                     }
                     if (direction.x > 0) {
@@ -1267,7 +1265,6 @@ namespace ClientCore {
         /// is involved; with no popsicle in either cell it is false.
         /// </summary>
         public bool IsCanMove(BasePiece piece, BasePiece piece2) {
-            bool IsMove = false;
             if (piece.x - piece2.x > 0) {
                 UsePopsicle(piece, piece2, "popsicle_1", "popsicle_2");
             }
@@ -1280,8 +1277,7 @@ namespace ClientCore {
             if (piece.y - piece2.y < 0) {
                 UsePopsicle(piece, piece2, "popsicle_4", "popsicle_3");
             }
-            IsMove = this.isPopsicleMove;
-            return IsMove;
+            return this.isPopsicleMove;
         }
 
         /// <summary>
