@@ -83,9 +83,9 @@ public class Level
     {
         // Two generation conditions: the default at priority 100 and the shape condition at 150.
         var conditions = new List<IGenerateCondition>();
-        var defaultConditioin = new GenerateConditionDefault();
-        defaultConditioin.priority = 100;
-        conditions.Add(defaultConditioin);
+        var defaultCondition = new GenerateConditionDefault();
+        defaultCondition.priority = 100;
+        conditions.Add(defaultCondition);
         var shape = new GenerateConditionShape();
         shape.priority = 150;
         conditions.Add(shape);
@@ -115,9 +115,9 @@ public class Level
 
     public int getGridCount()
     {
-        var num = 0;
-        for (var i = 0; i < getColumn(); i++) for (var j = 0; j < getRow(); j++) if (isValid(i, j)) num++;
-        return num;
+        var count = 0;
+        for (var i = 0; i < getColumn(); i++) for (var j = 0; j < getRow(); j++) if (isValid(i, j)) count++;
+        return count;
     }
 
     public List<HiddenType> getHidden()
@@ -158,11 +158,11 @@ public class Level
     public string getPieceForLayer(int layer, int x, int y)
     {
         if (config.piece[layer].row[y].col[x] == 0) return "none";
-        var str = string.Empty;
+        var prefabName = string.Empty;
         var id = config.piece[layer].row[y].col[x];
-        if (TSingleton<TableDB>.Singleton.PieceTable.ContainsRow(id)) str = TSingleton<TableDB>.Singleton.PieceTable[id].m_PiecePrefab;
-        if (TSingleton<TableDB>.Singleton.ObstacleTable.ContainsRow(id)) str = TSingleton<TableDB>.Singleton.ObstacleTable[id].m_ObstaclePath;
-        return str;
+        if (TSingleton<TableDB>.Singleton.PieceTable.ContainsRow(id)) prefabName = TSingleton<TableDB>.Singleton.PieceTable[id].m_PiecePrefab;
+        if (TSingleton<TableDB>.Singleton.ObstacleTable.ContainsRow(id)) prefabName = TSingleton<TableDB>.Singleton.ObstacleTable[id].m_ObstaclePath;
+        return prefabName;
     }
 
     public int getPieceIDForLayer(int layer, int x, int y)
@@ -223,9 +223,9 @@ public class Level
     /// </summary>
     public int getStep()
     {
-        var num = config.step;
-        if (num <= 0) num = 99;
-        return num;
+        var step = config.step;
+        if (step <= 0) step = 99;
+        return step;
     }
 
     /// <summary>
@@ -281,8 +281,8 @@ public class Level
         else
         {
             //直接完成关卡5次以上,再次通关-则不提示减少转盘
-            var num = -1;
-            var flag = true;
+            var sharedCount = -1;
+            var allShared = true;
             // A player with five or more straight passes gets no reduction when all basic colours
             // share one count.
             if (PlayerData.instance.ContinuousPassLevels >= 5)
@@ -291,16 +291,16 @@ public class Level
                 {
                     if (config.piece_setting[index].piece <= 6)
                     {
-                        if (num == -1)
-                            num = config.piece_setting[index].count;
+                        if (sharedCount == -1)
+                            sharedCount = config.piece_setting[index].count;
                         else
                         {
-                            if (num != config.piece_setting[index].count)
-                                flag = false;
+                            if (sharedCount != config.piece_setting[index].count)
+                                allShared = false;
                         }
                     }
                 }
-                if (flag) return new List<int>();
+                if (allShared) return new List<int>();
             }
             //其他情况
             int _max = 0;
@@ -351,7 +351,7 @@ public class Level
     }
 
     /// <summary>
-    /// Returns every basic colour whose setting count equals the value from getTargetPieceId. Both
+    /// Returns every basic colour whose setting count equals the value from getTargetSettingCount. Both
     /// branches pass the same flag, so all-basic goals use the smallest goal-colour count and mixed
     /// goals use the largest setting count.
     /// </summary>
@@ -368,21 +368,21 @@ public class Level
                 isAllColors = false;
             }
         }
-        int minPeiceSetColor;
+        int settingCount;
         if (isAllColors) //目标全部为基本色
         {
-            minPeiceSetColor = getTargetPieceId(isAllColors);
+            settingCount = getTargetSettingCount(isAllColors);
         }
         else
         {
-            minPeiceSetColor = getTargetPieceId(isAllColors);
+            settingCount = getTargetSettingCount(isAllColors);
         }
-        if (minPeiceSetColor > 0)
+        if (settingCount > 0)
         {
             var result_colors = new List<int>();
             for (int i = 0; i < config.piece_setting.Length; i++)
             {
-                if (config.piece_setting[i].count == minPeiceSetColor && config.piece_setting[i].piece <= 6)
+                if (config.piece_setting[i].count == settingCount && config.piece_setting[i].piece <= 6)
                 {
                     result_colors.Add(config.piece_setting[i].piece);
                 }
@@ -399,19 +399,19 @@ public class Level
     /// A true flag gives the smallest setting count among basic-colour goals; false gives the
     /// largest count among basic colours in piece_setting. A result of 0 means nothing matched.
     /// </summary>
-    private int getTargetPieceId(bool _min)
+    private int getTargetSettingCount(bool _min)
     {
-        int num = 0;
+        int count = 0;
         if (_min)
         {
             for (int i = 0; i < targets.Count; i++)
             {
                 if (targets[i].piece <= 6)
                 {
-                    if (num == 0)
-                        num = getPieceSettingByID(targets[i].piece);
+                    if (count == 0)
+                        count = getPieceSettingByID(targets[i].piece);
                     else
-                        num = num < getPieceSettingByID(targets[i].piece) ? num : getPieceSettingByID(targets[i].piece);
+                        count = count < getPieceSettingByID(targets[i].piece) ? count : getPieceSettingByID(targets[i].piece);
                 }
             }
         }
@@ -421,14 +421,14 @@ public class Level
             {
                 if (config.piece_setting[i].piece <= 6)
                 {
-                    if (num == 0)
-                        num = config.piece_setting[i].count;
+                    if (count == 0)
+                        count = config.piece_setting[i].count;
                     else
-                        num = num > getPieceSettingByID(config.piece_setting[i].piece) ? num : getPieceSettingByID(config.piece_setting[i].piece);
+                        count = count > getPieceSettingByID(config.piece_setting[i].piece) ? count : getPieceSettingByID(config.piece_setting[i].piece);
                 }
             }
         }
-        return num;
+        return count;
     }
 
     /// <summary>
@@ -476,11 +476,11 @@ public class Level
         // with a count equal to the number of collect targets.
         if (_levelType != "collect" && (config.target_collect == null || config.target_collect.Length <= 0))
             return;
-        MatchGame.MapEditor.EditorModelPieceItem _gold = null;
+        MatchGame.MapEditor.EditorModelPieceItem goldTarget = null;
         for (var k = 0; k < targets.Count; k++)
         {
             if (targets[k].piece == 201)
-                _gold = targets[k];
+                goldTarget = targets[k];
         }
         for (var m = 0; m < 12; m++)
         {
@@ -488,10 +488,10 @@ public class Level
             {
                 if (getPieceForLayer(1, m, j) == "collect")
                 {
-                    if (_gold == null)
+                    if (goldTarget == null)
                         targets.Add(new MatchGame.MapEditor.EditorModelPieceItem(0, 201, config.target_collect.Length));
                     else
-                        _gold.count++;
+                        goldTarget.count++;
                 }
             }
         }
@@ -585,7 +585,7 @@ public class Level
         for (var i = 0; i < config.portType.Length; i++)
         {
             var item = config.portType[i];
-            var type = new PortType
+            var port = new PortType
             {
                 position = new Vector2(item.postion[1], item.postion[0]),
                 type = item.type,
@@ -596,11 +596,11 @@ public class Level
             {
                 for (var j = 0; j < item.pieces.Length; j++)
                 {
-                    type.pieces.Add(item.pieces[j].piece);
-                    type.counts.Add(item.pieces[j].count);
+                    port.pieces.Add(item.pieces[j].piece);
+                    port.counts.Add(item.pieces[j].count);
                 }
             }
-            ports.Add(type);
+            ports.Add(port);
         }
     }
 
