@@ -57,8 +57,7 @@ namespace ClientCore
 			}
 			for(int j=0;j<_beesPiece.Count;j++)
 			{
-				Grid localTarget = null;
-				localTarget = _beesPiece[j].getGrid();
+				Grid localTarget = _beesPiece[j].getGrid();
 
 				UnityEngine.Object.Destroy(_beesPiece[j].getGameObject());
 				_isBeesSplit = true;
@@ -89,29 +88,29 @@ namespace ClientCore
 		/// Candidates are valid, non-obstacle neighbors whose top piece is neither coom nor bees;
 		/// the dictionary value is the direction index.
 		/// </summary>
-		Dictionary<Grid,int> getBeesGrids(Grid list)
+		Dictionary<Grid,int> getBeesGrids(Grid grid)
 		{
-			Dictionary<Grid,int> di = new Dictionary<Grid,int>();
+			Dictionary<Grid,int> candidates = new Dictionary<Grid,int>();
 			GridManager gridManager = GridManager.Instance();
 			for (int i = 0; i < 4; i++)
 			{
-				Point Around = new Point(list.x + directions[i].x, list.y + directions[i].y);
-				if (gridManager.getLevelConfig().isValid(Around.x, Around.y) && !di.ContainsKey(gridManager.m_grids[Around.x, Around.y]) && gridManager.m_grids[Around.x, Around.y].getHighestPiece() != null && gridManager.m_grids[Around.x, Around.y].getHighestPiece().name != "coom" && gridManager.m_grids[Around.x, Around.y].getHighestPiece().name != "bees" && !gridManager.m_grids[Around.x, Around.y].isObstacle())
+				Point neighbour = new Point(grid.x + directions[i].x, grid.y + directions[i].y);
+				if (gridManager.getLevelConfig().isValid(neighbour.x, neighbour.y) && !candidates.ContainsKey(gridManager.m_grids[neighbour.x, neighbour.y]) && gridManager.m_grids[neighbour.x, neighbour.y].getHighestPiece() != null && gridManager.m_grids[neighbour.x, neighbour.y].getHighestPiece().name != "coom" && gridManager.m_grids[neighbour.x, neighbour.y].getHighestPiece().name != "bees" && !gridManager.m_grids[neighbour.x, neighbour.y].isObstacle())
 				{
-					di.Add(gridManager.m_grids[Around.x, Around.y], i);
+					candidates.Add(gridManager.m_grids[neighbour.x, neighbour.y], i);
 				}
 			}
-			return di;
+			return candidates;
 		}
 
-		private void applyBeesToRandomGrid(Dictionary<Grid,int> normalList,Grid grid)
+		private void applyBeesToRandomGrid(Dictionary<Grid,int> candidates,Grid grid)
 		{
 			Grid target = null;
-			if (target == null && normalList.Count > 0)
+			if (target == null && candidates.Count > 0)
 			{
-				var iterator = normalList.GetEnumerator();
+				var iterator = candidates.GetEnumerator();
 				// One draw, so each candidate is taken equally often.
-				int pick = ToolsFunctions.GetRandom(0, normalList.Count);
+				int pick = ToolsFunctions.GetRandom(0, candidates.Count);
 				for (int i = 0; i <= pick; i++)
 				{
 					if (iterator.MoveNext())
@@ -150,8 +149,8 @@ namespace ClientCore
 					if(target.topPiece!=null && target.topPiece.name == "coom")
 					{
 						UnityEngine.Object.Destroy(target.topPiece.getGameObject());
-						normalList.Remove(target);
-						applyBeesToRandomGrid(normalList,grid);
+						candidates.Remove(target);
+						applyBeesToRandomGrid(candidates,grid);
 					}
 					if(target.topPiece != null && target.topPiece.name == "bees")
 					{

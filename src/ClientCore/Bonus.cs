@@ -109,9 +109,9 @@ namespace ClientCore
 				FrameSchedulerEx.Instance().Add(i * 12, new FrameTrigger()
 				{
 					intVal = i,
-					onTriggerInt = delegate(int objone)
+					onTriggerInt = delegate(int index)
 					{
-						var piece = pieces[objone];
+						var piece = pieces[index];
 						if (piece.name == "bomb" || piece.name == "coloring" || piece.name == "striped")
 						{
 							piece.moveable = true;
@@ -159,7 +159,7 @@ namespace ClientCore
 			{
 				oldPiece = grid.getHighestPiece();
 				TSingleton<PrefabPoolManager>.Singleton.DespawnObject(oldPiece.m_piece, PREFAB_TYPE.PIECE);
-				SpecialPiece.createSpecialPiece(new Vector2((float)x, (float)y), null, specialPiece);
+				SpecialPiece.createSpecialPiece(new Vector2(x, y), null, specialPiece);
 				oldPiece = grid.getHighestPiece();
 			}
 			return oldPiece;

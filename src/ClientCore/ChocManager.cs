@@ -12,7 +12,7 @@ namespace ClientCore
     /// </summary>
     public class ChocManager
     {
-        bool haveBlockChoc = false;
+        bool haveBlackChoc = false;
         bool haveWhiteChoc = false;
         bool _isBlackChoc = false;
         public bool isBlackChoc
@@ -228,7 +228,7 @@ namespace ClientCore
         /// </summary>
         public bool checkBlackChoc()
         {
-            if (!haveBlockChoc || haveBlackChocCrushed)
+            if (!haveBlackChoc || haveBlackChocCrushed)
             {
                 HaveChocAndJellymachine();
                 return false;
@@ -355,7 +355,7 @@ namespace ClientCore
                 {
                     if (grids.getLevelConfig().getPieceForLayer(1, x, y) == "blackchoc")
                     {
-                        haveBlockChoc = true;
+                        haveBlackChoc = true;
                     }
                     if (grids.getLevelConfig().getPieceForLayer(1, x, y) == "whitechoc_1" || grids.getLevelConfig().getPieceForLayer(1, x, y) == "whitechoc_2")
                     {
@@ -380,7 +380,7 @@ namespace ClientCore
                 {
                     if (grids.m_grids[x, y].getHighestPiece() != null && (grids.m_grids[x, y].getHighestPiece().name == "blackchoc" ))
                     {
-                        haveBlockChoc = true;
+                        haveBlackChoc = true;
                     }
                 }
             }
