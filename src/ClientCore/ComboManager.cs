@@ -28,14 +28,14 @@ namespace ClientCore
         {
         }
 
-        public void addCombo(int conut)
+        public void addCombo(int count)
         {
             if (GridManager.Instance().targetManager.isFinishTarget)
             {
                 resetCombo();
                 return;
             }
-            comboCount += conut;
+            comboCount += count;
             if (comboCount > 1)
             {
                 // The sound id is 15 plus (combo minus 1), capped at 6 added: combo 2 plays 16,

@@ -22,9 +22,9 @@ namespace ClientCore
         static List<string> obstacle_switch_cannot_hit_list = Constants.obstacle_switch_cannot_hit.ToList();
         static List<string> special_pieces_list = Constants.special_pieces.ToList();
         static List<string> special_bombs_list = Constants.special_bombs.ToList();
-        static List<string> obstacle_target_lsit = Constants.obstacle_target_shrink.ToList();
+        static List<string> obstacle_target_list = Constants.obstacle_target_shrink.ToList();
 
-        static List<string> No_Souond_Box = Constants.No_Sound_Box.ToList();
+        static List<string> no_sound_box_list = Constants.No_Sound_Box.ToList();
         static List<string> special_piece_name = Constants.special_piece_name.ToList();
 
         static List<string> obstacle_moveable = Constants.obstacle_moveable.ToList();
@@ -170,8 +170,7 @@ namespace ClientCore
 
             int offsetY = range.minY - (8 - range.maxY);
             int offsetX = range.minX - (11 - range.maxX);
-            var v = new Vector3(x - offsetX / 2, y - offsetY / 2f + 0.5f);
-            return v;
+            return new Vector3(x - offsetX / 2, y - offsetY / 2f + 0.5f);
         }
         #endregion
 
@@ -287,7 +286,7 @@ namespace ClientCore
         //目标形态
         public static bool isStringObstacleTarget(string color)
         {
-            return obstacle_target_lsit.Contains(color);
+            return obstacle_target_list.Contains(color);
         }
 
         public static bool isVector2Same(Vector2 v1, Vector2 v2)
@@ -297,7 +296,7 @@ namespace ClientCore
 
         public static bool isStringNoSound(string name)
         {
-            return No_Souond_Box.Contains(name);
+            return no_sound_box_list.Contains(name);
         }
 
         public static bool isSpecialName(string name)

@@ -281,7 +281,7 @@ namespace ClientCore
         {
             if (this.middlePiece != null && this.middlePiece is NormalPiece)
             {
-                return ((NormalPiece)this.middlePiece).pieceColor;
+                return this.middlePiece.pieceColor;
             }
             // Returned when the middle piece is missing or is not a NormalPiece.
             return "random";
@@ -454,7 +454,7 @@ namespace ClientCore
                 (this.middlePiece.GetType().ToString() == "NormalPiece" ||
                 this.middlePiece.GetType().BaseType.ToString() == "NormalPiece"))
             {
-                ((NormalPiece)this.middlePiece).pieceColor = color;
+                this.middlePiece.pieceColor = color;
             }
         }
 

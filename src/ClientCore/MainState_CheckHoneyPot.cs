@@ -2,7 +2,7 @@ namespace ClientCore
 {
     /// <summary>
     /// Once a move, lets every honey pot check whether it breaks, and waits for the flying honey.
-    /// The last check: the game then rests in MainState_Idle. Then goes on to MainState_Idle.
+    /// The last check: the game then rests in MainState_Idle.
     /// haveCheck is cleared when a move is spent (GridManager), so after a cascade within the same
     /// move the check is passed straight through.
     /// </summary>

@@ -22,7 +22,7 @@ namespace ClientCore
         bool _isCheckedFinish;
 
         //stun level and week
-        float _updaetTime;
+        float _updateTime;
         float _checkTimer = 10f;
 
         /// <summary>
@@ -249,10 +249,10 @@ namespace ClientCore
             }
 
             //for stun level and week
-            _updaetTime += Time.deltaTime;
-            if (_updaetTime > _checkTimer)
+            _updateTime += Time.deltaTime;
+            if (_updateTime > _checkTimer)
             {
-                _updaetTime = 0;
+                _updateTime = 0;
                 if (!GridManager.Instance().dropLock && GridManager.Instance().isAllPieceStopTweening()
                     && !GridManager.Instance().targetManager.isFinishTarget)
                 {

@@ -229,10 +229,10 @@ namespace ClientCore
         private void initFishTargets()
         {
             fishTargets = new List<string>();
-            EditorModelPieceItem[] temp = GridManager.Instance().getLevelConfig().getTargetCopy();
-            for (int i = 0; i < temp.Length; i++)
+            EditorModelPieceItem[] targets = GridManager.Instance().getLevelConfig().getTargetCopy();
+            for (int i = 0; i < targets.Length; i++)
             {
-                string pieceName = Common.getPieceNameByID(temp[i].piece);
+                string pieceName = Common.getPieceNameByID(targets[i].piece);
                 if (pieceName != string.Empty && pieceName != "collect")
                 {
                     fishTargets.Add(pieceName);
@@ -263,24 +263,24 @@ namespace ClientCore
         /// </summary>
         public bool isFinished()
         {
-            bool temp = false;
+            bool orderFinished = false;
             if (IsOrderFinish != null)
             {
-                temp = IsOrderFinish();
+                orderFinished = IsOrderFinish();
             }
             else
             {
-                temp = false;
+                orderFinished = false;
             }
             if (levelType == "weekly")
             {
-                temp = false;
+                orderFinished = false;
             }
-            if (star < 1 && temp)
+            if (star < 1 && orderFinished)
             {
                 addScore(GridManager.Instance().getLevelConfig().getStar()[0] - score.getValue());
             }
-            return star > 0 && temp;
+            return star > 0 && orderFinished;
         }
 
         /// <summary>
@@ -433,7 +433,7 @@ namespace ClientCore
         {
             TargetNum targetNum = _targetsDic[name];
             targetNum.AddValue();
-            OnRearchTarget();
+            OnReachTarget();
 
             // Completing the goals on a "collect" piece switches the FSM straight to the
             // check-and-crush state.
@@ -448,7 +448,7 @@ namespace ClientCore
         /// <summary>
         /// True only when every goal is finished. An empty dictionary also yields true.
         /// </summary>
-        private void OnRearchTarget()
+        private void OnReachTarget()
         {
             _isFinishTarget = true;
             var it = _targetsDic.GetEnumerator();
