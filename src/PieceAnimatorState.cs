@@ -18,7 +18,7 @@ public class PieceAnimatorState : StateMachineBehaviour {
         // Disabling the animator keeps idle pieces from being evaluated; whatever plays the next
         // swap must turn it back on.
         animator.enabled = false;
-        var sw = animator.GetComponent<PieceSwapAnimation>();
-        sw.FinishSwapAnimation(stateInfo);
+        var swapAnimation = animator.GetComponent<PieceSwapAnimation>();
+        swapAnimation.FinishSwapAnimation(stateInfo);
     }
 }

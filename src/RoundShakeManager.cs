@@ -26,7 +26,7 @@ public class RoundShakeManager : MonoBehaviour
     int _step;
     int _maxStep;
 
-    bool[] _finishedFlags;
+    bool[] _activeSides;
 
     /// <summary>
     /// Each step widens the ring by one; a side whose row or column leaves the board stops being
@@ -40,26 +40,26 @@ public class RoundShakeManager : MonoBehaviour
         int row2 = _startRow + _step;
         int col2 = _startCol + _step;
 
-        if (_finishedFlags[0])
+        if (_activeSides[0])
         {
             // The four sides cover distinct cells: left column skips the bottom corner, right
             // skips the top, and the rows likewise, so no corner is shaken twice.
-            _finishedFlags[0] = AddTargetCellsOnRow(row1, row2 - 1, col1);
+            _activeSides[0] = AddTargetCellsOnRow(row1, row2 - 1, col1);
         }
-        if (_finishedFlags[1])
+        if (_activeSides[1])
         {
-            _finishedFlags[1] = AddTargetCellsOnRow(row1 + 1, row2, col2);
+            _activeSides[1] = AddTargetCellsOnRow(row1 + 1, row2, col2);
         }
-        if (_finishedFlags[2])
+        if (_activeSides[2])
         {
-            _finishedFlags[2] = AddTargetCellsOnCol(col1, col2 - 1, row2);
+            _activeSides[2] = AddTargetCellsOnCol(col1, col2 - 1, row2);
         }
-        if (_finishedFlags[3])
+        if (_activeSides[3])
         {
-            _finishedFlags[3] = AddTargetCellsOnCol(col1 + 1, col2, row1);
+            _activeSides[3] = AddTargetCellsOnCol(col1 + 1, col2, row1);
         }
 
-        if (_finishedFlags[0] || _finishedFlags[1] || _finishedFlags[2] || _finishedFlags[3])
+        if (_activeSides[0] || _activeSides[1] || _activeSides[2] || _activeSides[3])
         {
             GridManager.Instance().StartSideShake();
         }
@@ -127,7 +127,7 @@ public class RoundShakeManager : MonoBehaviour
         _maxStep = maxStep + 2;
 
         // All four sides start active; each turns off once it leaves the board.
-        _finishedFlags = new[]
+        _activeSides = new[]
         {
             true, true, true, true
         };

@@ -164,13 +164,13 @@ namespace ClientCore {
 			if(!this.haveMovedThisTurn)
 			{
 				this.haveMovedThisTurn = true;
-				List<List<Point>> ports = GridManager.Instance().getLevelConfig().getConveyor();
-				for (int i = 0; i < ports.Count; i++)
+				List<List<Point>> conveyors = GridManager.Instance().getLevelConfig().getConveyor();
+				for (int i = 0; i < conveyors.Count; i++)
 				{
 					// The last cell's pieces are saved and cleared first because index 0 will
 					// receive them. The loop overwrites that cell's pieces before index 0 is
 					// reached.
-					Point p = ports[i][((ports[i]).Count - 1)];
+					Point p = conveyors[i][((conveyors[i]).Count - 1)];
 					BasePiece prevMiddlePiece = GridManager.Instance().m_grids[p.x,p.y].middlePiece;
 					BasePiece prevTopPiece = GridManager.Instance().m_grids[p.x,p.y].topPiece;
 					BasePiece prevBottomPiece = GridManager.Instance().m_grids[p.x,p.y].bottomPiece;
@@ -178,11 +178,11 @@ namespace ClientCore {
 					GridManager.Instance().m_grids[p.x,p.y].topPiece = null;
 					GridManager.Instance().m_grids[p.x,p.y].bottomPiece = null;
 
-					for (int j = (ports[i].Count -1); j >= 0; j--)
+					for (int j = (conveyors[i].Count -1); j >= 0; j--)
 					{
-						int prevIndex = j != 0 ? j-1 : (ports[i].Count - 1);
-						Point prevPoint = ports[i][prevIndex];
-						Point nextPoint = ports[i][j];
+						int prevIndex = j != 0 ? j-1 : (conveyors[i].Count - 1);
+						Point prevPoint = conveyors[i][prevIndex];
+						Point nextPoint = conveyors[i][j];
 						
 						BasePiece middlePiece = GridManager.Instance().m_grids[prevPoint.x,prevPoint.y].middlePiece;
 						BasePiece topPiece = GridManager.Instance().m_grids[prevPoint.x,prevPoint.y].topPiece;
@@ -215,7 +215,7 @@ namespace ClientCore {
 							GridManager.Instance().m_grids[prevPoint.x,prevPoint.y].topPiece = null;
 							GridManager.Instance().m_grids[prevPoint.x,prevPoint.y].bottomPiece = null;
 						}
-						GridManager.Instance().m_grids[ports[i][j].x,ports[i][j].y].moveConveyor();
+						GridManager.Instance().m_grids[conveyors[i][j].x,conveyors[i][j].y].moveConveyor();
 					}
 				}
 			}
@@ -269,18 +269,18 @@ namespace ClientCore {
 		/// back from the destination, shown again, and then slides in over conveyorMoveTime.
 		/// </summary>
 		public void piecePortalAnimation(BasePiece piece, Grid destination){
-			Vector3 common = Common.getPiecePosition(piece.x, piece.y) + (new Vector3(0,0,piece.getGameObject().transform.position.z));
-			Vector3 piece2Position = Common.getPiecePosition(destination.x, destination.y)+ (new Vector3(0,0,piece.getGameObject().transform.position.z));
+			Vector3 piecePosition = Common.getPiecePosition(piece.x, piece.y) + (new Vector3(0,0,piece.getGameObject().transform.position.z));
+			Vector3 destinationPosition = Common.getPiecePosition(destination.x, destination.y)+ (new Vector3(0,0,piece.getGameObject().transform.position.z));
 			Vector3 offsetPos = this.getPortalOffset(piece, destination);
 			// Multiplying by 0 makes the first position the piece's own cell.
-			Vector3 firstPosition = common + (offsetPos*0);
-			Vector3 secondPosition = piece2Position - (offsetPos*2);
+			Vector3 firstPosition = piecePosition + (offsetPos*0);
+			Vector3 secondPosition = destinationPosition - (offsetPos*2);
 			// A zero duration makes the first move immediate, so the chain starts at once.
 			LeanTween.move(piece.getGameObject(),firstPosition ,Constants.conveyorMoveTime*0).setOnComplete(()=>{
 				LeanTween.scale(piece.getGameObject(),new Vector3(0,0,1),0);
 				LeanTween.move(piece.getGameObject(),secondPosition ,0);
 				LeanTween.scale(piece.getGameObject(),new Vector3(1,1,1),0);
-				LeanTween.move(piece.getGameObject(),piece2Position ,Constants.conveyorMoveTime).setOnComplete(()=>{
+				LeanTween.move(piece.getGameObject(),destinationPosition ,Constants.conveyorMoveTime).setOnComplete(()=>{
 					destination.isDroping = false;
 				});
 			});

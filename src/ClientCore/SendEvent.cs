@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,8 +9,6 @@ namespace ClientCore
 	/// </summary>
 	public class SendEvent
 	{
-		private static Action ack;
-
 		public static string composeEventName(string eventName)
 		{
 			switch (eventName)
@@ -326,7 +323,7 @@ namespace ClientCore
 		                                                 float time, params string[] param)
 		{
 			var ret = new List<Vector2>();
-			var pass = 0;
+			var delayFrames = 0;
 			// Event names without "To" accept any piece name; otherwise only digitalBomb, normal
 			// and lock pieces qualify.
 			var streamNoChange = !eventName.Contains("To");
@@ -362,7 +359,7 @@ namespace ClientCore
 						
 						// Each match starts 5 frames after the previous one: the third match flies
 						// at frame 10.
-						FrameScheduler.Instance().add(pass, delegate
+						FrameScheduler.Instance().add(delayFrames, delegate
 						{
 							// Rechecked when the frame fires, because the piece may have been
 							// removed or turned into a bomb by then.
@@ -390,7 +387,7 @@ namespace ClientCore
 							                                           }, eventName == "Coloring");
 							}
 						});
-						pass += 5;
+						delayFrames += 5;
 					}
 				}
 			}
