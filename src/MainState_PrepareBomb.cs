@@ -106,8 +106,7 @@ public class MainState_PrepareBomb : ClientCore.State<ClientCore.LogicMain>
                     paraArray[1] = "2";
                     paraArray[2] = piece.x.ToString();
                     paraArray[3] = piece.y.ToString();
-                    int score = Constants.score_bonus_step;
-                    GridManager.Instance().targetManager.addScore(score, paraArray);
+                    GridManager.Instance().targetManager.addScore(Constants.score_bonus_step, paraArray);
                 }
             });
         }
@@ -126,18 +125,18 @@ public class MainState_PrepareBomb : ClientCore.State<ClientCore.LogicMain>
         for (int i = 0; i < pieces.Count; i++)
         {
             ClientCore.FrameSchedulerEx.Instance().Add((i + 1) * 18, new FrameTrigger {
-                intVal =i, onTriggerInt = (objone) =>
+                intVal =i, onTriggerInt = (index) =>
                 {
-                    BasePiece inarg = pieces[objone];
+                    BasePiece piece = pieces[index];
 
                     // Only special kinds are crushed, and moveable is set first.
-                    if (inarg.name == "bomb" || inarg.name == "coloring" || inarg.name == "striped")
+                    if (piece.name == "bomb" || piece.name == "coloring" || piece.name == "striped")
                     {
-                        inarg.moveable = true;
-                        inarg.onCrush("Special");
+                        piece.moveable = true;
+                        piece.onCrush("Special");
                     }
 
-                    if (objone == pieces.Count - 1)
+                    if (index == pieces.Count - 1)
                     {
                         Debug.Log("boom finish");
                     }
@@ -150,18 +149,18 @@ public class MainState_PrepareBomb : ClientCore.State<ClientCore.LogicMain>
     {
         // Size odds: 50% Little, 30% Small, 20% Middle.
         float percent = UnityEngine.Random.value;
-        string color = string.Empty;
+        string size = string.Empty;
         if (percent < 0.5f)
         {
-            color = "Little";
+            size = "Little";
         }
         else if (percent < 0.8f)
         {
-            color = "Small";
+            size = "Small";
         }
         else
         {
-            color = "Middle";
+            size = "Middle";
         }
 
         Grid grid = gridManager.m_grids[x, y];
@@ -174,7 +173,7 @@ public class MainState_PrepareBomb : ClientCore.State<ClientCore.LogicMain>
             // cell is read again so the returned piece is the new one. Returns null for an empty
             // cell.
             TSingleton<PrefabPoolManager>.Singleton.DespawnObject(item.m_piece, PREFAB_TYPE.PIECE);
-            SpecialPiece.createSpecialPiece(new Vector2(x, y), null, color);
+            SpecialPiece.createSpecialPiece(new Vector2(x, y), null, size);
             item = grid.getHighestPiece();
         }
 

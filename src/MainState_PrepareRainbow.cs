@@ -31,9 +31,9 @@ public class MainState_PrepareRainbow : ClientCore.State<ClientCore.LogicMain>
     private void CreateRainbow()
     {
         // Candidates are normal pieces whose color is not one of the level's target colors.
-        List<BasePiece> _piece = gridManager.GetPieceList(piece => !gridManager.targetManager.targetsDic.Keys.Contains(piece.pieceColor) && piece.name.Equals("normal"));
+        List<BasePiece> candidates = gridManager.GetPieceList(piece => !gridManager.targetManager.targetsDic.Keys.Contains(piece.pieceColor) && piece.name.Equals("normal"));
         // With no candidate no rainbow is made, and play goes on at once.
-        if (_piece.Count == 0)
+        if (candidates.Count == 0)
         {
             if (onCreated != null)
             {
@@ -44,36 +44,36 @@ public class MainState_PrepareRainbow : ClientCore.State<ClientCore.LogicMain>
 
         UnityEngine.GameObject effect = null;
 
-        UnityEngine.Vector3 posx;
-        UnityEngine.Vector3 posy;
+        UnityEngine.Vector3 overTarget;
+        UnityEngine.Vector3 overSource;
 
-        int rndIdx = UnityEngine.Random.Range(0, _piece.Count);
-        int pieceColorIndex = PieceCreater.checkPieceEffectNeedChange(68, 0);
-        effect = EffectManager.initEffectByName(EffectManager.getFileNameFromPieceEffctTable((PIECE_EFFCT_TYPE)pieceColorIndex));
+        int rndIdx = UnityEngine.Random.Range(0, candidates.Count);
+        int effectId = PieceCreater.checkPieceEffectNeedChange((int)PIECE_EFFCT_TYPE.YUANSU_BIANGUANGQIU_CHANGE_FLY, 0);
+        effect = EffectManager.initEffectByName(EffectManager.getFileNameFromPieceEffctTable((PIECE_EFFCT_TYPE)effectId));
         effect.transform.position = flySrcPosition;
-        effect.transform.SetParent(_piece[rndIdx].transform);
+        effect.transform.SetParent(candidates[rndIdx].transform);
 
 
         // Control points sit half a gap below the source, or above it when the source is higher
         // than the piece. Path order is source, the point over the target column, the point over
         // the source column, then the target.
-        posx = new UnityEngine.Vector3(_piece[rndIdx].transform.position.x, flySrcPosition.y - Constants.gapoffest / 2f, 0f);
-        posy = new UnityEngine.Vector3(flySrcPosition.x, flySrcPosition.y - Constants.gapoffest / 2f, 0f);
+        overTarget = new UnityEngine.Vector3(candidates[rndIdx].transform.position.x, flySrcPosition.y - Constants.gapoffest / 2f, 0f);
+        overSource = new UnityEngine.Vector3(flySrcPosition.x, flySrcPosition.y - Constants.gapoffest / 2f, 0f);
 
-        if (flySrcPosition.y > _piece[rndIdx].transform.position.y)
+        if (flySrcPosition.y > candidates[rndIdx].transform.position.y)
         {
-            posx = new UnityEngine.Vector3(_piece[rndIdx].transform.position.x, flySrcPosition.y + Constants.gapoffest / 2f, 0f);
-            posy = new UnityEngine.Vector3(flySrcPosition.x, flySrcPosition.y + Constants.gapoffest / 2f, 0f);
+            overTarget = new UnityEngine.Vector3(candidates[rndIdx].transform.position.x, flySrcPosition.y + Constants.gapoffest / 2f, 0f);
+            overSource = new UnityEngine.Vector3(flySrcPosition.x, flySrcPosition.y + Constants.gapoffest / 2f, 0f);
         }
 
         // When source and target share an x, that control x is set to plus or minus half a gap at
         // random.
-        if (flySrcPosition.x == _piece[rndIdx].transform.position.x)
+        if (flySrcPosition.x == candidates[rndIdx].transform.position.x)
         {
-            posx.x = (ToolsFunctions.GetRandom(0, 2) != 0) ? -Constants.gapoffest / 2f : Constants.gapoffest / 2f;
+            overTarget.x = (ToolsFunctions.GetRandom(0, 2) != 0) ? -Constants.gapoffest / 2f : Constants.gapoffest / 2f;
         }
 
-        UnityEngine.Vector3[] path = new UnityEngine.Vector3[] { flySrcPosition, posx, posy, _piece[rndIdx].transform.position };
+        UnityEngine.Vector3[] path = new UnityEngine.Vector3[] { flySrcPosition, overTarget, overSource, candidates[rndIdx].transform.position };
         LTBezierPath ltbPath = new LTBezierPath(path);
 
         // The shrink lasts 1 s while the flight lasts 1.2 s, so the effect arrives at its final
@@ -89,7 +89,7 @@ public class MainState_PrepareRainbow : ClientCore.State<ClientCore.LogicMain>
         {
             // Shows the energy left after Idle spent one unit, e.g. 1.3 becomes 0.3.
             GamePanelControl.instance.nengliangImage.fillAmount = TSingleton<ItemManager>.Singleton.rainbowCount;
-            MakeRainbow(_piece[rndIdx].x, _piece[rndIdx].y);
+            MakeRainbow(candidates[rndIdx].x, candidates[rndIdx].y);
             TSingleton<PrefabPoolManager>.Singleton.DespawnObject(effect, PREFAB_TYPE.EFFECT);
          
             if (onCreated != null)

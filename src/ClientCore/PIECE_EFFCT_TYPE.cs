@@ -4,8 +4,7 @@ namespace ClientCore
     /// Effect kinds; each value is the m_ID of its PieceEffctTable row (Tables/PieceEffect.txt),
     /// which names the effect prefab. Some rows are reached by offset and so must be consecutive:
     /// YINSHANG_01 + hp (biscuit hits), FANTAI_4 + hp (platform hits), ITEM_MERGE_ANIMATION + item
-    /// type. Row 68 is the rainbow's flying light ball (PieceCreater.checkPieceEffectNeedChange(68,
-    /// 0)), rows 70 + hp the cake hits (Cake.playCrushEffect reads them by number).
+    /// type. Rows 70 + hp are the cake hits (Cake.playCrushEffect reads them by number).
     /// </summary>
     public enum PIECE_EFFCT_TYPE
     {
