@@ -103,9 +103,8 @@ namespace ClientCore
             return effct;
         }
 
-        public static void playEndEffect(Vector3 position, string _name, System.Action action)
+        public static void playEndEffect(Vector3 position, string name, System.Action action)
         {
-            string name = _name;
             GameObject effct = playEffectByName(name, position, new Vector3(0, 0, 0), "board");
 
             // The callback fires at 0.5 s, halfway through the effect's 1 s life, so the game can
@@ -129,9 +128,8 @@ namespace ClientCore
 		@param Vector3 结束点
 		@param string 播放效果名
 		*/
-        public static void gameOverFlyingEffect(Vector3 from, Vector3 to, string _name, object arg, System.Action<object> action)
+        public static void gameOverFlyingEffect(Vector3 from, Vector3 to, string name, object arg, System.Action<object> action)
         {
-            string name = _name;
             GameObject effct = playEffectByName(name, from, new Vector3(0, 0, 0), "board");
 
             // A pooled effect keeps its trail from where it last played. Clearing the trail after
@@ -172,11 +170,8 @@ namespace ClientCore
 		@param Vector3 结束点
 		@param string 播放效果名
 		*/
-        public static void playFlyingEffect(Vector3 from, Vector3 to, string _name, object arg, System.Action<object> action)
+        public static void playFlyingEffect(Vector3 from, Vector3 to, string name, object arg, System.Action<object> action)
         {
-            string name = _name;
-            // mid is computed but not used for the path.
-            Vector3 mid = (from + to) / 2;
             GameObject effct = playEffectByName(name, from, new Vector3(0, 0, 0), "board");
 
             TSingleton<AudioMain>.Singleton.eventInit(14);
@@ -321,7 +316,6 @@ namespace ClientCore
             string name = isColoring ? getFileNameFromPieceEffctTable(PIECE_EFFCT_TYPE.LIUGE_YUANSU_XIAO_2) :
                                        getFileNameFromPieceEffctTable(PIECE_EFFCT_TYPE.WUGE_YUANSU_XIAO_02);
 
-            Vector3 mid = (from + to) / 2;
             GameObject effct = playEffectByName(name, from, new Vector3(0, 0, 0), "board");
 
             foreach (TrailRenderer tr in effct.GetComponentsInChildren<TrailRenderer>())
@@ -702,10 +696,9 @@ namespace ClientCore
         public static void playCreateSpecialEffect(Vector3 position)
         {
             string name = getFileNameFromPieceEffctTable(PIECE_EFFCT_TYPE.TESHU_QIZI_HECHENG);
-            GameObject effct = null;
             // Rotated 90 degrees about z. It is pooled after 60 frames, so its life depends on
             // frame rate rather than seconds.
-            effct = playEffectByName(name, position, new Vector3(0, 0, 90), "board");
+            GameObject effct = playEffectByName(name, position, new Vector3(0, 0, 90), "board");
             FrameScheduler.Instance().add(60, () =>
             {
                 PrefabPoolManager.Singleton.DespawnObject(effct, PREFAB_TYPE.EFFECT);
