@@ -22,7 +22,7 @@ namespace ClientCore {
 
         private IEnumerator runingCorou;
 
-        private SpriteRenderer[] _grid;
+        private SpriteRenderer[] _sprites;
         private ParticleSystem[] _particle;
 
         private TextMeshPro[] _textMesh;
@@ -206,16 +206,16 @@ namespace ClientCore {
         /// </summary>
         void AddDic(Vector2 vec, GameObject obj)
         {
-            List<ParticleSystem> tempV = new List<ParticleSystem>();
+            List<ParticleSystem> particles = new List<ParticleSystem>();
             if (GridManager.Instance().createManager._dicParticle.ContainsKey(vec))
             {
-                tempV.Add(obj.GetComponentInChildren<ParticleSystem>());
-                GridManager.Instance().createManager._dicParticle[vec].Add(tempV[0]);
+                particles.Add(obj.GetComponentInChildren<ParticleSystem>());
+                GridManager.Instance().createManager._dicParticle[vec].Add(particles[0]);
             }
             if (!GridManager.Instance().createManager._dicParticle.ContainsKey(vec))
             {
-                tempV.Add(obj.GetComponentInChildren<ParticleSystem>());
-                GridManager.Instance().createManager._dicParticle.Add(vec, tempV);
+                particles.Add(obj.GetComponentInChildren<ParticleSystem>());
+                GridManager.Instance().createManager._dicParticle.Add(vec, particles);
             }
         }
 
@@ -319,13 +319,13 @@ namespace ClientCore {
         /// </summary>
         private void AlphaZero()
         {
-            _grid = GetComponentsInChildren<SpriteRenderer>();
-            for (int i = 0; i < _grid.Length; i++)
+            _sprites = GetComponentsInChildren<SpriteRenderer>();
+            for (int i = 0; i < _sprites.Length; i++)
             {
                 // The background, guide and mask sprites keep their own colours.
-                if (_grid[i].gameObject.name != "beijingtu" && _grid[i].gameObject.name != "guide" && _grid[i].gameObject.name != "Mask")
+                if (_sprites[i].gameObject.name != "beijingtu" && _sprites[i].gameObject.name != "guide" && _sprites[i].gameObject.name != "Mask")
                 {
-                    _grid[i].color = new Color(1, 1, 1, alphaShow);
+                    _sprites[i].color = new Color(1, 1, 1, alphaShow);
                 }
             }
             _particle = GetComponentsInChildren<ParticleSystem>(true);
@@ -348,10 +348,10 @@ namespace ClientCore {
                 }
             }
 
-            SkeletonAnimation[] v = GetComponentsInChildren<SkeletonAnimation>(true);
-            for (int i = 0; i < v.Length; i++)
+            SkeletonAnimation[] skeletons = GetComponentsInChildren<SkeletonAnimation>(true);
+            for (int i = 0; i < skeletons.Length; i++)
             {
-                v[i].gameObject.SetActive(false);
+                skeletons[i].gameObject.SetActive(false);
             }
 
             GridManager.Instance().dropLock = true;
@@ -381,10 +381,10 @@ namespace ClientCore {
                     tipLingdang[z].gameObject.SetActive(true);
                 }
             }
-            SkeletonAnimation[] v = GetComponentsInChildren<SkeletonAnimation>(true);
-            for (int i = 0; i < v.Length; i++)
+            SkeletonAnimation[] skeletons = GetComponentsInChildren<SkeletonAnimation>(true);
+            for (int i = 0; i < skeletons.Length; i++)
             {
-                v[i].gameObject.SetActive(true);
+                skeletons[i].gameObject.SetActive(true);
             }
         }
         /// <summary>
@@ -511,15 +511,15 @@ namespace ClientCore {
                 }
             }
 
-            ParticleSystem[] p = GetComponentsInChildren<ParticleSystem>(true);
-            for (int i = 0; i < p.Length; i++)
+            ParticleSystem[] particles = GetComponentsInChildren<ParticleSystem>(true);
+            for (int i = 0; i < particles.Length; i++)
             {
-                p[i].gameObject.SetActive(false);
+                particles[i].gameObject.SetActive(false);
             }
-            TextMeshPro[] t = GetComponentsInChildren<TextMeshPro>(true);
-            for (int i = 0; i < t.Length; i++)
+            TextMeshPro[] texts = GetComponentsInChildren<TextMeshPro>(true);
+            for (int i = 0; i < texts.Length; i++)
             {
-                t[i].alpha = 0;
+                texts[i].alpha = 0;
             }
             Animator[] tipLingdang = GetComponentsInChildren<Animator>(true);
             for (int z = 0; z < tipLingdang.Length; z++)
@@ -529,10 +529,10 @@ namespace ClientCore {
                     tipLingdang[z].gameObject.SetActive(false);
                 }
             }
-            SkeletonAnimation[] v = GetComponentsInChildren<SkeletonAnimation>(true);
-            for (int i = 0; i < v.Length; i++)
+            SkeletonAnimation[] skeletons = GetComponentsInChildren<SkeletonAnimation>(true);
+            for (int i = 0; i < skeletons.Length; i++)
             {
-                v[i].gameObject.SetActive(false);
+                skeletons[i].gameObject.SetActive(false);
             }
         }
     }
