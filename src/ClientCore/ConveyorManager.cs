@@ -96,7 +96,6 @@ namespace ClientCore {
 		/// nested checks fail.
 		/// </summary>
 		private bool isNeedFlip(List<Point> list,int index){
-			bool flag = false;
 			int prevIndex = (index - 1);
 			int thisIndex = index;
 			int nextIndex = (index + 1);
@@ -115,13 +114,12 @@ namespace ClientCore {
 					{
 						if(list[prevIndex].y >= list[thisIndex].y || list[thisIndex].x <= list[nextIndex].x)
 						{
-							return flag;
+							return false;
 						}
 					}
 				}
 			}
-			flag = true;
-			return flag;
+			return true;
 		}
 		/// <summary>
 		/// A gap of more than one cell means the belt wraps across the board, so the comparison is
@@ -139,7 +137,7 @@ namespace ClientCore {
 		/// axes; every other case counts as straight.
 		/// </summary>
 		private bool isStraight(List<Point> list,int index){
-			bool flag = true;
+			bool straight = true;
 			int prevIndex = (index - 1);
 			int nextIndex = (index + 1);
 			if(index == 0)
@@ -152,9 +150,9 @@ namespace ClientCore {
 			}
 			if(list[prevIndex].x != list[nextIndex].x && Mathf.Abs(list[prevIndex].x - list[nextIndex].x) == 1 && list[prevIndex].y != list[nextIndex].y && Mathf.Abs(list[prevIndex].y - list[nextIndex].y) == 1)
 			{
-				flag = false;
+				straight = false;
 			}
-			return flag;
+			return straight;
 		}
 		/// <summary>
 		/// Runs at most once between unlockConveyor calls. Each ring shifts one step forward,

@@ -184,17 +184,17 @@ namespace ClientCore {
         /// Updates the text of every digital bomb and returns true if the board holds at least one.
         /// </summary>
         public bool checkDigital() {
-            bool flag = false;
+            bool found = false;
             for (int i = 0; i < 12; i++) {
                 for (int j = 0; j < 9; j++) {
                     if ((this.m_grids[i, j].middlePiece != null) &&
                         (this.m_grids[i, j].middlePiece.name == "digitalBomb")) {
                         ((DigitalBomb) this.m_grids[i, j].middlePiece).ChangeText();
-                        flag = true;
+                        found = true;
                     }
                 }
             }
-            return flag;
+            return found;
         }
 
         /// <summary>
@@ -296,17 +296,17 @@ namespace ClientCore {
         /// Has every palette dye the piece above it; true when the board holds a palette.
         /// </summary>
         public bool checkPalettes() {
-            bool flag = false;
+            bool found = false;
             for (int i = 0; i < 12; i++) {
                 for (int j = 0; j < 9; j++) {
                     Palette palette = this.m_grids[i, j].bottomPiece as Palette;
                     if (palette != null) {
                         palette.GoPalette();
-                        flag = true;
+                        found = true;
                     }
                 }
             }
-            return flag;
+            return found;
         }
         /// <summary>
         /// True while anything from a tree is still flying.
