@@ -154,15 +154,15 @@ namespace ClientCore
 		{
 			string specialPiece = Constants.bonus_special_pieces[ToolsFunctions.GetRandom(0, Constants.bonus_special_pieces.Length)];
 			Grid grid = GridManager.Instance().m_grids[x, y];
-			BasePiece oldPiece = null;
+			BasePiece piece = null;
 			if (grid.getHighestPiece() != null)
 			{
-				oldPiece = grid.getHighestPiece();
-				TSingleton<PrefabPoolManager>.Singleton.DespawnObject(oldPiece.m_piece, PREFAB_TYPE.PIECE);
+				piece = grid.getHighestPiece();
+				TSingleton<PrefabPoolManager>.Singleton.DespawnObject(piece.m_piece, PREFAB_TYPE.PIECE);
 				SpecialPiece.createSpecialPiece(new Vector2(x, y), null, specialPiece);
-				oldPiece = grid.getHighestPiece();
+				piece = grid.getHighestPiece();
 			}
-			return oldPiece;
+			return piece;
 		}
 
 

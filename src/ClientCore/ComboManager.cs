@@ -68,11 +68,7 @@ namespace ClientCore
                 {
                     comboAnimations.Add(animation);
 					isComboTween = true;
-                    Vector3 TargetScale = Vector3.zero;
-                    Vector3 OriginScale = Vector3.zero;
-
-					TargetScale = new Vector3(1f, 1f, comboPositionZ);
-					OriginScale = new Vector3(1.5f, 1.5f, comboPositionZ);				
+					Vector3 TargetScale = new Vector3(1f, 1f, comboPositionZ);
 					// On completion the image is despawned and isComboTween is cleared. Until then
 					// it stays in comboAnimations.
 					LeanTween.scale(animation, TargetScale, 0.967f).setEase(LeanTweenType.easeInQuad).setOnComplete(delegate()

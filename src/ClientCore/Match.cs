@@ -159,15 +159,15 @@ namespace ClientCore
 
                 // The score goes on the middle cell: a 5-piece group stores it at index 2, worth
                 // score_normal_piece × 5.
-                UnityEngine.Vector2 v = elimlist[elimlist.Count / 2];
-                GridManager.Instance().m_grids[(int)v.x, (int)v.y].middlePiece.crushScore = Constants.score_normal_piece * elimlist.Count;
+                UnityEngine.Vector2 middle = elimlist[elimlist.Count / 2];
+                GridManager.Instance().m_grids[(int)middle.x, (int)middle.y].middlePiece.crushScore = Constants.score_normal_piece * elimlist.Count;
               
                 bool haveStream = false;
                 for (int i = 0; i < elimlist.Count; i++)
                 {
-                    UnityEngine.Vector2 v2 = elimlist[i];
-                    markComputed((int)v2.x, (int)v2.y);
-                    if ((GridManager.Instance().m_grids[(int)v2.x, (int)v2.y].haveStream()))
+                    UnityEngine.Vector2 cell = elimlist[i];
+                    markComputed((int)cell.x, (int)cell.y);
+                    if ((GridManager.Instance().m_grids[(int)cell.x, (int)cell.y].haveStream()))
                     {
                         haveStream = true;
                     }
