@@ -4,7 +4,7 @@ namespace ClientCore
 {
 	public class BaseObstacle : BasePiece
 	{
-	    protected SpriteList yx;
+	    protected SpriteList spriteList;
 		protected float disappearTime = Constants.pieceDisappearTime;
 
 		/// <summary>
@@ -26,7 +26,7 @@ namespace ClientCore
 
 			base.createPiece ();
 
-			yx = m_piece.GetComponent<SpriteList>();
+			spriteList = m_piece.GetComponent<SpriteList>();
 
 
 		}
@@ -89,12 +89,12 @@ namespace ClientCore
 		public virtual void refreshPiece()
 		{
 			
-			if(yx != null)
+			if(spriteList != null)
 		    {
 			 	if(hp>0)
 				{
 				    pieceColor = name + "_" + hp;
-					spriteRender.sprite = yx.sprites[hp-1];
+					spriteRender.sprite = spriteList.sprites[hp-1];
 				}
 			}else
 			{

@@ -59,9 +59,9 @@ namespace ClientCore
                 return;
             }
             int index = avaliable ? 0 : 1;
-            if (yx != null && spriteRender != null && yx.sprites.Length > index)
+            if (spriteList != null && spriteRender != null && spriteList.sprites.Length > index)
             {
-                spriteRender.sprite = yx.sprites[index];
+                spriteRender.sprite = spriteList.sprites[index];
             }
         }
     }

@@ -88,7 +88,7 @@ namespace ClientCore.MatchGame.Piece
 			{
 				pieceColor		= "cake_" + hp;
                 // Indexed by hp - 1, so the sprite list must cover the largest starting hp.
-                spriteRender.sprite = yx.sprites[hp - 1];
+                spriteRender.sprite = spriteList.sprites[hp - 1];
 			}
 		}
 	}

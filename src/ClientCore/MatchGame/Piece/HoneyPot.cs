@@ -132,9 +132,9 @@ namespace ClientCore.MatchGame.Piece
                 return;
             }
             pieceColor = "honeyPot_" + hp;
-            if (yx != null && spriteRender != null && yx.sprites.Length >= hp)
+            if (spriteList != null && spriteRender != null && spriteList.sprites.Length >= hp)
             {
-                spriteRender.sprite = yx.sprites[hp - 1];
+                spriteRender.sprite = spriteList.sprites[hp - 1];
             }
         }
     }
