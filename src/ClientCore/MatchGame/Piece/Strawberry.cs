@@ -36,12 +36,12 @@ namespace ClientCore.MatchGame.Piece
             List<Point> list = getPieces();
             if (list.Count > 0)
             {
-                refreshPieces(list);
+                shufflePieces(list);
                 // The upper bound is exclusive, so this gives 1 to 3 cells, capped by the number
                 // of candidates.
-                int u = Mathf.Min(list.Count, ToolsFunctions.GetRandom(1, 4));
+                int jamCount = Mathf.Min(list.Count, ToolsFunctions.GetRandom(1, 4));
                 GridManager manager = GridManager.Instance();
-                for (int i = 0; i < u; i++)
+                for (int i = 0; i < jamCount; i++)
                 {
                     // The target is reserved while the jam flies and freed on landing.
                     manager.m_grids[list[i].x, list[i].y].isTargetByStrawberry = true;
@@ -123,7 +123,7 @@ namespace ClientCore.MatchGame.Piece
         /// <summary>
         /// Fisher–Yates shuffle; taking the first n entries then gives a random subset.
         /// </summary>
-        private void refreshPieces(List<Point> list)
+        private void shufflePieces(List<Point> list)
         {
             int i;
             for (i = 0; i < list.Count; i++)

@@ -42,11 +42,11 @@ namespace ClientCore.MatchGame.Piece
 
         void AddDic()
         {
-            Vector2 temp = new Vector2(x, y);
+            Vector2 cell = new Vector2(x, y);
 
-            if (!gridManager.createManager._dicSkeleton.ContainsKey(temp))
+            if (!gridManager.createManager._dicSkeleton.ContainsKey(cell))
             {
-                GridManager.Instance().createManager._dicSkeleton.Add(temp, m_piece.GetComponentInChildren<SkeletonAnimation>());
+                GridManager.Instance().createManager._dicSkeleton.Add(cell, m_piece.GetComponentInChildren<SkeletonAnimation>());
             }
         }
 
@@ -154,10 +154,10 @@ namespace ClientCore.MatchGame.Piece
             List<Point> list = getPieces();
             if (list.Count > 0)
             {
-                refreshPieces(list);
-                int r = Mathf.Min(list.Count, changeAmount);
+                shufflePieces(list);
+                int changeCount = Mathf.Min(list.Count, changeAmount);
                 GridManager manager = GridManager.Instance();
-                for (int i = 0; i < r; i++)
+                for (int i = 0; i < changeCount; i++)
                 {
                     manager.m_grids[list[i].x, list[i].y].isTargetByTree = true;
                     changePiece(list[i]);
@@ -221,7 +221,7 @@ namespace ClientCore.MatchGame.Piece
             
         }
 
-        private void refreshPieces(List<Point> list)
+        private void shufflePieces(List<Point> list)
         {
             int i;
             for (i = 0; i < list.Count; i++)
