@@ -50,16 +50,16 @@ namespace ClientCore.MatchGame.Piece
             {
                 // Candidates are the four orthogonal neighbours that are inside the level, are
                 // occupied, are not bees or "coom", and hold no obstacle.
-                List<Point>     puttedListTmp   = new List<Point>();
+                List<Point>     candidates      = new List<Point>();
                 GridManager     manager         = GridManager.Instance();
                 for (int i = 0; i < 4; ++i)
                 {
                     Point     point           = Constants.direction_offset[i] + new Point(x, y);
                     if (manager.getLevelConfig().isValid(point.x, point.y) && manager.m_grids[point.x, point.y].getHighestPiece() != null && manager.m_grids[point.x, point.y].getHighestPiece().name != "bees" && manager.m_grids[point.x, point.y].getHighestPiece().name != "coom" && !manager.m_grids[point.x, point.y].isObstacle())
-                        puttedListTmp.Add(point);
+                        candidates.Add(point);
                 }
                 // With no valid neighbour the bees stay put and no jump starts.
-                if (puttedListTmp.Count > 0)
+                if (candidates.Count > 0)
                 {
                     _isJumping      = true;
                     stopBreath();
@@ -67,7 +67,7 @@ namespace ClientCore.MatchGame.Piece
                     // Hidden during the flight and shown again at scale 1 when the jump effect
                     // ends.
                     m_piece.transform.localScale    = new Vector3(0f, 0f, 0f);
-                    Point     point   = puttedListTmp[ToolsFunctions.GetRandom(0, puttedListTmp.Count)];
+                    Point     point   = candidates[ToolsFunctions.GetRandom(0, candidates.Count)];
                     // The grid moves to the new cell before the animation, so the game logic sees
                     // the bees there at once.
                     manager.m_grids[x, y].topPiece  = null;

@@ -41,33 +41,33 @@ public class Coom : BaseObstacle
         if (!this._isJumping && !base.isCrushing)
         {
             Debug.LogFormat("jumping:{0},{1}", new object[] { this.x, this.y });
-            List<Point> list = new List<Point>();
+            List<Point> candidates = new List<Point>();
             GridManager instance = GridManager.Instance();
             for (int i = 0; i < 4; i++)
             {
-                Point item = Constants.direction_offset[i] + new Point(this.x, this.y);
+                Point neighbour = Constants.direction_offset[i] + new Point(this.x, this.y);
                 // A neighbour qualifies only if it is inside the level, has a piece that is
                 // neither bees nor coom, and is not an obstacle, so two cooms never share a cell.
-                if (((instance.getLevelConfig().isValid(item.x, item.y) && (instance.m_grids[item.x, item.y].getHighestPiece() != null)) && ((instance.m_grids[item.x, item.y].getHighestPiece().name != "bees") && (instance.m_grids[item.x, item.y].getHighestPiece().name != "coom"))) && !instance.m_grids[item.x, item.y].isObstacle())
+                if (((instance.getLevelConfig().isValid(neighbour.x, neighbour.y) && (instance.m_grids[neighbour.x, neighbour.y].getHighestPiece() != null)) && ((instance.m_grids[neighbour.x, neighbour.y].getHighestPiece().name != "bees") && (instance.m_grids[neighbour.x, neighbour.y].getHighestPiece().name != "coom"))) && !instance.m_grids[neighbour.x, neighbour.y].isObstacle())
                 {
-                    list.Add(item);
+                    candidates.Add(neighbour);
                 }
             }
-            if (list.Count > 0)
+            if (candidates.Count > 0)
             {
                 this._isJumping = true;
                 this.stopBreath();
                 // Hidden during the hop; the jump effect callback restores the scale.
                 this.m_piece.transform.localScale = new Vector3(0f, 0f, 0f);
-                Point point2 = list[ToolsFunctions.GetRandom(0, list.Count)];
+                Point target = candidates[ToolsFunctions.GetRandom(0, candidates.Count)];
                 // Grid ownership moves before the animation, so board logic sees the coom on its
                 // new cell while the effect is still playing.
                 instance.m_grids[this.x, this.y].topPiece = null;
-                this.x = point2.x;
-                this.y = point2.y;
+                this.x = target.x;
+                this.y = target.y;
                 instance.m_grids[this.x, this.y].topPiece = this;
                 this.refreshComponent();
-                EffectManager.playCoomJumpEffect(this.m_piece.transform.position, Common.getPiecePosition(point2.x, point2.y), delegate {
+                EffectManager.playCoomJumpEffect(this.m_piece.transform.position, Common.getPiecePosition(target.x, target.y), delegate {
                     this.setPosition(this.x, this.y);
                     this.m_piece.transform.localScale = new Vector3(1f, 1f, 1f);
                     this._isJumping = false;
