@@ -55,17 +55,17 @@ public class Coloring : NormalPiece {
 			gridManager.runningSpecialCount ++;
 			
 			if(noEffect == false){ 
-				// Rerolls until a colour differs from the piece's own, so both colours in cc are
+				// Rerolls until a colour differs from the piece's own, so the two colours searched for are
 				// distinct.
 				while(searchColor == pieceColor){
 					searchColor = GridManager.Instance().pieceControl.getRandomType();
 				}
 				
-				string[] cc = {searchColor , pieceColor };
-				List<Vector2> effetLists =  SendEvent.sendEventToSameColor(x, y , "Coloring" , GridManager.Instance().m_grids[x , y].haveStream() , 0.2f , cc );
+				string[] colors = {searchColor , pieceColor };
+				List<Vector2> hitPositions =  SendEvent.sendEventToSameColor(x, y , "Coloring" , GridManager.Instance().m_grids[x , y].haveStream() , 0.2f , colors );
 				
 				// The delay grows with the number of targets: 5 targets give 5*12+30 = 90 frames.
-				FrameScheduler.Instance().add ( effetLists.Count * 12 +30, ()=>{
+				FrameScheduler.Instance().add ( hitPositions.Count * 12 +30, ()=>{
 					// Runs while isCrushing is still false, which re-enters onCrush; noEffect is
 					// set first so that it reaches the base crush instead of a second search.
 					noEffect = true;
@@ -75,16 +75,14 @@ public class Coloring : NormalPiece {
 					GridManager.Instance().dropLock = false;
 
 					
-					GridManager gridManager2 = GridManager.Instance ();
-					gridManager2.runningSpecialCount --;
+					GridManager.Instance ().runningSpecialCount --;
 				} ); 
 			}else{
 
 				isCrushing = false;
 				base.onCrush(origin);
 				
-				GridManager gridManager2 = GridManager.Instance ();
-				gridManager2.runningSpecialCount --;
+				GridManager.Instance ().runningSpecialCount --;
 			}
 		}
 

@@ -42,8 +42,8 @@ namespace ClientCore.MatchGame.Piece
         void AddDic()
         {
             List<ParticleSystem> temp = new List<ParticleSystem>();
-            ParticleSystem[] _Dic = m_piece.GetComponentsInChildren<ParticleSystem>();
-            foreach (var item in _Dic)
+            ParticleSystem[] particles = m_piece.GetComponentsInChildren<ParticleSystem>();
+            foreach (var item in particles)
             {
                 if (GridManager.Instance().createManager._dicParticle.ContainsKey(new Vector2(x, y)))
                 {
@@ -92,7 +92,7 @@ namespace ClientCore.MatchGame.Piece
 
                     string[] param = new string[2] { crushColor, crushColor };
 
-                    List<Vector2> loc = SendEvent.sendEventToSameColor(x, y, "Bomb", GridManager.Instance().m_grids[x, y].haveStream(), 0.2f, param);
+                    List<Vector2> hitPositions = SendEvent.sendEventToSameColor(x, y, "Bomb", GridManager.Instance().m_grids[x, y].haveStream(), 0.2f, param);
 
                     GridManager.instance.targetManager.addEnegry(25 + 10 * (id - 7));
 
@@ -101,14 +101,14 @@ namespace ClientCore.MatchGame.Piece
                     m_piece.GetComponentInChildren<SpriteRenderer>().sortingOrder = 10;
 
                     //放慢旋转效果
-                    Hashtable hash = iTween.Hash("time", loc.Count * 0.11f + 1.2f, "easetype", iTween.EaseType.linear, "rotation", new Vector3(0f, 0f, loc.Count * 540));
+                    Hashtable hash = iTween.Hash("time", hitPositions.Count * 0.11f + 1.2f, "easetype", iTween.EaseType.linear, "rotation", new Vector3(0f, 0f, hitPositions.Count * 540));
                     iTween.RotateTo(m_piece, hash);
 
                     ParticleSystem[] _particle = m_piece.GetComponentsInChildren<ParticleSystem>(true);
 
                     // Duration grows with the number of hit cells, e.g. 10 cells give 0.11*10 +
                     // 1.2 = 2.3 seconds, matching the rotation.
-                    LeanTween.moveZ(m_piece, 0, loc.Count * 0.11f + 1.2f).setOnComplete(() =>
+                    LeanTween.moveZ(m_piece, 0, hitPositions.Count * 0.11f + 1.2f).setOnComplete(() =>
                     {
                         manager.runningSpecialCount -= 1;
                         onCrush(origin);
@@ -188,8 +188,7 @@ namespace ClientCore.MatchGame.Piece
                     {
                         LeanTween.scale(_particle[i].gameObject, Vector3.zero, 0f);
                     }
-                    GridManager manager1 = GridManager.Instance();
-                    manager1.runningSpecialCount -= 1;
+                    GridManager.Instance().runningSpecialCount -= 1;
                 }
             }
         }
