@@ -122,13 +122,13 @@ namespace ClientCore.MatchGame.Piece
                     SoundManager.instance.PlayAudio(29 + (id - 11), 0f);
                     // Radius = id - 10, so id 11 gives 1 and id 14 gives 4.
                     int explosionRadius = 2 + id - 12;
-                    // Ring 1 is always hit first; wait() then adds the outer rings six frames
+                    // Ring 1 is always hit first; expandRings() then adds the outer rings six frames
                     // later.
                     list = SendEvent.sendEventToRoundEx(x, y, 1, "Striped", string.Empty, GridManager.Instance().m_grids[x, y].haveStream());
 
                     FrameScheduler.instance.add(6, () =>
                     {
-                        wait(explosionRadius);
+                        expandRings(explosionRadius);
 
                         if (explosionRadius == 1)
                         {
@@ -148,28 +148,28 @@ namespace ClientCore.MatchGame.Piece
         void FinishGold(int count)
         {
             // Shared by every coin callback so the reward is added once, not once per coin.
-            bool iAdd = true;
+            bool isAdd = true;
 
 
             for (int i = 0; i < count; i++)
             {
                 // The coins leave 0.1 s apart, e.g. count 5 starts them at 0, 0.1, 0.2, 0.3 and
                 // 0.4 s.
-                float f = 0.1f * i;
+                float delay = 0.1f * i;
 
                 LeanTween.moveZ((GameObject.Find("board")), 0f, 0f).setOnComplete(() =>
                 {
                     EffectManager.playGoldFlyingEffect(Common.getPiecePosition(x, y), GamePanelControl.instance.GoldImage.transform.position, () =>
                     {
-                        if (iAdd)
+                        if (isAdd)
                         {
-                            iAdd = false;
+                            isAdd = false;
                             // The whole count is added when the first coin lands.
                             TSingleton<GoodsManager>.Singleton.levelRewardCount+=count;
                             GamePanelControl.instance.rewardText.text = TSingleton<GoodsManager>.Singleton.levelRewardCount.ToString();
                         }
                     });
-                }).delay = f;
+                }).delay = delay;
 
             }
         }
@@ -188,46 +188,46 @@ namespace ClientCore.MatchGame.Piece
         /// Expands ring by ring every few frames so larger bombs ripple outward; radii outside 2 to
         /// 4 do nothing here.
         /// </summary>
-        void wait(int i)
+        void expandRings(int radius)
         {
-            if(i == 2)
+            if(radius == 2)
             {
-                list = SendEvent.sendEventToRoundEx(x, y, i, "Striped", string.Empty, GridManager.Instance().m_grids[x, y].haveStream());
+                list = SendEvent.sendEventToRoundEx(x, y, radius, "Striped", string.Empty, GridManager.Instance().m_grids[x, y].haveStream());
 
                 FrameScheduler.instance.add(6, () =>
                 {
-                    SendEvent.sendEventToZD(x, y, i, "Striped", string.Empty, false);
+                    SendEvent.sendEventToZD(x, y, radius, "Striped", string.Empty, false);
                 });
             }
-            if(i == 3)
+            if(radius == 3)
             {
-                list = SendEvent.sendEventToRoundEx(x, y, i - 1, "Striped", string.Empty, GridManager.Instance().m_grids[x, y].haveStream());
+                list = SendEvent.sendEventToRoundEx(x, y, radius - 1, "Striped", string.Empty, GridManager.Instance().m_grids[x, y].haveStream());
 
                 FrameScheduler.instance.add(6, () =>
                 {
-                    list = SendEvent.sendEventToRoundEx(x, y, i, "Striped", string.Empty, GridManager.Instance().m_grids[x, y].haveStream());
+                    list = SendEvent.sendEventToRoundEx(x, y, radius, "Striped", string.Empty, GridManager.Instance().m_grids[x, y].haveStream());
 
                     FrameScheduler.instance.add(6, () =>
                     {
-                        SendEvent.sendEventToZD(x, y, i, "Striped", string.Empty, false);
+                        SendEvent.sendEventToZD(x, y, radius, "Striped", string.Empty, false);
                     });
                 });
             }
-            if(i == 4)
+            if(radius == 4)
             {
-                list = SendEvent.sendEventToRoundEx(x, y, i-2, "Striped", string.Empty, GridManager.Instance().m_grids[x, y].haveStream());
+                list = SendEvent.sendEventToRoundEx(x, y, radius-2, "Striped", string.Empty, GridManager.Instance().m_grids[x, y].haveStream());
 
                 FrameScheduler.instance.add(4, () =>
                 {
-                    list = SendEvent.sendEventToRoundEx(x, y, i - 1, "Striped", string.Empty, GridManager.Instance().m_grids[x, y].haveStream());
+                    list = SendEvent.sendEventToRoundEx(x, y, radius - 1, "Striped", string.Empty, GridManager.Instance().m_grids[x, y].haveStream());
 
                     FrameScheduler.instance.add(4, () =>
                     {
-                        list = SendEvent.sendEventToRoundEx(x, y, i, "Striped", string.Empty, GridManager.Instance().m_grids[x, y].haveStream());
+                        list = SendEvent.sendEventToRoundEx(x, y, radius, "Striped", string.Empty, GridManager.Instance().m_grids[x, y].haveStream());
 
                         FrameScheduler.instance.add(6, () =>
                         {
-                            SendEvent.sendEventToZD(x, y, i, "Striped", string.Empty, false);
+                            SendEvent.sendEventToZD(x, y, radius, "Striped", string.Empty, false);
                         });
                     });
                 });
