@@ -109,8 +109,7 @@ namespace ClientCore.MatchGame.Piece
 
         private Vector3 getScale()
         {
-            Vector3 scale = ToolsFunctions.GetScale(from.x, from.y, to.x, to.y);
-            return scale;
+            return ToolsFunctions.GetScale(from.x, from.y, to.x, to.y);
         }
 
         private void countArea()

@@ -81,7 +81,7 @@ public class Cloud : BaseObstacle {
 			pieceColor = "yun_" + hp;
 			// Prefab names are "yun_0" plus hp, so hp must stay a single digit with a matching
 			// prefab.
-			m_piece = (GameObject)TSingleton<RPrefab>.Singleton.Instantiate ("Prefabs/Objects", "yun_0"+hp);
+			m_piece = TSingleton<RPrefab>.Singleton.Instantiate ("Prefabs/Objects", "yun_0"+hp);
 			_spriteRender = m_piece.GetComponent<SpriteRenderer>();
 			m_piece.transform.localScale = new Vector3(1, 1, 1);
 			setPosition ( x,  y);

@@ -25,7 +25,7 @@ public class Collect : BasePiece{
 	}
 	
 	public override void createPiece () {
-		m_piece = (GameObject)TSingleton<RPrefab>.Singleton.Instantiate ("Prefabs/Objects", pieceColor);
+		m_piece = TSingleton<RPrefab>.Singleton.Instantiate ("Prefabs/Objects", pieceColor);
 		
 		setPosition ( x,  y); 
 		

@@ -19,7 +19,7 @@ public class Coloring : NormalPiece {
 		name = "coloring";
 		searchColor = pieceColor;
 		specialScore = Constants.score_special_coloring;
-		m_piece = (GameObject)TSingleton<RPrefab>.Singleton.Instantiate ("Prefabs/Objects", "bigboom_" + pieceColor);
+		m_piece = TSingleton<RPrefab>.Singleton.Instantiate ("Prefabs/Objects", "bigboom_" + pieceColor);
 		_animator = m_piece.GetComponentInChildren<Animator>(true);
 		setPosition( x, y  );
 		

@@ -26,7 +26,7 @@ public class Cupcake : BaseObstacle
     {
       
         pieceColor = "cupcake_"+ hp ;
-        m_piece = (GameObject)TSingleton<PrefabPoolManager>.Singleton.SpawnObject("cupcake" ,PREFAB_TYPE.PIECE , 1);
+        m_piece = TSingleton<PrefabPoolManager>.Singleton.SpawnObject("cupcake" ,PREFAB_TYPE.PIECE , 1);
 
 
         

@@ -71,8 +71,7 @@ public class DigitalBomb : NormalPiece
                 }
                 // Random.Range with ints excludes the maximum: "3,6" yields 3 to 5. A later
                 // matching entry overwrites an earlier one.
-                int num3 = UnityEngine.Random.Range(numArray[0], numArray[numArray.Length - 1]);
-                this.hp = num3;
+                this.hp = UnityEngine.Random.Range(numArray[0], numArray[numArray.Length - 1]);
             }
         }
         this.textMesh = this.getGameObject().transform.GetComponentInChildren<TextMeshPro>();

@@ -162,8 +162,7 @@ namespace ClientCore.MatchGame.Piece
                 {
                     if (iterator.MoveNext())
                     {
-                        KeyValuePair<Grid, int> _item = iterator.Current;
-                        target = _item.Key;
+                        target = iterator.Current.Key;
                         directionsID = iterator.Current.Value;
                     }
                 }
@@ -177,8 +176,7 @@ namespace ClientCore.MatchGame.Piece
                     {
                         if (iterator.MoveNext())
                         {
-                            KeyValuePair<Grid, int> _item = iterator.Current;
-                            target = _item.Key;
+                            target = iterator.Current.Key;
                             directionsID = iterator.Current.Value;
                         }
                     }
