@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 namespace ClientCore.MatchGame.Piece {
-using System.Runtime;
 
 
 /// <summary>
@@ -23,8 +22,7 @@ public class Coom : BaseObstacle
         this.moveable = false;
         this.pieceColor = "coom";
         this.disappearTime = 0f;
-        // 0xfb is 251.
-        this.id = 0xfb;
+        this.id = 251;
         this.setPosition(this.x, this.y);
         this.refreshComponent();
         this.startBreathLoop();

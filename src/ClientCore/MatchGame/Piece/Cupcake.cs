@@ -1,7 +1,6 @@
 using UnityEngine;
 
 namespace ClientCore.MatchGame.Piece {
-using System.Runtime;
 
 
 /// <summary>
@@ -18,8 +17,7 @@ public class Cupcake : BaseObstacle
         this.layer = "middle";
         this.moveable = false;
         this.disappearTime = 0f;
-        // 0x79 is 121.
-        this.id = 0x79;
+        this.id = 121;
     }
 
     public override void createPiece()

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 namespace ClientCore.MatchGame.Piece {
-using System.Runtime;
 
 using TMPro;
  
@@ -55,9 +54,9 @@ public class DigitalBomb : NormalPiece
         }
         for (int j = 0; j < GridManager.Instance().level.config.piece_setting.Length; j++)
         {
-            // Only piece ids 0x47 to 0x4c (71 to 76) whose prefab matches this bomb's colour
-            // supply a bombCount range.
-            if (((GridManager.Instance().level.config.piece_setting[j].piece >= 0x47) && (GridManager.Instance().level.config.piece_setting[j].piece <= 0x4c)) && (TSingleton<TableDB>.Singleton.PieceTable[GridManager.Instance().level.config.piece_setting[j].piece].m_PiecePrefab == this.pieceColor))
+            // Only piece ids 71 to 76 whose prefab matches this bomb's colour supply a bombCount
+            // range.
+            if (((GridManager.Instance().level.config.piece_setting[j].piece >= 71) && (GridManager.Instance().level.config.piece_setting[j].piece <= 76)) && (TSingleton<TableDB>.Singleton.PieceTable[GridManager.Instance().level.config.piece_setting[j].piece].m_PiecePrefab == this.pieceColor))
             {
                 string[] strArray = GridManager.Instance().level.config.piece_setting[j].bombCount.Split(",".ToCharArray());
                 int[] numArray = new int[strArray.Length];
