@@ -469,7 +469,7 @@ namespace ClientCore
 		/// <summary>
 		/// 遍历对象从开始位置向(toX,toY)方向移动
 		/// </summary>
-		public void UpdatePosition(float delataTime)
+		public void UpdatePosition(float deltaTime)
 		{
 			if (getGameObject()!=null)
 			{
@@ -477,8 +477,8 @@ namespace ClientCore
 
 				// Movement is speed times direction times delta time times the modifier, then
 				// clamped so the piece never passes its target.
-				float x = preLocalPosition.x+dropSpeed * dropDirection.x *delataTime * Constants.DROP_SPEED_MODIFIER;
-				float y = preLocalPosition.y+dropSpeed * dropDirection.y *delataTime * Constants.DROP_SPEED_MODIFIER;
+				float x = preLocalPosition.x+dropSpeed * dropDirection.x *deltaTime * Constants.DROP_SPEED_MODIFIER;
+				float y = preLocalPosition.y+dropSpeed * dropDirection.y *deltaTime * Constants.DROP_SPEED_MODIFIER;
 				float targetX = 0;
 				float targetY = 0;
 

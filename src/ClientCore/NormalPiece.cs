@@ -126,7 +126,7 @@ public class NormalPiece : BasePiece
 					}
 				});
 			}
-			Grid gri = GridManager.Instance().m_grids[x,y];
+			Grid grid = GridManager.Instance().m_grids[x,y];
 			Action action = ()=>
             {
                 Debug.Log("disapper time:" + Time.time);
@@ -145,12 +145,12 @@ public class NormalPiece : BasePiece
 				}
 				if(!isHoldGrid)
 				{
-					gri.middlePiece = null;
+					grid.middlePiece = null;
                     Debug.Log("Step 1:Set Middle Piece:" + Time.time);
 				}
 				if(this.specialType != string.Empty)
 				{
-					SpecialPiece.createSpecialPiece (new Vector2(gri.x,gri.y),this.specialType,this.pieceColor);
+					SpecialPiece.createSpecialPiece (new Vector2(grid.x,grid.y),this.specialType,this.pieceColor);
 				}
 				// Cleared after spawning, so a repeated action cannot create a second special
 				// piece.

@@ -36,7 +36,7 @@ namespace ClientCore.MatchGame.Piece
 		    {
 		        base.onCrush(origin);
 		        // The sound plays on every hit, whether or not it is the last one.
-		        TSingleton<AudioMain>.Singleton.eventInit(43);
+		        TSingleton<AudioMain>.Singleton.eventInit(AudioType.BOX_DEFRAUD);
 		        if (hp == 0)
 		        {
 		            isCrushing = true;

@@ -58,8 +58,8 @@ public class Collect : BasePiece{
 	}
 	
 	void onDisappear() {
-		string[] array = new string[4]{name, "1", x.ToString(), y.ToString()};
-		GridManager.Instance().targetManager.addScore(crushScore, array);
+		string[] info = new string[4]{name, "1", x.ToString(), y.ToString()};
+		GridManager.Instance().targetManager.addScore(crushScore, info);
 		GridManager.Instance().targetManager.CrushPiece(this);
 		UnityEngine.Object.Destroy(m_piece);
 		// The cell is cleared last, after the score report and CrushPiece still see the piece in

@@ -55,7 +55,7 @@ namespace ClientCore.MatchGame.Piece
                 manager.jellyManager.isChocCrush = false;
                 return;
             }
-            List<Grid> lists = new List<Grid>();
+            List<Grid> chocGrids = new List<Grid>();
             // Scans a fixed 12 by 9 board; these bounds must match m_grids or the lookup will
             // throw.
             for (int i = 0; i < 12; i++)
@@ -64,11 +64,11 @@ namespace ClientCore.MatchGame.Piece
                 {
                     if (GridManager.Instance().m_grids[i, j].getHighestPiece() != null && GridManager.Instance().m_grids[i, j].getHighestPiece().name == "blackchoc")
                     {
-                        lists.Add(GridManager.Instance().m_grids[i, j]);
+                        chocGrids.Add(GridManager.Instance().m_grids[i, j]);
                     }
                 }
             }
-            if (lists.Count == 0)
+            if (chocGrids.Count == 0)
             {
                 // True from effect start until the callback, so callers can tell a spawn is in
                 // flight; the sprite is hidden for the same span.
@@ -84,20 +84,20 @@ namespace ClientCore.MatchGame.Piece
         }
         void CreatBlackchoc()
         {
-            List<Grid> lists = new List<Grid>();
+            List<Grid> seedGrids = new List<Grid>();
 
             GridManager manager = GridManager.Instance();
-            // The machine only seeds from its own cell, so lists holds at most one grid and the
+            // The machine only seeds from its own cell, so seedGrids holds at most one grid and the
             // search covers its four neighbours.
             if (manager.m_grids[x, y].getHighestPiece() != null && manager.m_grids[x, y].getHighestPiece().name == "jellymachine")
             {
-                lists.Add(manager.m_grids[x, y]);
+                seedGrids.Add(manager.m_grids[x, y]);
             }
 
             // Empty or normal neighbours are preferred; special pieces are only overwritten when
             // no such neighbour exists.
-            Dictionary<Grid, int> normalList = getNormalGrids(lists, false);
-            Dictionary<Grid, int> specialList = getNormalGrids(lists, true);
+            Dictionary<Grid, int> normalList = getNormalGrids(seedGrids, false);
+            Dictionary<Grid, int> specialList = getNormalGrids(seedGrids, true);
 
             applyBlackChocToRandomGrid(normalList, specialList);
         }
