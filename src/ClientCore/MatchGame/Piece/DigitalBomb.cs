@@ -58,19 +58,19 @@ public class DigitalBomb : NormalPiece
             // range.
             if (((GridManager.Instance().level.config.piece_setting[j].piece >= 71) && (GridManager.Instance().level.config.piece_setting[j].piece <= 76)) && (TSingleton<TableDB>.Singleton.PieceTable[GridManager.Instance().level.config.piece_setting[j].piece].m_PiecePrefab == this.pieceColor))
             {
-                string[] strArray = GridManager.Instance().level.config.piece_setting[j].bombCount.Split(",".ToCharArray());
-                int[] numArray = new int[strArray.Length];
-                for (int k = 0; k < strArray.Length; k++)
+                string[] boundTexts = GridManager.Instance().level.config.piece_setting[j].bombCount.Split(",".ToCharArray());
+                int[] bounds = new int[boundTexts.Length];
+                for (int k = 0; k < boundTexts.Length; k++)
                 {
-                    if (string.IsNullOrEmpty(strArray[k]))
+                    if (string.IsNullOrEmpty(boundTexts[k]))
                     {
                         Debug.Log("bombCount Null");
                     }
-                    numArray[k] = StringUtils.StringToInt(strArray[k]);
+                    bounds[k] = StringUtils.StringToInt(boundTexts[k]);
                 }
                 // Random.Range with ints excludes the maximum: "3,6" yields 3 to 5. A later
                 // matching entry overwrites an earlier one.
-                this.hp = UnityEngine.Random.Range(numArray[0], numArray[numArray.Length - 1]);
+                this.hp = UnityEngine.Random.Range(bounds[0], bounds[bounds.Length - 1]);
             }
         }
         this.textMesh = this.getGameObject().transform.GetComponentInChildren<TextMeshPro>();
