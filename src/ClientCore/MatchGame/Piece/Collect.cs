@@ -25,7 +25,7 @@ public class Collect : BasePiece{
 	}
 	
 	public override void createPiece () {
-		m_piece = (GameObject)TSingleton<RPrefab>.Singleton.Instantiate ("Prefabs/Objects", pieceColor);
+		m_piece = TSingleton<RPrefab>.Singleton.Instantiate ("Prefabs/Objects", pieceColor);
 		
 		setPosition ( x,  y); 
 		
@@ -58,8 +58,8 @@ public class Collect : BasePiece{
 	}
 	
 	void onDisappear() {
-		string[] array = new string[4]{name, "1", x.ToString(), y.ToString()};
-		GridManager.Instance().targetManager.addScore(crushScore, array);
+		string[] info = new string[4]{name, "1", x.ToString(), y.ToString()};
+		GridManager.Instance().targetManager.addScore(crushScore, info);
 		GridManager.Instance().targetManager.CrushPiece(this);
 		UnityEngine.Object.Destroy(m_piece);
 		// The cell is cleared last, after the score report and CrushPiece still see the piece in

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 namespace ClientCore.MatchGame.Piece {
-using System.Runtime;
 
 
 /// <summary>
@@ -18,15 +17,14 @@ public class Cupcake : BaseObstacle
         this.layer = "middle";
         this.moveable = false;
         this.disappearTime = 0f;
-        // 0x79 is 121.
-        this.id = 0x79;
+        this.id = 121;
     }
 
     public override void createPiece()
     {
       
         pieceColor = "cupcake_"+ hp ;
-        m_piece = (GameObject)TSingleton<PrefabPoolManager>.Singleton.SpawnObject("cupcake" ,PREFAB_TYPE.PIECE , 1);
+        m_piece = TSingleton<PrefabPoolManager>.Singleton.SpawnObject("cupcake" ,PREFAB_TYPE.PIECE , 1);
 
 
         
