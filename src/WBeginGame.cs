@@ -54,7 +54,7 @@ public class WBeginGame : BaseWindow
             _checkTimer = CHECK_TIMER_MAX;
 
             StatManager.instance.Event(StatEvent.Start_Loading);
-            StartCoroutine(LoadScene(2));
+            StartCoroutine(LoadScene((int)SceneType.HALL));
             NewDay();
             SoundManager.instance.SwitchScene(SceneType.HALL);
             
@@ -197,7 +197,7 @@ public class WBeginGame : BaseWindow
             if (isPlay)
             {
                 isPlay = false;
-                TSingleton<UIManager>.Singleton.PreLoadWindow(2, null);
+                TSingleton<UIManager>.Singleton.PreLoadWindow((int)SceneType.HALL, null);
 
                 SoundManager.instance.PlayMusic("bgm_main");
                 StatManager.instance.Event(StatEvent.End_Loading);

@@ -81,7 +81,7 @@ public class WChickGold : BaseWindow
         // With a following tutorial step the level is entered directly instead of showing
         // StartLevel.
         if (curGuideCfg!= null && curGuideCfg.m_NextId > 0) {
-            TSingleton<Scene>.Singleton.EnterScene(3, GameRecord.User.level);
+            TSingleton<Scene>.Singleton.EnterScene((int)SceneType.GAME, GameRecord.User.level);
         } else {
             TSingleton<UIManager>.Singleton.ShowWindow("StartLevel", new UnityEngine.Object[0], UILayer.Popup, null);
         }

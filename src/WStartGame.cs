@@ -251,7 +251,7 @@ public class WStartGame : BaseWindow {
         // picks are dropped and the stamina window opens.
         if (Stamina.instance.enoughStamina) {
             Stamina.instance.DecreaseStamina();
-            TSingleton<ClientCore.Scene>.Singleton.EnterScene(3, GameRecord.User.level);
+            TSingleton<ClientCore.Scene>.Singleton.EnterScene((int)SceneType.GAME, GameRecord.User.level);
         }
         else {
             OnDestroy();
