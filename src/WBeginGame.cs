@@ -98,8 +98,6 @@ public class WBeginGame : BaseWindow
         UpdateProgressBar();
     }
 
-    private static Action aga;
-
     /// <summary>
     /// Leaves the start screen: preloads map objects, destroys this window, and shows the main
     /// panel after the fade.

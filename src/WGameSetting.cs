@@ -17,8 +17,6 @@ public class WGameSetting : BaseWindow {
     public Sprite musicOpen;
     public Sprite musicCloese;
    
-    private static System.Action agl;
-    private static System.Action agm;
     private string RateUrl = "https://play.google.com/store/apps/details?id=com.sample.matchpuzzle";
     private string SupportUrl = "https://www.facebook.com/sample.puzzle.studio";
 
