@@ -49,14 +49,14 @@ public class WLuckGuy : BaseWindow
         // Slots are paired with probInfos by child order, so the config needs at least as many
         // entries as there are UILuckItem children, and itemId must be a valid index into
         // mySprite.
-        UILuckItem[] indexLuck = gameObject.GetComponentsInChildren<UILuckItem>();
-        for (int i = 0; i < indexLuck.Length; ++i)
+        UILuckItem[] luckItems = gameObject.GetComponentsInChildren<UILuckItem>();
+        for (int i = 0; i < luckItems.Length; ++i)
         {
-            UILuckItem tempLuckItem = indexLuck[i];
-            ProbInfo LuckConfig = LuckyConfig.config.probInfos[i];
-            tempLuckItem.NumText.text = LuckConfig.count.ToString();
+            UILuckItem luckItem = luckItems[i];
+            ProbInfo info = LuckyConfig.config.probInfos[i];
+            luckItem.NumText.text = info.count.ToString();
 
-            tempLuckItem.rewardImage.sprite = mySprite[(int)LuckConfig.itemId];
+            luckItem.rewardImage.sprite = mySprite[info.itemId];
         }
     }
     protected override void OnShow(params object[] param)
@@ -115,7 +115,7 @@ public class WLuckGuy : BaseWindow
             
               int id = luckyInfo.id;
               // Range with ints excludes the upper bound, so 6 to 8 full turns.
-              int randNum = UnityEngine.Random.Range(6, 9); ;
+              int randNum = UnityEngine.Random.Range(6, 9);
               // Example: id 3, randNum 7 gives 2*45 - 2520 + 22 = -2408 degrees; the negative
               // turns are clockwise.
               int rotNum = (id-1) * ANGLE_PER_BLOCK + randNum * -360 + ANGLE_PER_BLOCK_2;    //-360表示顺时针转,22是偏移量, (id - 1)*45是关键第几个转过去
@@ -166,7 +166,7 @@ public class WLuckGuy : BaseWindow
         }
         else {
             ItemsReward.gameObject.SetActive(true);
-            ItemsImage.sprite = mySprite[(int)luckyInfo.itemId];
+            ItemsImage.sprite = mySprite[luckyInfo.itemId];
             ItemsText.text = luckyInfo.count.ToString();
             ItemsReward.enabled = true;
             ItemsImage.enabled = true;
@@ -247,7 +247,7 @@ public class WLuckGuy : BaseWindow
         else
         {
             DaojuFly.gameObject.SetActive(true);
-            DaojuFly.GetComponent<Image>().sprite = mySprite[(int)infoItemId];
+            DaojuFly.GetComponent<Image>().sprite = mySprite[infoItemId];
             ItemsReward.enabled = false;
             ItemsImage.enabled = false;
             ItemsText.enabled = false;
