@@ -28,7 +28,7 @@ public class WGourmetfestival : BaseWindow
     public Sprite[] _gaiSprite;
     public GameObject GiftEffect;
 
-    private bool isStopUpdate = false;
+    private bool isFilling = false;
 
     private int rewardId = -1;
     public static WGourmetfestival instance;
@@ -66,7 +66,7 @@ public class WGourmetfestival : BaseWindow
         JinduImage.fillAmount = PlayerData.instance.FoodLastProgress;
         ShowProgress();
         // Starts the fill animation that Update runs after the OpenTime delay.
-        isStopUpdate = true;
+        isFilling = true;
         GiftGroup.SetActive(false);
         GiftEffect.SetActive(false);
         GiftFlyImage.gameObject.SetActive(false);
@@ -97,7 +97,7 @@ public class WGourmetfestival : BaseWindow
         _addTime += Time.deltaTime;
         // Waits 1.5 seconds after opening, then grows the bar 0.003 per frame until it reaches
         // FoodProgress.
-        if(_addTime >= OpenTime && isStopUpdate)
+        if(_addTime >= OpenTime && isFilling)
         {
             if(JinduImage.fillAmount < PlayerData.instance.FoodProgress)
             {
@@ -105,7 +105,7 @@ public class WGourmetfestival : BaseWindow
             }
             else
             {
-                isStopUpdate = false;
+                isFilling = false;
                 // Storing the reached value makes the next opening start from here instead of
                 // replaying the fill.
                 PlayerData.instance.FoodLastProgress = PlayerData.instance.FoodProgress;
@@ -302,9 +302,9 @@ public class WGourmetfestival : BaseWindow
 
     void FoodTimespeed()
     {
-        TimeSpan t1 = DateTime.Parse(GameRecord.User.foodTime) - DateTime.Now;
+        TimeSpan timeLeft = DateTime.Parse(GameRecord.User.foodTime) - DateTime.Now;
         // Hours use TotalHours, so countdowns longer than a day show more than 24 hours.
-        TimeText.text = ((int)t1.TotalHours).ToString().PadLeft(2, '0') + ":" + ((int)t1.Minutes).ToString().PadLeft(2, '0') + ":" + ((int)t1.Seconds).ToString().PadLeft(2, '0');
+        TimeText.text = ((int)timeLeft.TotalHours).ToString().PadLeft(2, '0') + ":" + timeLeft.Minutes.ToString().PadLeft(2, '0') + ":" + timeLeft.Seconds.ToString().PadLeft(2, '0');
     }
 
     private void Fly(GameObject obj, Vector3 from, Vector3 to)
