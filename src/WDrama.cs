@@ -1208,9 +1208,9 @@ public class WDrama : BaseWindow
     {
         // Both inner control points lie one gap below the start height, so the path dips before
         // rising to the counter. With easeInQuad it starts slowly and speeds up.
-        Vector3 top = new Vector3(to.x, from.y - Constants.gapoffest, 0);
-        Vector3 buttom = new Vector3(from.x, from.y - Constants.gapoffest, 0);
-        Vector3[] path = new Vector3[] { from, top, buttom, to };
+        Vector3 middle1 = new Vector3(to.x, from.y - Constants.gapoffest, 0);
+        Vector3 middle2 = new Vector3(from.x, from.y - Constants.gapoffest, 0);
+        Vector3[] path = new Vector3[] { from, middle1, middle2, to };
         LTBezierPath ltbPath = new LTBezierPath(path);
 
         float time = 0.8f;

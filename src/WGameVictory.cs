@@ -130,9 +130,9 @@ public class WGameVictory : BaseWindow {
     {
         // Bezier control points drop gapoffest below the start, on the start and end x, so the
         // effect dips down before rising to the target.
-        Vector3 temp = new Vector3(to.x, from.y - Constants.gapoffest, 0);
-        Vector3 gap = new Vector3(from.x, from.y - Constants.gapoffest, 0);
-        Vector3[] guides = new Vector3[] { from, temp, gap, to };
+        Vector3 middle1 = new Vector3(to.x, from.y - Constants.gapoffest, 0);
+        Vector3 middle2 = new Vector3(from.x, from.y - Constants.gapoffest, 0);
+        Vector3[] guides = new Vector3[] { from, middle1, middle2, to };
         LTBezierPath bezierPath = new LTBezierPath(guides);
         float length = 1f;
         LeanTween.move(obj, bezierPath.pts, length).setOnComplete(() =>

@@ -129,9 +129,9 @@ public class WGetProfits : BaseWindow
     /// </summary>
     private void RewardFly(GameObject obj, Vector3 from, Vector3 to)
     {
-        Vector3 temp = new Vector3(to.x, from.y - Constants.gapoffest, 0);
-        Vector3 gap = new Vector3(from.x, from.y - Constants.gapoffest, 0);
-        Vector3[] guides = new Vector3[] { from, temp, gap, to };
+        Vector3 middle1 = new Vector3(to.x, from.y - Constants.gapoffest, 0);
+        Vector3 middle2 = new Vector3(from.x, from.y - Constants.gapoffest, 0);
+        Vector3[] guides = new Vector3[] { from, middle1, middle2, to };
         LTBezierPath bezierPath = new LTBezierPath(guides);
         float length =0.8f;
         LeanTween.move(obj, bezierPath.pts, length).setEase(LeanTweenType.easeInQuad).setOnComplete(()=>

@@ -310,9 +310,9 @@ public class WGourmetfestival : BaseWindow
     private void Fly(GameObject obj, Vector3 from, Vector3 to)
     {
         // The two control points dip gapoffest below the start height, bending the flight path.
-        Vector3 to_ = new Vector3(to.x, from.y - Constants.gapoffest, 0);  
-        Vector3 from_ = new Vector3(from.x, from.y - Constants.gapoffest, 0); 
-        Vector3[] vectors = { from, to_, from_, to };
+        Vector3 middle1 = new Vector3(to.x, from.y - Constants.gapoffest, 0);
+        Vector3 middle2 = new Vector3(from.x, from.y - Constants.gapoffest, 0);
+        Vector3[] vectors = { from, middle1, middle2, to };
 
         LTBezierPath path = new LTBezierPath(vectors);
         float time = 0.8f;
