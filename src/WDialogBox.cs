@@ -87,29 +87,29 @@ public class WDialogBox : BaseWindow {
 
 	public void ContinueClick ()
 	{
-		// s equal to the full line means typing has finished; if it has not, the tap stops the
+		// typedText equal to the full line means typing has finished; if it has not, the tap stops the
 		// coroutine and shows the whole line at once.
 		if (playIndex == dialogContent.Count) {
-			if(s == dialogContent[playIndex-1].m_Content){
+			if(typedText == dialogContent[playIndex-1].m_Content){
 				close();
 			}else{
 				StopAllCoroutines();
-				s = dialogContent[playIndex].m_Content;
-				DialogContent.text = s;
+				typedText = dialogContent[playIndex].m_Content;
+				DialogContent.text = typedText;
 			}
 		} else {
-			if(s == dialogContent[playIndex].m_Content){
+			if(typedText == dialogContent[playIndex].m_Content){
 				playIndex++;
 				showDialog ();
 			}else{
 				StopAllCoroutines();
-				s = dialogContent[playIndex].m_Content;
-				DialogContent.text = s;
+				typedText = dialogContent[playIndex].m_Content;
+				DialogContent.text = typedText;
 			}
 		}
 	}
 
-	string s = string.Empty;
+	string typedText = string.Empty;
 	void showDialog ()
 	{
 		if (playIndex < dialogContent.Count) {
@@ -125,13 +125,13 @@ public class WDialogBox : BaseWindow {
 	}
 
 	IEnumerator ShowText(string str){
-		s = string.Empty;
+		typedText = string.Empty;
 		for(int i= 0;i<str.Length;i++){
 			// Each character waits at least a frame, so the typing speed depends on frame rate,
 			// not on the 5 ms.
 			yield return new WaitForSeconds(0.005f);
-			s = s + str[i];
-			DialogContent.text = s;
+			typedText = typedText + str[i];
+			DialogContent.text = typedText;
 		}
 		StopAllCoroutines();
 	}
