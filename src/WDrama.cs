@@ -523,11 +523,11 @@ public class WDrama : BaseWindow
             {
                 // The index is copied so that each listener selects its own tab instead of the
                 // loop's last value.
-                int temp = i;
+                int tab = i;
                 trendsButton[i].enabled = true;
                 trendsButton[i].onClick.AddListener(() =>
                 {
-                    SelectTrends(temp);
+                    SelectTrends(tab);
                 });
             }
         }
@@ -578,11 +578,11 @@ public class WDrama : BaseWindow
         for (int i = 0; i < TabButton.Length; i++)
         {
             // This copy keeps each tab listener bound to its own index.
-            int temp = i;
+            int tab = i;
             TabButton[i].onClick.AddListener(() =>
             {
                 if (!cancleClick)
-                    selectTab(temp);
+                    selectTab(tab);
             });
         }
         // Task listeners are added once at creation; setInfo later only changes the data they
@@ -762,7 +762,7 @@ public class WDrama : BaseWindow
     //獲取當前劇情
     void setProgress()
     {
-        // currentProgress is the percentage already shown. stopping is the sum of m_SingleProgress
+        // currentProgress is the percentage already shown. chapterProgress is the sum of m_SingleProgress
         // over finished nodes in the chapter of the first current node. For example, finished
         // nodes worth 20 and 15 give 35.
         int finish = GameRecord.User.currentProgress;
@@ -770,18 +770,18 @@ public class WDrama : BaseWindow
         {
             int id = GameRecord.User.currentPoint[0];
             int chapter = TSingleton<TableDB>.Singleton.StoryPointTable[id].m_Chapter;
-            int stopping = 0;
+            int chapterProgress = 0;
             for (int i = 0; i < GameRecord.User.finishPoint.Count; i++)
             {
                 if (TSingleton<TableDB>.Singleton.StoryPointTable[GameRecord.User.finishPoint[i]].m_Chapter == chapter)
                 {
-                    stopping += TSingleton<TableDB>.Singleton.StoryPointTable[GameRecord.User.finishPoint[i]].m_SingleProgress;
+                    chapterProgress += TSingleton<TableDB>.Singleton.StoryPointTable[GameRecord.User.finishPoint[i]].m_SingleProgress;
                 }
             }
 
             // A shown value above the chapter total means a new chapter began, so the bar restarts
             // from 0.
-            if (finish > stopping)
+            if (finish > chapterProgress)
             {
                 finish = 0;
                 GameRecord.User.currentProgress = 0;
@@ -792,10 +792,10 @@ public class WDrama : BaseWindow
 
             // Only a gain is animated. The stored value jumps to the target now, and the bar
             // catches up after 0.5 s.
-            if (finish < stopping)
+            if (finish < chapterProgress)
             {
-                targetProgress = (stopping / 100f);
-                GameRecord.User.currentProgress = stopping;
+                targetProgress = chapterProgress / 100f;
+                GameRecord.User.currentProgress = chapterProgress;
                 StartCoroutine(startProgressTween());
             }
 
@@ -826,29 +826,29 @@ public class WDrama : BaseWindow
             // already finished. addcheck is reset after each node, so one blocked node does not
             // block the next.
             bool addcheck = true;
-            int[] list = point.m_UnlockId;
-            for (int i = 0; i < list.Length; i++)
+            int[] unlockIds = point.m_UnlockId;
+            for (int i = 0; i < unlockIds.Length; i++)
             {
                 // A next node whose first unlock id is 0 marks the end of the drama content. Its
                 // id is stored so initMissions can later check whether new nodes were unlocked
                 // after it.
-                if(TSingleton<TableDB>.Singleton.StoryPointTable[list[i]].m_UnlockId[0] == 0)
+                if(TSingleton<TableDB>.Singleton.StoryPointTable[unlockIds[i]].m_UnlockId[0] == 0)
                 {
                     PlayerData.instance.IsFinishDrama = true;
-                    PlayerData.instance.IntFinishDrama = list[i];
+                    PlayerData.instance.IntFinishDrama = unlockIds[i];
                 }
-                int[] nextList = TSingleton<TableDB>.Singleton.StoryPointTable[list[i]].m_PremisId;
-                for (int m = 0; m < nextList.Length; m++)
+                int[] premiseIds = TSingleton<TableDB>.Singleton.StoryPointTable[unlockIds[i]].m_PremisId;
+                for (int m = 0; m < premiseIds.Length; m++)
                 {
-                    if (!GameRecord.User.finishPoint.Contains(nextList[m]))
+                    if (!GameRecord.User.finishPoint.Contains(premiseIds[m]))
                     {
                         addcheck = false;
                     }
                 }
                 if (addcheck)
                 {
-                    GameRecord.User.currentPoint.Add(list[i]);
-                    TSingleton<GoodsManager>.Singleton._newOpenID.Add(list[i]);
+                    GameRecord.User.currentPoint.Add(unlockIds[i]);
+                    TSingleton<GoodsManager>.Singleton._newOpenID.Add(unlockIds[i]);
                 }
                 addcheck = true;
             }
