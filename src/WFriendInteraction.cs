@@ -90,19 +90,18 @@ public class WFriendInteraction : BaseWindow {
     }
     void InitFriend()
     {
-        int friendCount = 0;
-        friendCount = LoginGame.instance.FbInfoDic.Count;
+        int friendCount = LoginGame.instance.FbInfoDic.Count;
         foreach(var item in LoginGame.instance.FbInfoDic)
         {
-            GameObject gameObject = Instantiate(test);
-            gameObject.transform.SetParent(mainContent);
-            gameObject.transform.localScale = Vector3.one;
-            gameObject.GetComponent<FBFriendInfo>().NameText.text = item.Value.ToString();
-            gameObject.GetComponent<FBFriendInfo>().FBid = item.Key;
-            gameObject.GetComponent<FBFriendInfo>().FBname = item.Value.ToString();
+            GameObject row = Instantiate(test);
+            row.transform.SetParent(mainContent);
+            row.transform.localScale = Vector3.one;
+            row.GetComponent<FBFriendInfo>().NameText.text = item.Value.ToString();
+            row.GetComponent<FBFriendInfo>().FBid = item.Key;
+            row.GetComponent<FBFriendInfo>().FBname = item.Value.ToString();
             // Each new row runs OnClickRequest at once, so the starting selection comes from
             // FBFriendInfo rather than from this window.
-            gameObject.GetComponent<FBFriendInfo>().OnClickRequest();
+            row.GetComponent<FBFriendInfo>().OnClickRequest();
         }
         // Mathf.Ceil of an int is that same int, so numRow equals friendCount.
         numRow = (int)Mathf.Ceil(friendCount);
