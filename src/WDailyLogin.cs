@@ -85,7 +85,7 @@ public class WDailyLogin : BaseWindow {
 	//---------领取奖励----------
 	bool isTexiaoRotate;
 	public Image texiaoImage;
-	int ran = 0;
+	int bonusRoll = 0;
 	//---------领取奖励----------
 
 	void Update(){
@@ -177,12 +177,12 @@ public class WDailyLogin : BaseWindow {
 				StatManager.instance.Bonus(ClientCore.TSingleton<ClientCore.TableDB>.Singleton.GoodsTable[1007].m_StatisticsId.ToString(), activity.m_InfiniteStrength, 0, StatBonusSource.DailyLogin);
 			}
 		}
-		// Day 7 always gives gold, then one bonus: Random.Range(1, 11) returns 1 to 10, so ran >=
+		// Day 7 always gives gold, then one bonus: Random.Range(1, 11) returns 1 to 10, so bonusRoll >=
 		// 3 gives the hammer 8 times in 10 and infinite stamina 2 times in 10.
 		if (GameRecord.User.OnDay == 7) {
-			// ran is kept in a field because waitTime reads it later to credit the same bonus that
+			// bonusRoll is kept in a field because waitTime reads it later to credit the same bonus that
 			// was shown here.
-			ran = Random.Range (1, 11);
+			bonusRoll = Random.Range (1, 11);
 			if(activity.m_GoldAward>0){
 				GoldGroup.gameObject.SetActive(true);
 				GoldImage.sprite = TSingleton<RTexture>.Singleton.LoadSprite(rewardTable.m_RewardGold);
@@ -190,7 +190,7 @@ public class WDailyLogin : BaseWindow {
 				GoldText.text = activity.m_GoldAward.ToString();
 				StatManager.instance.Bonus(activity.m_GoldAward, StatBonusSource.DailyLogin);
 			}
-			if(ran >= 3){
+			if(bonusRoll >= 3){
 				if(activity.m_ChuiZiAward>0){
 					ItemsGroup.gameObject.SetActive(true);
 					ItemsObj[0].SetActive(true);
@@ -275,7 +275,7 @@ public class WDailyLogin : BaseWindow {
 		}
 		if(GameRecord.User.OnDay == 7){
 			StatManager.instance.FirstEvent(StatEvent.SignIn_SevenDay);
-			if(ran >= 3){
+			if(bonusRoll >= 3){
 				GameRecord.User.silver += activity.m_GoldAward;
 				GameRecord.User.itemChuiziCount += activity.m_ChuiZiAward;
 			}else{

@@ -22,7 +22,7 @@ public class WLoader : BaseWindow
     private bool preloadObj;
     private bool preloadUI;
     private bool callIsDone;
-    AsyncOperation check;
+    AsyncOperation sceneLoad;
     private bool isAniEnd;
     [SerializeField]
     private Text loadText;
@@ -32,7 +32,7 @@ public class WLoader : BaseWindow
     private AnimatorStateInfo stateInfo;
     public RectTransform[] PicTips;
     public Text TipsText;
-    int ran = 0;
+    int tipIndex = 0;
     void Awake()
     {
         current = this;
@@ -45,8 +45,8 @@ public class WLoader : BaseWindow
         StartCoroutine(LoadTextAni());
         animator = GetComponent<Animator>();
         // Picks one of four tips; LoadingTable rows start at 1, while PicTips starts at 0.
-        ran = UnityEngine.Random.Range(0, 4);
-        TipsText.text = TSingleton<TableDB>.Singleton.LoadingTable[ran + 1].m_Text;
+        tipIndex = UnityEngine.Random.Range(0, 4);
+        TipsText.text = TSingleton<TableDB>.Singleton.LoadingTable[tipIndex + 1].m_Text;
         SoundManager.instance.PlayAudio(6, 0);
     }
 
@@ -60,8 +60,8 @@ public class WLoader : BaseWindow
                 // The scene load starts only once the opening animation has played through.
                 if (stateInfo.normalizedTime >= 1)
                 {
-                    check = SceneManager.LoadSceneAsync(TSingleton<Scene>.Singleton.SceneName);
-                    PicTips[ran].gameObject.SetActive(true);
+                    sceneLoad = SceneManager.LoadSceneAsync(TSingleton<Scene>.Singleton.SceneName);
+                    PicTips[tipIndex].gameObject.SetActive(true);
                     isAniEnd = true;
                 }
             }
@@ -71,7 +71,7 @@ public class WLoader : BaseWindow
                 {
 
                     // Object preloading must wait until the scene is fully loaded.
-                    if (check.isDone)
+                    if (sceneLoad.isDone)
                     {
                         // Each flag makes its step run once, even though Update keeps polling
                         // until IsLoadingEnd becomes true.
@@ -88,7 +88,7 @@ public class WLoader : BaseWindow
                         }
                         // Runs every frame until the Scene reports loading has ended; music is
                         // requested with each of those calls.
-                        if (callIsDone && check.isDone )
+                        if (callIsDone && sceneLoad.isDone )
                         {
                             TSingleton<Scene>.Singleton.OnLoadingEnd();
                             if (SceneManager.GetActiveScene().name == "MainScene")
@@ -108,7 +108,7 @@ public class WLoader : BaseWindow
                 else
                 {
                     loadingEnd = true;
-                    PicTips[ran].gameObject.SetActive(false);
+                    PicTips[tipIndex].gameObject.SetActive(false);
                     TipsText.gameObject.SetActive(false);
                     loadText.gameObject.SetActive(false);
                     StartCoroutine(wait());
