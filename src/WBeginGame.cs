@@ -49,7 +49,7 @@ public class WBeginGame : BaseWindow
     {
         base.OnShow(param);
 
-        Action onContine = (() =>
+        Action onContinue = (() =>
         {
             _checkTimer = CHECK_TIMER_MAX;
 
@@ -62,19 +62,19 @@ public class WBeginGame : BaseWindow
             
         });
 
-        VersionManager.instance.CheckVersion(bol =>
+        VersionManager.instance.CheckVersion(hasNewVersion =>
         {
-            if (bol)
+            if (hasNewVersion)
             {
                 WVersionTip tip = TSingleton<UIManager>.Singleton.ShowWindow("VersionTip", new object[] {"New Version", "New activity rewards detected, please update and receive it!"}, UILayer.Notice) as WVersionTip;
                 tip.onClose = () =>
                 {
-                    onContine();
+                    onContinue();
                 };
             }
             else
             {
-                onContine();
+                onContinue();
             }
         });
     }
@@ -171,7 +171,7 @@ public class WBeginGame : BaseWindow
         }
         else
         {
-            targetProgress = (int) 100.0f;
+            targetProgress = 100;
         }
 
         // The bar only reports done once _curProgress passes 100, so the end branch runs at least
