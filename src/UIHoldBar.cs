@@ -284,19 +284,19 @@ public class UIHoldBar : BaseWindow
             modelObj.GetComponentInChildren<Animator>().enabled = true;
         }
 
-        List<int> NormaData = new List<int>();
+        List<int> replacedNormalIds = new List<int>();
         // Normal map entries that share the chosen item's first unlock content are collected first
         // and removed afterwards, since a list cannot change while foreach walks it.
-        foreach (int he in GameRecord.User.NormalLargeMapData)
+        foreach (int normalId in GameRecord.User.NormalLargeMapData)
         {
             if (TSingleton<TableDB>.Singleton.ItemsTable[chooseItemId].m_UnlockContent[0] ==
-                TSingleton<TableDB>.Singleton.NormalItemTable[he].m_UnlockContent[0])
+                TSingleton<TableDB>.Singleton.NormalItemTable[normalId].m_UnlockContent[0])
             {
-                NormaData.Add(he);
+                replacedNormalIds.Add(normalId);
             }
         }
 
-        foreach (int i in NormaData)
+        foreach (int i in replacedNormalIds)
         {
             GameRecord.User.NormalLargeMapData.Remove(i);
         }

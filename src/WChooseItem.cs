@@ -55,16 +55,16 @@ public class WChooseItem : BaseWindow {
     public void OnChange() {
         chooseItemId = TSingleton<TableDB>.Singleton.ItemsTable[rewardId].m_UnlockContent[chooseItem];
         GameRecord.User.LargeMapData.Add(chooseItemId);
-        List<int> temp = new List<int>();
-        foreach (int data in GameRecord.User.NormalLargeMapData) {
+        List<int> replacedNormalIds = new List<int>();
+        foreach (int normalId in GameRecord.User.NormalLargeMapData) {
             if (TSingleton<TableDB>.Singleton.ItemsTable[chooseItemId].m_UnlockContent[0] ==
-                TSingleton<TableDB>.Singleton.NormalItemTable[data].m_UnlockContent[0]) {
-                temp.Add(data);
+                TSingleton<TableDB>.Singleton.NormalItemTable[normalId].m_UnlockContent[0]) {
+                replacedNormalIds.Add(normalId);
             }
         }
         // Removal is done after the scan because the collection cannot be changed while it is
         // enumerated.
-        foreach (int id in temp) {
+        foreach (int id in replacedNormalIds) {
             GameRecord.User.NormalLargeMapData.Remove(id);
         }
         GameRecord.User.HaveBuyID.Add(chooseItemId);
