@@ -39,25 +39,25 @@ public class WTakePhoto : BaseWindow {
     //拍照结束调用
     public void TakePhotoEnd() {
         Fooditem[] fooditems = FoodsMenu.GetComponentsInChildren<Fooditem>();
-        Transform tsmS_2 = FoodsMenu.transform;
+        Transform target = FoodsMenu.transform;
         foreach (Fooditem fooditem in fooditems) {
             // If no dish has the id, the menu root is the target, so the photo flies to the menu
             // itself.
             if (fooditem.fooid == testid) {
-                tsmS_2 = fooditem.transform;
+                target = fooditem.transform;
                 break;
             }
         }
         //动态大小位置渐变触发
-        RectTransform rectTransform1 = tsmS_2.GetComponent<RectTransform>();
-        RectTransform rectTransform2 = this.gameObject.GetComponent<RectTransform>();
+        RectTransform targetRect = target.GetComponent<RectTransform>();
+        RectTransform photoRect = this.gameObject.GetComponent<RectTransform>();
 
         // The animator is turned off first; left on, it would override the scale and move tweens.
         animator.enabled = false;
         //大小渐变
-        LeanTween.scale(this.gameObject, new Vector3(rectTransform1.sizeDelta.x / rectTransform2.rect.size.x, rectTransform1.sizeDelta.y / rectTransform2.rect.size.y, 1), 0.5f);
+        LeanTween.scale(this.gameObject, new Vector3(targetRect.sizeDelta.x / photoRect.rect.size.x, targetRect.sizeDelta.y / photoRect.rect.size.y, 1), 0.5f);
         //位置渐变
-        LeanTween.move(this.gameObject, tsmS_2.position, 0.5f).setOnComplete(() => {
+        LeanTween.move(this.gameObject, target.position, 0.5f).setOnComplete(() => {
             //透明渐变
             LeanTween.alphaCanvas(this.gameObject.GetComponent<CanvasGroup>(), 0, 0.3f).setOnComplete(() => {
                 AnimationShouKuangEnd();
