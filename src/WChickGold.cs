@@ -47,10 +47,10 @@ public class WChickGold : BaseWindow
         _hasGuide = false;
     }
     public void Close() {
-       StartCoroutine(wait());
+       StartCoroutine(waitForClose());
     }
 
-    IEnumerator wait() {
+    IEnumerator waitForClose() {
         GetComponent<Animator>().SetInteger("state", 1);
         yield return new WaitForSeconds(0.33f);
         OnDestroy();

@@ -118,9 +118,9 @@ public class WFriendInteraction : BaseWindow {
     }
     public void Close()
     {
-        StartCoroutine(wait());
+        StartCoroutine(waitForClose());
     }
-    IEnumerator wait()
+    IEnumerator waitForClose()
     {
         GetComponent<Animator>().SetInteger("state", 1);
         yield return new UnityEngine.WaitForSeconds(0.33f);

@@ -41,9 +41,9 @@ public class WGameFail : BaseWindow {
                 PlayerData.instance.PlayerAbility += TSingleton<TableDB>.Singleton.DifficultControl[GridManager.Instance().getLevelConfig().getIntLevelName()].m_difficult_s1;
             }
         }
-        StartCoroutine(wait());
+        StartCoroutine(waitForMaria());
     }
-    IEnumerator wait()
+    IEnumerator waitForMaria()
     {
         yield return new WaitForSeconds(0.4f);
         maria.SetActive(true);

@@ -31,10 +31,10 @@ public class WGamePause : BaseWindow {
 
     public void ContinueGame()
     {
-        StartCoroutine(wait());
+        StartCoroutine(waitForContinue());
     }
    
-    IEnumerator wait()
+    IEnumerator waitForContinue()
     {
         transform.GetComponent<Animator>().SetInteger("state", 1);
         yield return new WaitForSeconds(0.33f);

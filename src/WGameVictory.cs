@@ -39,7 +39,7 @@ public class WGameVictory : BaseWindow {
     protected override void OnShow(params object[] param)
     {
         CloseButton.gameObject.SetActive(false);
-        StartCoroutine(wait());
+        StartCoroutine(waitForCloseButton());
         XinCount.text = Stamina.instance.stamina.ToString();
         LinePowerCount.text = LinePower.instance.linePower.ToString();
         GoldCount.text = GameRecord.User.silver.ToString();
@@ -87,7 +87,7 @@ public class WGameVictory : BaseWindow {
         }
     }
 
-    IEnumerator wait()
+    IEnumerator waitForCloseButton()
     {
         yield return new WaitForSeconds(2f);
         CloseButton.gameObject.SetActive(true);

@@ -111,7 +111,7 @@ public class WLoader : BaseWindow
                     PicTips[tipIndex].gameObject.SetActive(false);
                     TipsText.gameObject.SetActive(false);
                     loadText.gameObject.SetActive(false);
-                    StartCoroutine(wait());
+                    StartCoroutine(waitForClose());
                 }
             }
         }
@@ -141,7 +141,7 @@ public class WLoader : BaseWindow
         TSingleton<UIManager>.Singleton.DestroyWindow(gameObject.name);
     }
 
-    IEnumerator wait()
+    IEnumerator waitForClose()
     {
         if(TSingleton<Scene>.Singleton.SceneType == SceneType.HALL)
         {

@@ -30,7 +30,7 @@ public class WMessageBox : BaseWindow
         }
     }
 
-    IEnumerator wait()
+    IEnumerator waitForClose()
     {
         transform.GetComponent<Animator>().SetInteger("state", 1);
         yield return new WaitForSeconds(0.33f);
@@ -47,6 +47,6 @@ public class WMessageBox : BaseWindow
         {
             onContinue();
         }
-        StartCoroutine(wait());
+        StartCoroutine(waitForClose());
     }
 }

@@ -104,7 +104,7 @@ public class WPhysica : BaseWindow
     #region action button func method
     public void Close()
     {
-        StartCoroutine(wait());
+        StartCoroutine(waitForClose());
         if (MainPanelControl.instance != null)
         {
             MainPanelControl.instance.MaskImage.gameObject.SetActive(false);
@@ -137,10 +137,10 @@ public class WPhysica : BaseWindow
             us.silver = us.silver - TSingleton<TableDB>.Singleton.GameCofnigTable[1].m_StaminaPiece;
             Stamina.instance.IncreaseStamina(TSingleton<TableDB>.Singleton.GameCofnigTable[1].m_MaxStamina,IncreaseStaminaSource.Buy);
             TSingleton<GameRecord>.Singleton.SaveUser();
-            StartCoroutine(wait());           
+            StartCoroutine(waitForClose());           
         }
         else {
-            StartCoroutine(wait());
+            StartCoroutine(waitForClose());
             TSingleton<ClientCore.UIManager>.Singleton.ShowWindow( "Shop");
             // TiShiType is set after the shop is opened and before the notice window that reads
             // it.
@@ -194,7 +194,7 @@ public class WPhysica : BaseWindow
         yield return new WaitForSeconds(0.33f);
         TSingleton<ClientCore.UIManager>.Singleton.ShowWindow( "FriendInteraction");
     }
-    IEnumerator wait()
+    IEnumerator waitForClose()
     {
         GetComponent<Animator>().SetInteger("state", 1);
         TXshengming.SetActive(false);
