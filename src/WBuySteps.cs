@@ -77,12 +77,11 @@ public class WBuySteps : BaseWindow {
             // Upper bound is passed as Count, so it must be exclusive for the index to stay in
             // range.
             BasePiece randomPiece = curCanClickPieces[ToolsFunctions.GetRandom(0, curCanClickPieces.Count)];
-            BasePiece specialPiece = MakeSpecialPiece(randomPiece.x, randomPiece.y, name);
+            MakeSpecialPiece(randomPiece.x, randomPiece.y, name);
         }
     }
     private BasePiece MakeSpecialPiece(int x, int y, string name)
     { 
-        string specialType = name;
         Grid curGrid = GridManager.Instance().m_grids[x, y];
         BasePiece specialpiece = null;
 
@@ -92,7 +91,7 @@ public class WBuySteps : BaseWindow {
         {
             specialpiece = curGrid.getHighestPiece() as BasePiece;
             TSingleton<PrefabPoolManager>.Singleton.DespawnObject(specialpiece.m_piece, PREFAB_TYPE.PIECE);
-            SpecialPiece.createSpecialPiece(new Vector2(x, y), null, specialType);
+            SpecialPiece.createSpecialPiece(new Vector2(x, y), null, name);
             specialpiece = curGrid.getHighestPiece() as BasePiece;
         }
         return specialpiece;

@@ -103,11 +103,11 @@ public class WGameVictory : BaseWindow {
     {
         GameObject gold=null;
         GameObject linepower=null;
-        transform.transform.GetComponent<Animator>().SetInteger("state", 1);
+        transform.GetComponent<Animator>().SetInteger("state", 1);
         xinImage.gameObject.SetActive(false);
         AllRewardImage.gameObject.SetActive(false);
         // moveZ to 0 is used only as a 1 s delay before the reward sound plays.
-        LeanTween.moveZ(transform.transform.gameObject, 0, 1f).setOnComplete(
+        LeanTween.moveZ(gameObject, 0, 1f).setOnComplete(
             ()=>{
                 SoundManager.instance.PlayAudio(4,0);
             });
@@ -145,10 +145,9 @@ public class WGameVictory : BaseWindow {
     }
     IEnumerator MoveEnd()
     {
-        UserSetting user = GameRecord.User;
         // Rewards are granted and saved only after the fly-in effects, so leaving before MoveEnd
         // runs grants nothing.
-        user.silver += TSingleton<GoodsManager>.Singleton.levelRewardCount;
+        GameRecord.User.silver += TSingleton<GoodsManager>.Singleton.levelRewardCount;
         StatManager.instance.Bonus(TSingleton<GoodsManager>.Singleton.levelRewardCount, StatBonusSource.PassLevel);
         LinePower.instance.AddLinePower(TSingleton<TableDB>.Singleton.LevelGoldTable[GridManager.Instance().getLevelConfig().getIntLevelName()].m_LinePowerAwards);
         GameRecord.User.stuckCount = 0;
