@@ -25,7 +25,7 @@ public class DialogControl : MonoBehaviour
     /// <summary>
     /// Default actor id, replaced on each ShowMes call.
     /// </summary>
-    private int showLogPlayerID = 1;
+    private int speakerId = 1;
     void Awake()
     {
         _instance = this;
@@ -41,16 +41,16 @@ public class DialogControl : MonoBehaviour
     {
         // While shown, the bubble is repositioned every frame so it follows the actor on screen.
         if (isShow) {
-            // The actor with showLogPlayerID must still be on the map while the bubble is visible.
-            Vector3 logShowPos = _mapCamera.GetComponent<Camera>().WorldToScreenPoint(MapObjectManager.instance.GetMapObject(showLogPlayerID).transform.position);
-            bgText.transform.position = logShowPos + offset;
+            // The actor with speakerId must still be on the map while the bubble is visible.
+            Vector3 speakerScreenPos = _mapCamera.GetComponent<Camera>().WorldToScreenPoint(MapObjectManager.instance.GetMapObject(speakerId).transform.position);
+            bgText.transform.position = speakerScreenPos + offset;
         }
     }
 
     public void ShowMes(int ActorId,string str)
     {
         isShow = true;
-        showLogPlayerID = ActorId;
+        speakerId = ActorId;
         bgText.gameObject.SetActive(true);
         // Both text fields take the same string.
         bgText.text = showText.text = str;
