@@ -49,12 +49,12 @@ public class WBeginGame : BaseWindow
     {
         base.OnShow(param);
 
-        Action onContine = (() =>
+        Action onContinue = (() =>
         {
             _checkTimer = CHECK_TIMER_MAX;
 
             StatManager.instance.Event(StatEvent.Start_Loading);
-            StartCoroutine(LoadScene(2));
+            StartCoroutine(LoadScene((int)SceneType.HALL));
             NewDay();
             SoundManager.instance.SwitchScene(SceneType.HALL);
             
@@ -62,19 +62,19 @@ public class WBeginGame : BaseWindow
             
         });
 
-        VersionManager.instance.CheckVersion(bol =>
+        VersionManager.instance.CheckVersion(hasNewVersion =>
         {
-            if (bol)
+            if (hasNewVersion)
             {
                 WVersionTip tip = TSingleton<UIManager>.Singleton.ShowWindow("VersionTip", new object[] {"New Version", "New activity rewards detected, please update and receive it!"}, UILayer.Notice) as WVersionTip;
                 tip.onClose = () =>
                 {
-                    onContine();
+                    onContinue();
                 };
             }
             else
             {
-                onContine();
+                onContinue();
             }
         });
     }
@@ -97,8 +97,6 @@ public class WBeginGame : BaseWindow
     {
         UpdateProgressBar();
     }
-
-    private static Action aga;
 
     /// <summary>
     /// Leaves the start screen: preloads map objects, destroys this window, and shows the main
@@ -173,7 +171,7 @@ public class WBeginGame : BaseWindow
         }
         else
         {
-            targetProgress = (int) 100.0f;
+            targetProgress = 100;
         }
 
         // The bar only reports done once _curProgress passes 100, so the end branch runs at least
@@ -197,7 +195,7 @@ public class WBeginGame : BaseWindow
             if (isPlay)
             {
                 isPlay = false;
-                TSingleton<UIManager>.Singleton.PreLoadWindow(2, null);
+                TSingleton<UIManager>.Singleton.PreLoadWindow((int)SceneType.HALL, null);
 
                 SoundManager.instance.PlayMusic("bgm_main");
                 StatManager.instance.Event(StatEvent.End_Loading);

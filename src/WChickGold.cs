@@ -47,10 +47,10 @@ public class WChickGold : BaseWindow
         _hasGuide = false;
     }
     public void Close() {
-       StartCoroutine(wait());
+       StartCoroutine(waitForClose());
     }
 
-    IEnumerator wait() {
+    IEnumerator waitForClose() {
         GetComponent<Animator>().SetInteger("state", 1);
         yield return new WaitForSeconds(0.33f);
         OnDestroy();
@@ -81,7 +81,7 @@ public class WChickGold : BaseWindow
         // With a following tutorial step the level is entered directly instead of showing
         // StartLevel.
         if (curGuideCfg!= null && curGuideCfg.m_NextId > 0) {
-            TSingleton<Scene>.Singleton.EnterScene(3, GameRecord.User.level);
+            TSingleton<Scene>.Singleton.EnterScene((int)SceneType.GAME, GameRecord.User.level);
         } else {
             TSingleton<UIManager>.Singleton.ShowWindow("StartLevel", new UnityEngine.Object[0], UILayer.Popup, null);
         }

@@ -39,7 +39,7 @@ public class WGameVictory : BaseWindow {
     protected override void OnShow(params object[] param)
     {
         CloseButton.gameObject.SetActive(false);
-        StartCoroutine(wait());
+        StartCoroutine(waitForCloseButton());
         XinCount.text = Stamina.instance.stamina.ToString();
         LinePowerCount.text = LinePower.instance.linePower.ToString();
         GoldCount.text = GameRecord.User.silver.ToString();
@@ -87,7 +87,7 @@ public class WGameVictory : BaseWindow {
         }
     }
 
-    IEnumerator wait()
+    IEnumerator waitForCloseButton()
     {
         yield return new WaitForSeconds(2f);
         CloseButton.gameObject.SetActive(true);
@@ -103,11 +103,11 @@ public class WGameVictory : BaseWindow {
     {
         GameObject gold=null;
         GameObject linepower=null;
-        transform.transform.GetComponent<Animator>().SetInteger("state", 1);
+        transform.GetComponent<Animator>().SetInteger("state", 1);
         xinImage.gameObject.SetActive(false);
         AllRewardImage.gameObject.SetActive(false);
         // moveZ to 0 is used only as a 1 s delay before the reward sound plays.
-        LeanTween.moveZ(transform.transform.gameObject, 0, 1f).setOnComplete(
+        LeanTween.moveZ(gameObject, 0, 1f).setOnComplete(
             ()=>{
                 SoundManager.instance.PlayAudio(4,0);
             });
@@ -130,9 +130,9 @@ public class WGameVictory : BaseWindow {
     {
         // Bezier control points drop gapoffest below the start, on the start and end x, so the
         // effect dips down before rising to the target.
-        Vector3 temp = new Vector3(to.x, from.y - Constants.gapoffest, 0);
-        Vector3 gap = new Vector3(from.x, from.y - Constants.gapoffest, 0);
-        Vector3[] guides = new Vector3[] { from, temp, gap, to };
+        Vector3 middle1 = new Vector3(to.x, from.y - Constants.gapoffest, 0);
+        Vector3 middle2 = new Vector3(from.x, from.y - Constants.gapoffest, 0);
+        Vector3[] guides = new Vector3[] { from, middle1, middle2, to };
         LTBezierPath bezierPath = new LTBezierPath(guides);
         float length = 1f;
         LeanTween.move(obj, bezierPath.pts, length).setOnComplete(() =>
@@ -145,10 +145,9 @@ public class WGameVictory : BaseWindow {
     }
     IEnumerator MoveEnd()
     {
-        UserSetting user = GameRecord.User;
         // Rewards are granted and saved only after the fly-in effects, so leaving before MoveEnd
         // runs grants nothing.
-        user.silver += TSingleton<GoodsManager>.Singleton.levelRewardCount;
+        GameRecord.User.silver += TSingleton<GoodsManager>.Singleton.levelRewardCount;
         StatManager.instance.Bonus(TSingleton<GoodsManager>.Singleton.levelRewardCount, StatBonusSource.PassLevel);
         LinePower.instance.AddLinePower(TSingleton<TableDB>.Singleton.LevelGoldTable[GridManager.Instance().getLevelConfig().getIntLevelName()].m_LinePowerAwards);
         GameRecord.User.stuckCount = 0;
