@@ -14,23 +14,23 @@ public class ChangeMapItems : CinemaCamearaEvent
     {
         // For each new item, the saved map entries sharing its unlock id are replaced, and the
         // placed model is swapped. Unlock content plus 100 is the map object id.
-        foreach(var i in mapItems)
+        foreach(var itemId in mapItems)
         {
-            int matID = TSingleton <TableDB>.Singleton.NormalItemTable[i].m_UnlockContent[0] + 100;
+            int mapObjectId = TSingleton <TableDB>.Singleton.NormalItemTable[itemId].m_UnlockContent[0] + 100;
             List<int> removeId = new List<int>();
             foreach(var k in GameRecord.User.NormalLargeMapData)
             {
-                if (matID == TSingleton<TableDB>.Singleton.NormalItemTable[k].m_UnlockContent[0] + 100)
+                if (mapObjectId == TSingleton<TableDB>.Singleton.NormalItemTable[k].m_UnlockContent[0] + 100)
                     removeId.Add(k);
             }
             foreach(var j in removeId)
             {
                 GameRecord.User.NormalLargeMapData.Remove(j);
             }
-            GameRecord.User.NormalLargeMapData.Add(i);
-            parentObj = MapObjectManager.instance.GetMapObject(matID).transform.parent;
-            MapObjectManager.instance.RemoveObject(MapObjectManager.instance.GetMapObject(matID));
-            MapObjectManager.instance.setModel(TSingleton<TableDB>.Singleton.NormalItemTable[i].m_ModleName, parentObj, true);
+            GameRecord.User.NormalLargeMapData.Add(itemId);
+            parentObj = MapObjectManager.instance.GetMapObject(mapObjectId).transform.parent;
+            MapObjectManager.instance.RemoveObject(MapObjectManager.instance.GetMapObject(mapObjectId));
+            MapObjectManager.instance.setModel(TSingleton<TableDB>.Singleton.NormalItemTable[itemId].m_ModleName, parentObj, true);
         }
     }
 }

@@ -136,7 +136,7 @@ public class MapCamera : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
             return;
         }
         _moving = new MapCameraViewPointInfo(to, 0f, distance / _followSpeed, null);
-        _moving.Tigger(this);
+        _moving.Trigger(this);
     }
 
     /// <summary>

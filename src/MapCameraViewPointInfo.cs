@@ -30,7 +30,7 @@ public class MapCameraViewPointInfo {
 		}
 		return -1;
 	}
-	public void Tigger(MapCamera mapCamera)
+	public void Trigger(MapCamera mapCamera)
 	{
 		// Start values are captured at trigger time so the lerp begins from wherever the camera
 		// currently is.

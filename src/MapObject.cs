@@ -13,9 +13,9 @@ public class MapObject : MonoBehaviour
     private float _startPressTime = 0;
     protected virtual void Awake()
     {
-        EventTriggerListenner mi = EventTriggerListenner.Get(gameObject);
-        mi.onDown = new EventTriggerListenner.VoidDelegate(OnPointerDown);
-        mi.onUp = new EventTriggerListenner.VoidDelegate(OnPointerUp);
+        EventTriggerListenner listener = EventTriggerListenner.Get(gameObject);
+        listener.onDown = new EventTriggerListenner.VoidDelegate(OnPointerDown);
+        listener.onUp = new EventTriggerListenner.VoidDelegate(OnPointerUp);
         // Dragging or zooming the camera cancels any press so a pan does not register as a hold.
         MessageDispatcher.AddListener(MapCamera.DragStartEvent, OnCameraDragAndScaleEvent);
         MessageDispatcher.AddListener(MapCamera.ScaleStartEvent, OnCameraDragAndScaleEvent);

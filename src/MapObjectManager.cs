@@ -95,28 +95,28 @@ public class MapObjectManager : MonoBehaviour
             iter.Current.Value.Step();
         }
     }
-    public MapObject GetMapObject(int testID)
+    public MapObject GetMapObject(int instanceId)
     {
-        if (!_objects.ContainsKey(testID))
+        if (!_objects.ContainsKey(instanceId))
         {
-            Debug.LogError(testID);
+            Debug.LogError(instanceId);
             return null;
         }
-        MapObject mapObj = _objects[testID];
+        MapObject mapObj = _objects[instanceId];
         return mapObj;
     }
 
     public void LoadStoryPersonWithStoryID(int storyID)
     {
         string[] aniNameList = TSingleton<TableDB>.Singleton.StoryPointTable[storyID].m_AniName;
-        int[] dialogIDList = TSingleton<TableDB>.Singleton.StoryPointTable[storyID].m_DialogId;
-        foreach (var item in dialogIDList)
+        int[] characterIds = TSingleton<TableDB>.Singleton.StoryPointTable[storyID].m_DialogId;
+        foreach (var characterId in characterIds)
         {
             // Characters already present on the map are not spawned a second time.
-            if (!_objects.ContainsKey(item))
+            if (!_objects.ContainsKey(characterId))
             {
-                string dialogName = TSingleton<TableDB>.Singleton.Characters[item].m_CharacterName;
-                GameObject dialog = RPrefab.instance.Instantiate("Prefabs/Person/", dialogName, null);
+                string characterName = TSingleton<TableDB>.Singleton.Characters[characterId].m_CharacterName;
+                RPrefab.instance.Instantiate("Prefabs/Person/", characterName, null);
             }
         }
         // Only the first animation name is played; the delay gives the newly spawned characters
@@ -200,7 +200,7 @@ public class MapObjectManager : MonoBehaviour
     {
         string buildPath = string.Format("{0}{1}", modelPath, name);
         GameObject modelObj = Resources.Load(buildPath, typeof(GameObject)) as GameObject;
-        GameObject modelItemObj = GameObject.Instantiate(modelObj, modelObj.transform.position, modelObj.transform.rotation) as GameObject;
+        GameObject modelItemObj = GameObject.Instantiate(modelObj, modelObj.transform.position, modelObj.transform.rotation);
         modelItemObj.transform.position = modelObj.transform.position;
         modelItemObj.transform.SetParent(parentTar);
         // The world position given at spawn is reused as the local offset under the parent.
