@@ -64,31 +64,31 @@ public class PlayerMoveAi : MonoBehaviour
 
     private List<int> AiPlayerID = new List<int>() {12,13,14,15 };
 
-    int count;
-    int overcount ;
+    int walkerCount;
+    int finishedCount ;
 
     IEnumerator MoveAi()
     {
         yield return new WaitForSeconds(0f);
-        overcount = 0;
+        finishedCount = 0;
         // Walker count is drawn from 1 to the path count inclusive; with 3 paths it is 1, 2 or 3.
-        count = Global.Srand.Next(1, aiMaxCount + 1);
+        walkerCount = Global.Srand.Next(1, aiMaxCount + 1);
         AiList = new List<int>();
         // Draws distinct indices only when fewer walkers are needed than the pool has; otherwise
         // the whole pool of 4 is used.
-        if (AiPlayerID.Count>count)
+        if (AiPlayerID.Count>walkerCount)
         {
-            var goodsList = new List<int>();
-            while (goodsList.Count != count)
+            var pickedIndexes = new List<int>();
+            while (pickedIndexes.Count != walkerCount)
             {
-                int ss = Global.Srand.Next(0, AiPlayerID.Count);
-                while (goodsList.Contains(ss))
+                int index = Global.Srand.Next(0, AiPlayerID.Count);
+                while (pickedIndexes.Contains(index))
                 {
-                    ss = Global.Srand.Next(0, AiPlayerID.Count);
+                    index = Global.Srand.Next(0, AiPlayerID.Count);
                 }
-                goodsList.Add(ss);
+                pickedIndexes.Add(index);
             }
-            foreach (var item in goodsList)
+            foreach (var item in pickedIndexes)
             {
                 AiList.Add(AiPlayerID[item]);
             }
@@ -102,15 +102,15 @@ public class PlayerMoveAi : MonoBehaviour
         {
             string objName = TSingleton<TableDB>.Singleton.Characters[aiId].m_CharacterName;
             GameObject pAi = RPrefab.instance.Instantiate("Prefabs/Person/", objName, null);
-            int r = Global.Srand.Next(0, PathManagers.Length);
+            int pathIndex = Global.Srand.Next(0, PathManagers.Length);
             // Picks an unused path by retrying, which needs no more walkers than paths or it never
             // ends.
-            while (usePathList.Contains(r))
+            while (usePathList.Contains(pathIndex))
             {
-                r = Global.Srand.Next(0, PathManagers.Length);
+                pathIndex = Global.Srand.Next(0, PathManagers.Length);
             }
-            usePathList.Add(r);
-            pAi.GetComponent<splineMove>().pathContainer = PathManagers[r];
+            usePathList.Add(pathIndex);
+            pAi.GetComponent<splineMove>().pathContainer = PathManagers[pathIndex];
             pAi.GetComponent<splineMove>().timeValue = splineMove.TimeValue.speed;
             pAi.GetComponent<Animator>().SetBool("PlayerWalk", true);
             pAi.GetComponent<splineMove>().StartMove();
@@ -124,12 +124,12 @@ public class PlayerMoveAi : MonoBehaviour
             {
                 // Dropping the event entry stops it from firing again for this walker.
                 unityEvents.RemoveAt(endPoint);
-                overcount++;
+                finishedCount++;
                 MapObjectManager.instance.RemoveObject(MapObjectManager.instance.GetMapObject(aiId));
-                if (overcount == count)
+                if (finishedCount == walkerCount)
                 {
                     isInPlayerMoveAI = false;
-                    overcount = 0;
+                    finishedCount = 0;
                 }
                 return;
             });

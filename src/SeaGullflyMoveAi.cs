@@ -24,8 +24,8 @@ public class SeaGullflyMoveAi : MonoBehaviour
     IEnumerator FlyAi()
     {
         yield return new WaitForSeconds(5.0f);
-        int strNum = Global.Srand.Next(0, pathManages.Length);
-        this.transform.GetComponent<splineMove>().pathContainer = pathManages[strNum];
+        int pathIndex = Global.Srand.Next(0, pathManages.Length);
+        this.transform.GetComponent<splineMove>().pathContainer = pathManages[pathIndex];
         this.transform.GetComponent<Animator>().SetInteger("IntSeagul", 1);
         this.transform.GetComponent<splineMove>().StartMove();
         int endPoint = this.transform.GetComponent<splineMove>().pathContainer.GetWaypointCount()- 1;
