@@ -91,9 +91,9 @@ public class GuideManager
             {
                 GridManager.Instance().createManager.guide.gameObject.SetActive(true);
                 // The board is walked as 12 by 9 cells, which must match the m_grids size.
-                for (int i = 0; i < 12; i++)
+                for (int i = 0; i < Global.GRID_WIDTH; i++)
                 {
-                    for (int j = 0; j < 9; j++)
+                    for (int j = 0; j < Global.GRID_HEIGHT; j++)
                     {
                         Grid _grid = GridManager.instance.m_grids[i, j];
                         if (_grid.enabled)
@@ -124,10 +124,10 @@ public class GuideManager
                                 }
 								// Step 30 raises every conveyor to 16, not only the guided cells.
 								if (curGuideCfg.m_ID == 30) {
-									SpriteRenderer _con;
-									GridManager.Instance ().createManager._dicConveyor.TryGetValue (new Vector2 (i, j), out _con);
-									if(_con !=null){
-										_con.sortingOrder = 16;
+									SpriteRenderer conveyor;
+									GridManager.Instance ().createManager._dicConveyor.TryGetValue (new Vector2 (i, j), out conveyor);
+									if(conveyor !=null){
+										conveyor.sortingOrder = 16;
 									}
 								}
                                 BasePiece bottomPiece = _grid.bottomPiece;
@@ -154,11 +154,11 @@ public class GuideManager
     /// <summary>
     /// 重新设置排序
     /// </summary>
-    public void ResetSortingOrder( bool isChuansongdai=false)
+    public void ResetSortingOrder( bool withConveyors=false)
     {
-        for (int i = 0; i < 12; i++)
+        for (int i = 0; i < Global.GRID_WIDTH; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < Global.GRID_HEIGHT; j++)
             {
                 Grid _grid = GridManager.instance.m_grids[i, j];
                 if (_grid.enabled)
@@ -190,13 +190,13 @@ public class GuideManager
                         {
                             bottomPiece.spriteRender.sortingOrder = 5;
                         }
-                        if (isChuansongdai == true)
+                        if (withConveyors == true)
                         {
-                            SpriteRenderer _con;
-                            GridManager.Instance().createManager._dicConveyor.TryGetValue(new Vector2(i, j), out _con);
-                            if (_con != null)
+                            SpriteRenderer conveyor;
+                            GridManager.Instance().createManager._dicConveyor.TryGetValue(new Vector2(i, j), out conveyor);
+                            if (conveyor != null)
                             {
-                                _con.sortingOrder = 5;
+                                conveyor.sortingOrder = 5;
                             }
                         }
                         _grid.getGameObject().transform.Find("di").GetComponentInChildren<SpriteRenderer>(true).sortingOrder = 2;

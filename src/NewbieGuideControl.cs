@@ -116,12 +116,12 @@ public class NewbieGuideControl : BaseWindow,DataDirtyInterface
     protected override void OnShow(object[] param)
     {
         base.OnShow(param);
-        var temp=param[0] as TableNewbieGuide;
-        guideText.text = guideText2.text = guideTemp.text = temp.m_GuideContent;
+        var guideCfg=param[0] as TableNewbieGuide;
+        guideText.text = guideText2.text = guideTemp.text = guideCfg.m_GuideContent;
         // Type 2 is a board step: the full-screen image is turned off so the board shows through,
         // and the settings button is disabled until OnHide turns it back on in GameScene. Other
         // steps show the image again.
-        if (temp.m_GuideType == 2)
+        if (guideCfg.m_GuideType == 2)
         {
             gameObject.GetComponent<Image>().enabled = false;
             if (GamePanelControl.instance != null)
@@ -133,7 +133,7 @@ public class NewbieGuideControl : BaseWindow,DataDirtyInterface
         {
             gameObject.GetComponent<Image>().enabled = true;
         }
-        if (temp.m_needTap2 == 1)
+        if (guideCfg.m_needTap2 == 1)
         {
 
             tapBtn.gameObject.SetActive(true);
@@ -144,14 +144,14 @@ public class NewbieGuideControl : BaseWindow,DataDirtyInterface
             tapBtn.gameObject.SetActive(false);
         }
         //文本&头像
-        if (temp.m_HeadSide == 0)
+        if (guideCfg.m_HeadSide == 0)
         {
             leftHeadImg.SetActive(true);
             rightHeadImg.SetActive(false);
             guideText.gameObject.SetActive(true);
             guideText2.gameObject.SetActive(false);
         }
-        else if (temp.m_HeadSide == 1)
+        else if (guideCfg.m_HeadSide == 1)
         {
             leftHeadImg.SetActive(false);
             rightHeadImg.SetActive(true);
@@ -160,23 +160,23 @@ public class NewbieGuideControl : BaseWindow,DataDirtyInterface
         }
 
         //文本位置
-        guideRectTrans.anchoredPosition = new Vector3(float.Parse(temp.m_GuideContentPos[0])
-            , float.Parse(temp.m_GuideContentPos[1]), float.Parse(temp.m_GuideContentPos[2]));
+        guideRectTrans.anchoredPosition = new Vector3(float.Parse(guideCfg.m_GuideContentPos[0])
+            , float.Parse(guideCfg.m_GuideContentPos[1]), float.Parse(guideCfg.m_GuideContentPos[2]));
 
         //箭头
-        if (temp.m_ShowArrowImg == 0)
+        if (guideCfg.m_ShowArrowImg == 0)
         {
             arrowImg.gameObject.SetActive(false);
             finger.gameObject.SetActive(true);
-            finger.anchoredPosition = new Vector3(float.Parse(temp.m_OperationContentPos[0]), float.Parse(temp.m_OperationContentPos[1]), float.Parse(temp.m_OperationContentPos[2]));
+            finger.anchoredPosition = new Vector3(float.Parse(guideCfg.m_OperationContentPos[0]), float.Parse(guideCfg.m_OperationContentPos[1]), float.Parse(guideCfg.m_OperationContentPos[2]));
             //行为图片
-            finger.GetComponentInChildren<Animator>().SetInteger("Shouzhi", temp.m_fingerAnimation);
+            finger.GetComponentInChildren<Animator>().SetInteger("Shouzhi", guideCfg.m_fingerAnimation);
         }
-        else if (temp.m_ShowArrowImg == 1)
+        else if (guideCfg.m_ShowArrowImg == 1)
         {
             finger.gameObject.SetActive(false);
             arrowImg.gameObject.SetActive(true);
-            arrowImg.anchoredPosition = new Vector3(float.Parse(temp.m_OperationContentPos[0]), float.Parse(temp.m_OperationContentPos[1]), float.Parse(temp.m_OperationContentPos[2]));
+            arrowImg.anchoredPosition = new Vector3(float.Parse(guideCfg.m_OperationContentPos[0]), float.Parse(guideCfg.m_OperationContentPos[1]), float.Parse(guideCfg.m_OperationContentPos[2]));
         }        
         else
         {
@@ -184,43 +184,43 @@ public class NewbieGuideControl : BaseWindow,DataDirtyInterface
             arrowImg.gameObject.SetActive(false);
         }
         //需要设置的挪过去
-        if (!string.IsNullOrEmpty(temp.m_WindowName)
-        && !string.IsNullOrEmpty(temp.m_transformPath))
+        if (!string.IsNullOrEmpty(guideCfg.m_WindowName)
+        && !string.IsNullOrEmpty(guideCfg.m_transformPath))
         {
-            var win = UIManager.instance.GetWindow(temp.m_WindowName);
-            var path = temp.m_transformPath.Split('/');
+            var win = UIManager.instance.GetWindow(guideCfg.m_WindowName);
+            var path = guideCfg.m_transformPath.Split('/');
             // For a path like "A/B/C" the parent path is "A/B": each part but the last is joined
             // with a leading slash, and that slash is then cut off.
             if (path.Length > 1)
             {
-                string _path = string.Empty;
+                string parentPath = string.Empty;
                 for (int i = 0; i < path.Length - 1; i++)
-                    _path += "/" + path[i];
-                _lastParent = win.transform.Find(_path.Substring(1));
+                    parentPath += "/" + path[i];
+                _lastParent = win.transform.Find(parentPath.Substring(1));
             }
             else
             {
                 _lastParent = win.transform;
             }
 
-            var trans = win.transform.Find(temp.m_transformPath);
+            var trans = win.transform.Find(guideCfg.m_transformPath);
             trans.SetParent(transform);
             _lastTrans = trans;
-            var buts = trans.GetComponentsInChildren<Button>();
+            var buttons = trans.GetComponentsInChildren<Button>();
             // Only the first button under the target gets the guide listener, and OnClick removes
             // it again from that same first button.
-            if (buts.Length > 0)
-                buts[0].onClick.AddListener(OnClick);
+            if (buttons.Length > 0)
+                buttons[0].onClick.AddListener(OnClick);
 
             // The finger moves with the element, so its offset is local to the element rather than
             // to this panel.
             finger.SetParent(trans);
-            Vector3 pos = new Vector3(float.Parse(temp.m_OperationContentPos[0])
-            , float.Parse(temp.m_OperationContentPos[1]), float.Parse(temp.m_OperationContentPos[2]));
+            Vector3 pos = new Vector3(float.Parse(guideCfg.m_OperationContentPos[0])
+            , float.Parse(guideCfg.m_OperationContentPos[1]), float.Parse(guideCfg.m_OperationContentPos[2]));
             finger.anchoredPosition = pos;
             // This repeats the earlier finger visibility rule, because the finger has been
             // reparented.
-            finger.gameObject.SetActive(temp.m_ShowArrowImg == 0);
+            finger.gameObject.SetActive(guideCfg.m_ShowArrowImg == 0);
         }
     }
     protected override void OnHide()
@@ -276,9 +276,9 @@ public class NewbieGuideControl : BaseWindow,DataDirtyInterface
         finger.gameObject.SetActive(false);
         finger.SetParent(transform);
         _lastTrans.SetParent(_lastParent);
-        var buts = _lastTrans.GetComponentsInChildren<Button>();
-        if (buts.Length > 0)
-            buts[0].onClick.RemoveListener(OnClick);
+        var buttons = _lastTrans.GetComponentsInChildren<Button>();
+        if (buttons.Length > 0)
+            buttons[0].onClick.RemoveListener(OnClick);
         _lastTrans = null;
 
         var guideCfg = GuideManager.instance.curGuideCfg;
@@ -391,8 +391,8 @@ public class NewbieGuideControl : BaseWindow,DataDirtyInterface
     //滑动委托控制
     private bool dragCheck(int x, int y,Point direction)
     {
-        List<Point> p=GuideManager.instance.curGuideCfg.pieces2;
-        if (isExist(p, x, y)&& isExist(p, x+direction.x, y+direction.y))
+        List<Point> pieces=GuideManager.instance.curGuideCfg.pieces2;
+        if (isExist(pieces, x, y)&& isExist(pieces, x+direction.x, y+direction.y))
         {
             return true;
         }
