@@ -115,8 +115,8 @@ public class GameItemManager : MonoBehaviour
             !GridManager.Instance().touchLock &&
             !GridManager.Instance().targetManager.isFinishTarget)
         {
-            bool last = isItemSelect;
-            if (last)
+            bool wasSelected = isItemSelect;
+            if (wasSelected)
             {
                 cancelUseItem();
                 GamePanelControl.instance.itemsMask.gameObject.SetActive(false);
@@ -128,7 +128,7 @@ public class GameItemManager : MonoBehaviour
                 if (items[index].numText.text.Length > 0)
                 {
                     // 连续点击一样的没有反应
-                    if (!last || select_index != index)
+                    if (!wasSelected || select_index != index)
                     {
                         // 显示图片
                         items[index].addImage.gameObject.SetActive(false);

@@ -77,9 +77,9 @@ public class GamePanelControl : BaseWindow, DataDirtyInterface
     {
         base.OnCreated();
 
-        var loginfo = TSingleton<TableDB>.Singleton.LevelGoldTable[GameRecord.User.level];
+        var levelGold = TSingleton<TableDB>.Singleton.LevelGoldTable[GameRecord.User.level];
         // m_LevelHard indexes ShouJiKuangSprite, so it must stay within the array's range.
-        ShouJiKuangImage.sprite = ShouJiKuangSprite[loginfo.m_LevelHard];
+        ShouJiKuangImage.sprite = ShouJiKuangSprite[levelGold.m_LevelHard];
         ShouJiKuangImage.type = Image.Type.Tiled;
     }
 
@@ -158,9 +158,9 @@ public class GamePanelControl : BaseWindow, DataDirtyInterface
         // previous one.
         _piece.Clear();
         GridManager GM = GridManager.Instance();
-        for (int i = 0; i < 12; i++)
+        for (int i = 0; i < Global.GRID_WIDTH; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < Global.GRID_HEIGHT; j++)
             {
                 // A cell is a candidate only if it has a middle piece, no top piece, and a piece
                 // that is neither special nor an obstacle.
@@ -248,8 +248,8 @@ public class GamePanelControl : BaseWindow, DataDirtyInterface
     /// 使用道具后生成道具动画，会飞到点击的元素上
     /// </summary>
     /// <param name="piece">元素类型</param>
-    /// <param name="_piece">炸弹的位置</param>
-    private void CreatFly(BasePiece piece, BasePiece _piece)
+    /// <param name="replacedPiece">炸弹的位置</param>
+    private void CreatFly(BasePiece piece, BasePiece replacedPiece)
     {
         // Dropping stays locked while the booster flies in. It is released 15 frames after it
         // lands, when the spawn effect is removed.
@@ -263,7 +263,7 @@ public class GamePanelControl : BaseWindow, DataDirtyInterface
         Vector3 pos3 = piece.getGameObject().transform.position + new Vector3(0, 4f, 0);
         // The path starts 10 units above the new piece, passes 8 and 4 units above it, and ends on
         // the piece being replaced.
-        Vector3[] path = new Vector3[] { pos1, pos2, pos3, _piece.getGameObject().transform.position };
+        Vector3[] path = new Vector3[] { pos1, pos2, pos3, replacedPiece.getGameObject().transform.position };
         LTBezierPath ltPath = new LTBezierPath(path);
         LeanTween.move(flyEffect, ltPath, 0.6f).setOnComplete(() =>
         {
@@ -275,9 +275,9 @@ public class GamePanelControl : BaseWindow, DataDirtyInterface
             effectobject.transform.position = piece.getGameObject().transform.position + new Vector3(0, 0, 0.1f);
             effectobject.transform.SetParent(piece.getGameObject().transform);
             SoundManager.instance.PlayAudio(13, 0);
-            if (_piece.getGameObject() != null)
+            if (replacedPiece.getGameObject() != null)
             {
-                TSingleton<PrefabPoolManager>.Singleton.DespawnObject(_piece.getGameObject(), PREFAB_TYPE.PIECE);
+                TSingleton<PrefabPoolManager>.Singleton.DespawnObject(replacedPiece.getGameObject(), PREFAB_TYPE.PIECE);
             }
             piece.getGameObject().transform.GetComponentInChildren<Animator>().SetInteger("State", 5);
             FrameScheduler.Instance().add(15, () =>
@@ -378,10 +378,10 @@ public class GamePanelControl : BaseWindow, DataDirtyInterface
     public void showVictory()
     {
         GridManager.Instance().targetManager.GameWin();
-        StartCoroutine(wairForVec());
+        StartCoroutine(waitForVictory());
     }
 
-    IEnumerator wairForVec()
+    IEnumerator waitForVictory()
     {
         // The sequence is: panel animation, then grid hide, then the victory window. The waits
         // match those animations.
@@ -598,20 +598,20 @@ public class GamePanelControl : BaseWindow, DataDirtyInterface
                 _strName.Add(target.Key);
 
                 reqImages[i].sprite = TSingleton<RTexture>.Singleton.LoadObjSprite(target.Key);
-                float fh = reqRectTransform[i].sizeDelta.x;
+                float slotWidth = reqRectTransform[i].sizeDelta.x;
                 float w = reqImages[i].sprite.rect.width;
                 float h = reqImages[i].sprite.rect.height;
                 // This keeps the sprite's aspect ratio at the slot's width. For example, slot
                 // width 100 and a sprite of 80x120 gives a height of 150. Obstacle goals are
                 // shrunk to 70%, which gives 70x105.
-                float ph = (h * fh) / w;
+                float slotHeight = (h * slotWidth) / w;
                 if (Common.isStringObstacleTarget(target.Key))
                 {
-                    reqRectTransform[i].sizeDelta = new Vector2(fh* 0.7f, ph * 0.7f);
+                    reqRectTransform[i].sizeDelta = new Vector2(slotWidth* 0.7f, slotHeight * 0.7f);
                 }
                 else
                 {
-                    reqRectTransform[i].sizeDelta = new Vector2(fh, ph);
+                    reqRectTransform[i].sizeDelta = new Vector2(slotWidth, slotHeight);
                 }
                 shoujiImage[i].gameObject.SetActive(true);
                 shoujiImage[i].sprite = reqImages[i].sprite;
@@ -676,7 +676,7 @@ public class GamePanelControl : BaseWindow, DataDirtyInterface
         GameObject effect = null;
         GameObject effectSJ = null;
         Vector3 targetPos = GetTargetPosition(image);
-        int tempOrder = 0;
+        int originalOrder = 0;
         GameObject newPiece = null;
         if (piece.pieceColor != "bear")
         {
@@ -691,7 +691,7 @@ public class GamePanelControl : BaseWindow, DataDirtyInterface
         pieceAnimations.Add(newPiece);
         newPiece.transform.localPosition = pos;
         SpriteRenderer spriteRender = newPiece.GetComponentInChildren<SpriteRenderer>();
-        tempOrder = spriteRender.sortingOrder;
+        originalOrder = spriteRender.sortingOrder;
         // The flying piece is drawn above the board with sorting order 10. The original order is
         // restored before the object goes back to the pool, so a reused piece does not keep the
         // raised order.
@@ -718,7 +718,7 @@ public class GamePanelControl : BaseWindow, DataDirtyInterface
                 {
                     SoundManager.instance.PlayAudio(10);
                 }
-                spriteRender.sortingOrder = tempOrder;
+                spriteRender.sortingOrder = originalOrder;
                 TSingleton<PrefabPoolManager>.Singleton.DespawnObject(newPiece, PREFAB_TYPE.PIECE);
                 pieceAnimations.Remove(newPiece);
                 // The bounce only starts when the goal icon is not already animating, so
