@@ -59,13 +59,13 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
         gameConfigTable = new TableGameConfig();
         // Config row 1 is required. Without it the default empty config object stays in place and
         // the error is logged.
-        if (!TSingleton<TableDB>.Singleton.GameCofnigTable.ContainsRow(1))
+        if (!TSingleton<TableDB>.Singleton.GameCofnigTable.ContainsRow(TableGameConfig.GAME_CONFIG_DEFAULT_ID))
         {
-            ToolsFunctions.LogError(StringUtils.LinkText("Init Scene Error! GameCofnigTable id error! GameCofnigTable id is[", 1, "]"));
+            ToolsFunctions.LogError(StringUtils.LinkText("Init Scene Error! GameCofnigTable id error! GameCofnigTable id is[", TableGameConfig.GAME_CONFIG_DEFAULT_ID, "]"));
         }
         else
         {
-            gameConfigTable = TSingleton<TableDB>.Singleton.GameCofnigTable[1];
+            gameConfigTable = TSingleton<TableDB>.Singleton.GameCofnigTable[TableGameConfig.GAME_CONFIG_DEFAULT_ID];
         }
         _timer = TimerManagerEx.GetTimer(this.gameObject);
         storyPointManager = new StoryPointManager();
@@ -89,9 +89,9 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
         CurrentLevelCout.text = GameRecord.User.level.ToString();
         if (TSingleton<TableDB>.Singleton.LevelGoldTable.ContainsRow(GameRecord.User.level))
         {
-            TableLevelGold tmplevel = TSingleton<TableDB>.Singleton.LevelGoldTable[GameRecord.User.level];
+            TableLevelGold levelGold = TSingleton<TableDB>.Singleton.LevelGoldTable[GameRecord.User.level];
             // m_LevelHard indexes startSpirte directly and must stay within its length.
-            StartImage.sprite = startSpirte[tmplevel.m_LevelHard];
+            StartImage.sprite = startSpirte[levelGold.m_LevelHard];
         }
         CheckDramaRed();
     }
@@ -215,14 +215,12 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
         // Rounding through ToString drops sub-second precision. Only the time of day is compared
         // below.
         TimeSpan now = Convert.ToDateTime(SystemTime.instance.GetNowTime()).TimeOfDay;
-        string time6 = "08:00";
-        string time10 = "11:59";
 
-        TimeSpan tm6 = DateTime.Parse(time6).TimeOfDay;
-        TimeSpan tm10 = DateTime.Parse(time10).TimeOfDay;
+        TimeSpan firstStart = DateTime.Parse("08:00").TimeOfDay;
+        TimeSpan firstEnd = DateTime.Parse("11:59").TimeOfDay;
         // Strict comparisons exclude the exact boundary instants, for example exactly 08:00:00 and
         // 11:59:00 onward. A visit between 00:00 and 08:00 opens no box.
-        if (now > tm6 && now < tm10 && PlayerData.instance.IntFirstGiftBox == 1)
+        if (now > firstStart && now < firstEnd && PlayerData.instance.IntFirstGiftBox == 1)
         {
             // Each slot's Int flag goes from 1 to 2 so the box is granted at most once per slot
             // until it is reset elsewhere.
@@ -230,21 +228,17 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
             PlayerData.instance.IsFirstGiftBox = true;
             PlayerData.instance.IsShowGiftBox = true;
         }
-        string time11 = "12:00";
-        string time18 = "17:59";
-        TimeSpan tm11 = DateTime.Parse(time11).TimeOfDay;
-        TimeSpan tm18 = DateTime.Parse(time18).TimeOfDay;
-        if (now > tm11 && now < tm18 && PlayerData.instance.IntSecondGiftBox == 1)
+        TimeSpan secondStart = DateTime.Parse("12:00").TimeOfDay;
+        TimeSpan secondEnd = DateTime.Parse("17:59").TimeOfDay;
+        if (now > secondStart && now < secondEnd && PlayerData.instance.IntSecondGiftBox == 1)
         {
             PlayerData.instance.IntSecondGiftBox = 2;
             PlayerData.instance.IsSecondGiftBox = true;
             PlayerData.instance.IsShowGiftBox = true;
         }
-        string time18a = "18:00";
-        string time22 = "23:59";
-        TimeSpan t18 = DateTime.Parse(time18a).TimeOfDay;
-        TimeSpan t22 = DateTime.Parse(time22).TimeOfDay;
-        if (now > t18 && now < t22 && PlayerData.instance.IntThirdGiftBox == 1)
+        TimeSpan thirdStart = DateTime.Parse("18:00").TimeOfDay;
+        TimeSpan thirdEnd = DateTime.Parse("23:59").TimeOfDay;
+        if (now > thirdStart && now < thirdEnd && PlayerData.instance.IntThirdGiftBox == 1)
         {
             PlayerData.instance.IntThirdGiftBox = 2;
             PlayerData.instance.IsThirdGiftBox = true;
@@ -409,7 +403,7 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
             {
                 GameRecord.User.finishPoint.Add(tableStoryPoint.m_ID);
             }
-            bool flag = true;
+            bool premisesFinished = true;
             int[] unlockId = tableStoryPoint.m_UnlockId;
             for (int i = 0; i < unlockId.Length; i++)
             {
@@ -420,16 +414,16 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
                 {
                     if (!GameRecord.User.finishPoint.Contains(premisId[j]))
                     {
-                        flag = false;
+                        premisesFinished = false;
                     }
                 }
-                if (flag)
+                if (premisesFinished)
                 {
                     GameRecord.User.currentPoint.Add(unlockId[i]);
                 }
                 // The flag is reset per unlocked point so one unmet prerequisite does not block
                 // the next candidate.
-                flag = true;
+                premisesFinished = true;
             }
             MapObjectManager.instance.LoadStoryPersonWithStoryID(1);
         }
@@ -538,8 +532,7 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
     void openJuiceActivity()
     {
         // The juice activity lasts one hour. Update closes it once LastJuiceTime passes.
-        System.DateTime nT = System.DateTime.Now.AddHours(1.0);
-        string juiceTime = nT.ToString();
+        string juiceTime = System.DateTime.Now.AddHours(1.0).ToString();
         PlayerData.instance.LastJuiceTime = juiceTime;
         PlayerData.instance.JusicCheckTime = juiceTime;
         PlayerData.instance.JuiceHasCollect = 0;
@@ -873,10 +866,10 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
             // ServerTime and staminaLastTime are in milliseconds, and division by 1000 gives whole
             // seconds left. If elapsed time exceeds TimerSpacing, the negative value wraps when
             // cast to uint.
-            uint TimerTime = (uint)((Stamina.instance.TimerSpacing - (TSingleton<SystemTime>.Singleton.ServerTime - GameRecord.User.staminaLastTime)) / 1000);
+            uint secondsLeft = (uint)((Stamina.instance.TimerSpacing - (TSingleton<SystemTime>.Singleton.ServerTime - GameRecord.User.staminaLastTime)) / 1000);
 
-            textStaminaStatus.text = SystemTime.GetTimeMinFormat(TimerTime);
-            _timer.StartTimer(TimerTime,
+            textStaminaStatus.text = SystemTime.GetTimeMinFormat(secondsLeft);
+            _timer.StartTimer(secondsLeft,
                 delegate (uint t)
                 {
                     textStaminaStatus.text = SystemTime.GetTimeMinFormat(t);
@@ -1119,17 +1112,17 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
         }
         // ProfitsTime is rewritten to now before the payout. Calling this again without a gap pays
         // nothing.
-        int count = SystemTime.instance.GetDaysBetweenCurrent(long.Parse(GameRecord.User.ProfitsTime));
+        int days = SystemTime.instance.GetDaysBetweenCurrent(long.Parse(GameRecord.User.ProfitsTime));
         GameRecord.User.ProfitsTime = (SystemTime.instance.ServerTime).ToString();
         // Offline days beyond the first are paid. Example: a 4-day gap pays three rolled daily
         // totals, capped at 1000 in the box. Ids of 0 are looked up here when no tier matched.
-        if (count >= 2)
+        if (days >= 2)
         {
             TableRestaurantProfit morning = TSingleton<TableDB>.Singleton.RestaurantProfitTable[ProfitManager.instance.morningId];
             TableRestaurantProfit noon = TSingleton<TableDB>.Singleton.RestaurantProfitTable[ProfitManager.instance.noonId];
             TableRestaurantProfit night = TSingleton<TableDB>.Singleton.RestaurantProfitTable[ProfitManager.instance.nightId];
             int addSilver = UnityEngine.Random.Range(morning.m_GoldAward[0] + noon.m_GoldAward[0] + night.m_GoldAward[0], morning.m_GoldAward[morning.m_GoldAward.Length - 1] + noon.m_GoldAward[noon.m_GoldAward.Length - 1] + night.m_GoldAward[night.m_GoldAward.Length - 1]);
-            GameRecord.User.DepositBoxCount += addSilver * (count-1);
+            GameRecord.User.DepositBoxCount += addSilver * (days-1);
             if(GameRecord.User.DepositBoxCount >1000)
             {
                 GameRecord.User.DepositBoxCount = 1000;
