@@ -63,21 +63,20 @@ public class LifeManager {
 	public void SendMessage(GameRequestType requestType,List<string> _list)
 	{
 		
-		var d = new SendStatus();
-		d.sender_id = LoginGame.instance.loginUserId;
-		d.receiver_list = new FriendID[_list.Count];
+		var status = new SendStatus();
+		status.sender_id = LoginGame.instance.loginUserId;
+		status.receiver_list = new FriendID[_list.Count];
 		for (int i = 0; i < _list.Count; i++)
 		{
-			d.receiver_list[i] = new FriendID
+			status.receiver_list[i] = new FriendID
 			{
 				id= _list[i]
 			};
 		}
-		var fb = new FBLifeRequest(requestType);
+		var request = new FBLifeRequest(requestType);
 	
-		var value = JsonUtility.ToJson(d);
-		fb.content = value;
-		fb.Send();
+		request.content = JsonUtility.ToJson(status);
+		request.Send();
 
 	}
 }

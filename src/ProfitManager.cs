@@ -92,7 +92,7 @@ public class ProfitManager
 	/// Picks one of four bonus items at random. A bonus happens when a roll is at or below the
 	/// accident chance; a second roll at or below the items chance gives 1 item, otherwise 2.
 	/// </summary>
-	public void ShowProfitReward(int _id,int gold)
+	public void ShowProfitReward(int profitId,int gold)
 	{
 		RewardType[] rewardType = new RewardType[]
 		{
@@ -102,10 +102,10 @@ public class ProfitManager
 			RewardType.HammerType
 		};
 		// Random.Range with integers leaves out the upper end, so this gives 0 to 3.
-		int item = Random.Range (0, rewardType.Length);
-		int iteCount = 0;
+		int rewardIndex = Random.Range (0, rewardType.Length);
+		int itemCount = 0;
 		bool isAccident = false;
-		TableRestaurantProfit table = TSingleton<TableDB>.Singleton.RestaurantProfitTable [_id];
+		TableRestaurantProfit table = TSingleton<TableDB>.Singleton.RestaurantProfitTable [profitId];
 		float percent = Random.value;
 		if (percent <= table.m_AccidentProbability)
 		{
@@ -113,15 +113,15 @@ public class ProfitManager
 			float percent2 = Random.value;
 			if(percent2 <= table.m_ItemsProbability)
 			{
-				iteCount = 1;
+				itemCount = 1;
 			}
 			else
 			{
-				iteCount = 2;
+				itemCount = 2;
 			}
 		}
 
-		TSingleton<UIManager>.Singleton.ShowWindow("GetProfits",new object[]{gold,isAccident,rewardType[item],iteCount},UILayer.Popup);
+		TSingleton<UIManager>.Singleton.ShowWindow("GetProfits",new object[]{gold,isAccident,rewardType[rewardIndex],itemCount},UILayer.Popup);
 
 		TSingleton<GameRecord>.Singleton.SaveUser ();
 	}

@@ -175,7 +175,7 @@ public class Stamina
         Recover();
         UserSetting user = GameRecord.User;
         int before = user.stamina;
-        int after = (int)Math.Min((long)before + count, (long)limit);
+        int after = (int)Math.Min((long)before + count, limit);
         if (after < before)
         {
             after = before;
@@ -222,7 +222,7 @@ public class Stamina
             return false;
         }
         long periods = elapsed / spacing;
-        int recovered = (int)Math.Min(periods, (long)(max - current));
+        int recovered = (int)Math.Min(periods, max - current);
         user.stamina = current + recovered;
         if (user.stamina >= max)
         {
