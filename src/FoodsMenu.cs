@@ -54,16 +54,16 @@ public class FoodsMenu : BaseWindow
         for (int i = 0; i < rowcount; i++)
         {
             TableFoods row = TSingleton<TableDB>.Singleton.FoodsTable.GetRowByIndex(i);
-            bool enterflag = false;
+            bool isExcepted = false;
             for (int j = 0; j < exceptFoodsid.Count; j++)
             {
                 if (exceptFoodsid[j] == row.m_ID)
                 {
-                    enterflag = true;
+                    isExcepted = true;
                     break;
                 }
             }
-            if (enterflag)
+            if (isExcepted)
             {
                 continue;
             }
@@ -77,7 +77,7 @@ public class FoodsMenu : BaseWindow
                     break;
                 }
             }
-            GameObject clone = UnityEngine.Object.Instantiate(foodItems) as GameObject;
+            GameObject clone = UnityEngine.Object.Instantiate(foodItems);
             // Passing false keeps the prefab's local layout instead of its world position.
             clone.transform.SetParent(content.transform, false);
             clone.GetComponent<Fooditem>().InitFooditem(row, islockFood);
@@ -106,20 +106,20 @@ public class FoodsMenu : BaseWindow
     {
         // Converts a food id to its 1-based column among the shown foods, two per column, e.g.
         // id 7 (the 7th dish) goes to column 4 and id 15 (the 12th, after the excluded ids) to 6.
-        int _id = _ItemList.FindIndex(item => item.GetComponent<Fooditem>().fooid == id) / 2 + 1;
+        int column = _ItemList.FindIndex(item => item.GetComponent<Fooditem>().fooid == id) / 2 + 1;
         float posindex = 0;
         // Columns near either end clamp to the start or end of the scroll, which keeps the lookup
         // inside the range of computed positions.
-        if (_id < 4)
+        if (column < 4)
         {
             posindex = 0;
         }
-        else if (_id > ScorllHorNum - 3)
+        else if (column > ScorllHorNum - 3)
         {
             posindex = 1;
         }
         else
-            posindex = itemPositions[_id - 1];
+            posindex = itemPositions[column - 1];
 
         foodScroll.horizontalNormalizedPosition = posindex;
     }

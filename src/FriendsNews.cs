@@ -23,9 +23,9 @@ public class FriendsNews : MonoBehaviour
 		// for a full rebuild.
 		LifeManager.instance.EventAddSender += new Action<string,GameRequestType> (instance_EventAddSender);
 	}
-	void instance_EventAddSender (string obj, GameRequestType requestType)
+	void instance_EventAddSender (string senderId, GameRequestType requestType)
 	{
-		CreateItem (obj, requestType);
+		CreateItem (senderId, requestType);
 	}
 
 	void OnDestroy()
@@ -51,11 +51,9 @@ public class FriendsNews : MonoBehaviour
 		_runTime += Time.deltaTime;
 		if (_runTime >= _tickSpan) {
 			// Two separate requests go out each tick, one for lives given and one for lives asked.
-			CheckLifeRequest _lifeReq = new CheckLifeRequest (GameRequestType.CheckGiveLife);
-			_lifeReq.Send ();
+			new CheckLifeRequest (GameRequestType.CheckGiveLife).Send ();
 			
-			CheckLifeRequest _lifeReq2 = new CheckLifeRequest (GameRequestType.CheckRequestLife);
-			_lifeReq2.Send ();
+			new CheckLifeRequest (GameRequestType.CheckRequestLife).Send ();
 			
 			_runTime = 0;
 		}
@@ -129,7 +127,7 @@ public class FriendsNews : MonoBehaviour
 
 		for (int i = 0; i < newNum; i++)
 		{
-			GameObject go = UnityEngine.Object.Instantiate(listObj) as GameObject;
+			GameObject go = UnityEngine.Object.Instantiate(listObj);
 			go.transform.SetParent(mainContent);
 			go.transform.localScale = Vector3.one;
 			// FbInfoDic is indexed directly, so every pending id must already have a name entry.
@@ -160,7 +158,7 @@ public class FriendsNews : MonoBehaviour
 	{
 		string senderName = LoginGame.instance.FbInfoDic[senderId];
 
-		GameObject go = UnityEngine.Object.Instantiate(listObj) as GameObject;
+		GameObject go = UnityEngine.Object.Instantiate(listObj);
 		go.transform.SetParent(mainContent);
 		go.transform.localScale = Vector3.one;
 		go.GetComponent<FBFriendInfo>().NameText.text = senderName;

@@ -30,13 +30,13 @@ public class InteractiveController : TSingleton<InteractiveController>
         }
         else
         {
-            StringBuilder strT = new StringBuilder("ID已存在，冲突的物体为：");
-            strT.Append(_component.name);
-            strT.Append(_component.transform.position);
-            strT.Append("<->");
-            strT.Append(interactiveItems[_itemID].name);
-            strT.Append(interactiveItems[_itemID].transform.position);
-            Debug.Log(strT.ToString());
+            StringBuilder message = new StringBuilder("ID已存在，冲突的物体为：");
+            message.Append(_component.name);
+            message.Append(_component.transform.position);
+            message.Append("<->");
+            message.Append(interactiveItems[_itemID].name);
+            message.Append(interactiveItems[_itemID].transform.position);
+            Debug.Log(message.ToString());
         }
     }
 
