@@ -574,7 +574,7 @@ public class GamePanelControl : BaseWindow, DataDirtyInterface
         yield return new WaitForSeconds(1.8f);
         TSingleton<ItemManager>.Singleton.rainbowCount = 0;
         TSingleton<ItemManager>.Singleton.useBombCount = 0;
-        TSingleton<Scene>.Singleton.EnterScene(2, GameRecord.User.level);
+        TSingleton<Scene>.Singleton.EnterScene((int)SceneType.MainPanel, GameRecord.User.level);
 
     }
 

@@ -367,7 +367,7 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
                         GuideManager.instance.SetGuide(PlayerData.instance.GuideId);
                         // Only guide rows with m_Scene 2 start from the main menu. Others are left
                         // for their own scene.
-                        if (GuideManager.instance.curGuideCfg.m_Scene == 2)
+                        if (GuideManager.instance.curGuideCfg.m_Scene == (int)SceneType.MainPanel)
                         {
 
                             // A step tied to another window opens that window, which is expected
