@@ -630,7 +630,7 @@ public class GamePanelControl : BaseWindow, DataDirtyInterface
         }
     }
 
-    public void OnDateChange(params object[] os)
+    public void OnDataChange(params object[] os)
     {
         EditorModelPieceItem[] targets = GridManager.Instance().getLevelConfig().getTargetCopy();
         // An event needs at least two entries, the type and its payload. Otherwise it is ignored.

@@ -85,7 +85,7 @@ public class GuideManager
         if (curGuideCfg != null)
         {
             UIManager.instance.ShowWindow("NewbieGuide", new object[] { curGuideCfg },UILayer.Guide);
-            UIManager.instance.OnDateChange("NewbieGuide");
+            UIManager.instance.OnDataChange("NewbieGuide");
             NewbieGuideControl.instance.SetDeleaget();
             if (curGuideCfg.m_GuideType == 2)
             {

@@ -813,7 +813,7 @@ public class MainPanelControl: BaseWindow, DataDirtyInterface
     /// Reacts to data-change notifications keyed by the first argument. Unknown commands are
     /// ignored.
     /// </summary>
-    public void OnDateChange(params object[] os)
+    public void OnDataChange(params object[] os)
     {
         string command = os[0].ToString();
         switch (command)

@@ -335,7 +335,7 @@ public class NewbieGuideControl : BaseWindow,DataDirtyInterface
                 if (!newGuideCfg.m_WindowName.Equals(""))
                 {
                     TapCon.SetActive(false);
-                    TSingleton<UIManager>.Singleton.OnDateChange(newGuideCfg.m_transformPath, "Tutorial");
+                    TSingleton<UIManager>.Singleton.OnDataChange(newGuideCfg.m_transformPath, "Tutorial");
                     isIntractive = false;
                 }
                 else
@@ -362,7 +362,7 @@ public class NewbieGuideControl : BaseWindow,DataDirtyInterface
 
         }
     }
-    public void OnDateChange(params object[] os)
+    public void OnDataChange(params object[] os)
     {
         init();
     }

@@ -239,7 +239,7 @@ public class Stamina
     private void OnChanged()
     {
         TSingleton<GameRecord>.Singleton.SaveUser(true);
-        TSingleton<UIManager>.Singleton.OnDateChange("MainPanel", "ChangeStamina");
+        TSingleton<UIManager>.Singleton.OnDataChange("MainPanel", "ChangeStamina");
         AndroidTools.instance.SetStamina(stamina, config.m_MaxStamina, TimerSpacing);
     }
 }

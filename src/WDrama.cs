@@ -733,7 +733,7 @@ public class WDrama : BaseWindow
     {
         PlayerData.instance.ActivityRed = false;
         ActivityRedPot.SetActive(false);
-        TSingleton<UIManager>.Singleton.OnDateChange("MainPanel", "HideRed", false);
+        TSingleton<UIManager>.Singleton.OnDataChange("MainPanel", "HideRed", false);
         clearActivityList();
         if (PlayerData.instance.IsFoodActiveOpen)
         {

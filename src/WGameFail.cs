@@ -68,7 +68,7 @@ public class WGameFail : BaseWindow {
         // collect count leads somewhere different here.
         if (PlayerData.instance.IsJuiceActiveOpen && PlayerData.instance.JuiceHasCollect >Constants.juice_collect_count)
         {
-            TSingleton<UIManager>.Singleton.OnDateChange("JuiceFestival", new object[] { "showReward", EXIT_TYPE.FAILRETRY });
+            TSingleton<UIManager>.Singleton.OnDataChange("JuiceFestival", new object[] { "showReward", EXIT_TYPE.FAILRETRY });
         }
         else
         {
@@ -95,7 +95,7 @@ public class WGameFail : BaseWindow {
         OnDestroy();
         if (PlayerData.instance.IsJuiceActiveOpen && PlayerData.instance.JuiceHasCollect > Constants.juice_collect_count)
         {
-            TSingleton<UIManager>.Singleton.OnDateChange("JuiceFestival", new object[] { "showReward", EXIT_TYPE.FAILGIVEUP });
+            TSingleton<UIManager>.Singleton.OnDataChange("JuiceFestival", new object[] { "showReward", EXIT_TYPE.FAILGIVEUP });
         }
         else
         {

@@ -48,7 +48,7 @@ public class WGamePause : BaseWindow {
         base.transform.GetComponent<Animator>().SetInteger("state", 1);
         if(PlayerData.instance.IsJuiceActiveOpen && PlayerData.instance.JuiceHasCollect >= Constants.juice_collect_count)
         {
-            TSingleton<UIManager>.Singleton.OnDateChange("JuiceFestival", new object[] { "showReward", EXIT_TYPE.PAUSE });
+            TSingleton<UIManager>.Singleton.OnDataChange("JuiceFestival", new object[] { "showReward", EXIT_TYPE.PAUSE });
         }
         else
         {

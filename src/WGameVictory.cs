@@ -159,7 +159,7 @@ public class WGameVictory : BaseWindow {
         GamePanelControl.instance.bgMask.gameObject.SetActive(false);
         if (PlayerData.instance.IsJuiceActiveOpen && PlayerData.instance.JuiceHasCollect >=Constants.juice_collect_count)
         {
-            TSingleton<UIManager>.Singleton.OnDateChange("JuiceFestival", new object[] { "showReward", EXIT_TYPE.VICTORY });
+            TSingleton<UIManager>.Singleton.OnDataChange("JuiceFestival", new object[] { "showReward", EXIT_TYPE.VICTORY });
         }
         else
         {

@@ -27,7 +27,7 @@ public class WJuiceFestival : BaseWindow,DataDirtyInterface
             progress = 1;
     }
 
-    public void OnDateChange(params object[] os)
+    public void OnDataChange(params object[] os)
     {
         // os[0] is the command; for "add", os[1] is an int count, and for "showReward", os[1] is
         // an EXIT_TYPE.

@@ -1,10 +1,10 @@
 namespace ClientCore
 {
     /// <summary>
-    /// A window that UIManager.OnDateChange tells about changed data.
+    /// A window that UIManager.OnDataChange tells about changed data.
     /// </summary>
     public interface DataDirtyInterface
     {
-        void OnDateChange(params object[] os);
+        void OnDataChange(params object[] os);
     }
 }

@@ -39,7 +39,7 @@ namespace ClientCore
                 GameRecord.User.linePower = 0;
                 TSingleton<GameRecord>.Singleton.SaveUser(true);
             }
-            TSingleton<UIManager>.Singleton.OnDateChange("MainPanel", "ChangeLinePower");
+            TSingleton<UIManager>.Singleton.OnDataChange("MainPanel", "ChangeLinePower");
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace ClientCore
         {
             GameRecord.User.linePower = value;
             TSingleton<GameRecord>.Singleton.SaveUser(true);
-            TSingleton<UIManager>.Singleton.OnDateChange("MainPanel", "ChangeLinePower");
+            TSingleton<UIManager>.Singleton.OnDataChange("MainPanel", "ChangeLinePower");
         }
     }
 }

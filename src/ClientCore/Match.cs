@@ -198,7 +198,7 @@ namespace ClientCore
             }
             EffectManager.playFlyingEffect(Common.getPiecePosition((int)pos.x, (int)pos.y), new UnityEngine.Vector3(7.8f, -0.9f, 0), "E_nengliang_huishou", null, (obj) =>
             {
-                TSingleton<UIManager>.Singleton.OnDateChange("JuiceFestival", "add", graph.getGraph().Count);
+                TSingleton<UIManager>.Singleton.OnDataChange("JuiceFestival", "add", graph.getGraph().Count);
             });
         }
 

@@ -78,7 +78,7 @@ public class NormalPiece : BasePiece
 	{	
         if (PlayerData.instance.IsJuiceActiveOpen && origin.Equals("Special") && !isCrushing && !this.pieceColor.Equals("striped"))
         {
-            TSingleton<UIManager>.Singleton.OnDateChange("JuiceFestival", "add", 1);
+            TSingleton<UIManager>.Singleton.OnDataChange("JuiceFestival", "add", 1);
         }
 		// Only the first crush starts the animation, the neighbour event and onDisappear. Later
 		// calls skip all of it.

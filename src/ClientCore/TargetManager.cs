@@ -322,7 +322,7 @@ namespace ClientCore
                     UILogicEventEnum.ORDER,
                     piece
                 };
-            TSingleton<UIManager>.Singleton.OnDateChange("GamePanel", param);
+            TSingleton<UIManager>.Singleton.OnDataChange("GamePanel", param);
         }
 
         #region 显示或隐藏窗体
@@ -396,7 +396,7 @@ namespace ClientCore
                     UILogicEventEnum.STEP,
                     step.getValue()
                 };
-            TSingleton<UIManager>.Singleton.OnDateChange("GamePanel", param);
+            TSingleton<UIManager>.Singleton.OnDataChange("GamePanel", param);
         }
 
         /// <summary>

@@ -38,7 +38,7 @@ namespace ClientCore
             {
                 onTutorial = true;
                 PlayerData.instance.GuideId = gt.m_NextId;
-                TSingleton<UIManager>.Singleton.OnDateChange("NewbieGuide");
+                TSingleton<UIManager>.Singleton.OnDataChange("NewbieGuide");
             }
             else {
                 PlayerData.instance.GuideId = gt.m_NextRound;

@@ -290,11 +290,11 @@ namespace ClientCore
         /// <summary>
         /// By default only windows active in the hierarchy are notified.
         /// </summary>
-        public void OnDateChange(string windowName, params object[] os)
+        public void OnDataChange(string windowName, params object[] os)
         {
-            OnDateChange(windowName, false, os);
+            OnDataChange(windowName, false, os);
         }
-        public void OnDateChange(string windowName, bool includeHide, params object[] os)
+        public void OnDataChange(string windowName, bool includeHide, params object[] os)
         {
             if (!m_Windows.ContainsKey(windowName))
             {
@@ -314,7 +314,7 @@ namespace ClientCore
             // Windows that do not implement DataDirtyInterface are skipped without notice.
             if (window is DataDirtyInterface)
             {
-                ((DataDirtyInterface)window).OnDateChange(os);
+                ((DataDirtyInterface)window).OnDataChange(os);
             }
         }
         /// <summary>

@@ -309,17 +309,17 @@ namespace ClientCore
             set
             {
                 object[] param = new object[] { MAIN_UI_UPDATE_TYPE.DIAMOND, StringUtils.Base64StringToInt(userData.diamond), value };
-                TSingleton<UIManager>.Singleton.OnDateChange("UIMainTop", true, param);
+                TSingleton<UIManager>.Singleton.OnDataChange("UIMainTop", true, param);
 
                 // This panel gets only the old value, not the new one.
                 object[] paramOpen = new object[] { MAIN_UI_UPDATE_TYPE.DIAMOND, StringUtils.Base64StringToInt(userData.diamond) };
-                TSingleton<UIManager>.Singleton.OnDateChange("UIGetAward", true, paramOpen);
+                TSingleton<UIManager>.Singleton.OnDataChange("UIGetAward", true, paramOpen);
 
                 object[] param2 = new object[] { MAIN_UI_UPDATE_TYPE.DIAMOND, StringUtils.Base64StringToInt(userData.diamond), value };
-                TSingleton<UIManager>.Singleton.OnDateChange("Event", true, param2);
+                TSingleton<UIManager>.Singleton.OnDataChange("Event", true, param2);
 
                 object[] param3 = new object[] { MAIN_UI_UPDATE_TYPE.DIAMOND, StringUtils.Base64StringToInt(userData.diamond), value };
-                TSingleton<UIManager>.Singleton.OnDateChange("Shop", true, param3);
+                TSingleton<UIManager>.Singleton.OnDataChange("Shop", true, param3);
                 // Stored last; moving this line above the notifications would make them report the
                 // new value as the old one.
                 userData.diamond = StringUtils.IntToBase64String(value);
@@ -363,22 +363,22 @@ namespace ClientCore
             set
             {
                 object[] param = new object[] { MAIN_UI_UPDATE_TYPE.SILVER, StringUtils.Base64StringToInt(userData.silver), value };
-                TSingleton<UIManager>.Singleton.OnDateChange("UIMainTop", true, param);
+                TSingleton<UIManager>.Singleton.OnDataChange("UIMainTop", true, param);
                 object[] paramOpen = new object[] { MAIN_UI_UPDATE_TYPE.SILVER, StringUtils.Base64StringToInt(userData.silver) };
-                TSingleton<UIManager>.Singleton.OnDateChange("UIGetAward", true, paramOpen);
+                TSingleton<UIManager>.Singleton.OnDataChange("UIGetAward", true, paramOpen);
 
                 object[] param2 = new object[] { MAIN_UI_UPDATE_TYPE.SILVER, StringUtils.Base64StringToInt(userData.silver), value };
-                TSingleton<UIManager>.Singleton.OnDateChange("Event", true, param2);
+                TSingleton<UIManager>.Singleton.OnDataChange("Event", true, param2);
 
 
                 object[] param3 = new object[] { MAIN_UI_UPDATE_TYPE.SILVER, StringUtils.Base64StringToInt(userData.silver), value };
-                TSingleton<UIManager>.Singleton.OnDateChange("Shop", true, param3);
+                TSingleton<UIManager>.Singleton.OnDataChange("Shop", true, param3);
 
                 object[] updateParam = new object[] { MAIN_UI_UPDATE_TYPE.SILVER, StringUtils.Base64StringToInt(userData.silver), value };
                 userData.silver = StringUtils.IntToBase64String(value);
                 // MainPanel takes a nested array: an action name followed by the usual
                 // type/old/new triple.
-                TSingleton<UIManager>.Singleton.OnDateChange("MainPanel", new object[] { "ChangeGold", updateParam });
+                TSingleton<UIManager>.Singleton.OnDataChange("MainPanel", new object[] { "ChangeGold", updateParam });
             }
         }
 
