@@ -65,10 +65,10 @@ namespace ClientCore
                 {
                     system = new SystemSetting();
                 }
-                string recordSIt;
-                if (!(string.IsNullOrEmpty(recordSIt = Load("systemSetting"))))
+                string record;
+                if (!(string.IsNullOrEmpty(record = Load("systemSetting"))))
                 {
-                    system.Parse(recordSIt);
+                    system.Parse(record);
                     return;
                 }
                 system.Clear();
@@ -105,10 +105,10 @@ namespace ClientCore
                 {
                     items = new ItemSetting();
                 }
-                string recordSIt;
-                if (!(string.IsNullOrEmpty(recordSIt = Load("itemSetting"))))
+                string record;
+                if (!(string.IsNullOrEmpty(record = Load("itemSetting"))))
                 {
-                    items.Parse(recordSIt);
+                    items.Parse(record);
                     return;
                 }
                 items.Clear();
@@ -143,10 +143,10 @@ namespace ClientCore
                 {
                     this.user = new UserSetting();
                 }
-                string recordSIt;
-                if (!(string.IsNullOrEmpty(recordSIt = this.Load("userSetting"))))
+                string record;
+                if (!(string.IsNullOrEmpty(record = this.Load("userSetting"))))
                 {
-                    this.user.Parse(recordSIt);
+                    this.user.Parse(record);
                     return;
                 }
                 this.user.Clear();
@@ -202,10 +202,10 @@ namespace ClientCore
         {
             try
             {
-                string name_activeScene = SceneManager.GetActiveScene().name;
+                string activeSceneName = SceneManager.GetActiveScene().name;
 
-                if (name_activeScene == Global.GAME_SCENE_NAME ||
-                    name_activeScene == Global.MAIN_SCENE_NAME)
+                if (activeSceneName == Global.GAME_SCENE_NAME ||
+                    activeSceneName == Global.MAIN_SCENE_NAME)
                 {
                     if (this.user != null)
                     {
