@@ -69,9 +69,6 @@ public class ClientApp : MonoBehaviour
 		set { m_bSdkInit = value; }
 	}
 
-	static Action<string> ys;
-	static Action<string> yt;
-
 
 
 	private	void	ClientManagerUpdate()

@@ -60,10 +60,6 @@ public class SROptions
 
     public static SROptions Current { get { return _current; } }
 
-    private static System.Action<IAPItem> BofangCallback2;
-
-    private static System.Action BofangCallback;
-
 
     public void Choose()
     {
