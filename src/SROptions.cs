@@ -68,13 +68,13 @@ public class SROptions
 
     public void Clear()
     {
-        var sd = GameRecord.User;
+        var user = GameRecord.User;
         // Level and progressPlot reset to 1, not 0.
         GameRecord.User.level = 1;
         GameRecord.User.progressPlot = 1;
-        sd.silver = 0;
-        sd.currentPoint.Clear();
-        sd.finishPoint.Clear();
+        user.silver = 0;
+        user.currentPoint.Clear();
+        user.finishPoint.Clear();
         // Refills stamina by the max stamina in table row 1, recorded with the Buy source.
         Stamina.instance.IncreaseStamina(TSingleton<TableDB>.Singleton.GameCofnigTable[1].m_MaxStamina, IncreaseStaminaSource.Buy);
         GameRecord.User.ThroughCount = 0;
@@ -90,11 +90,11 @@ public class SROptions
 
     public void CompleteTarget()
     {
-        var dic = GridManager.instance.targetManager.targetsDic;
-        foreach (var dt in dic)
+        var targets = GridManager.instance.targetManager.targetsDic;
+        foreach (var target in targets)
         {
             // Marks every target complete by copying targetVal into curVal.
-            dt.Value.curVal = dt.Value.targetVal;
+            target.Value.curVal = target.Value.targetVal;
 
         }
     }
