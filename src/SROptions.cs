@@ -76,7 +76,7 @@ public class SROptions
         user.currentPoint.Clear();
         user.finishPoint.Clear();
         // Refills stamina by the max stamina in table row 1, recorded with the Buy source.
-        Stamina.instance.IncreaseStamina(TSingleton<TableDB>.Singleton.GameCofnigTable[1].m_MaxStamina, IncreaseStaminaSource.Buy);
+        Stamina.instance.IncreaseStamina(TSingleton<TableDB>.Singleton.GameCofnigTable[TableGameConfig.GAME_CONFIG_DEFAULT_ID].m_MaxStamina, IncreaseStaminaSource.Buy);
         GameRecord.User.ThroughCount = 0;
         GameRecord.User.LargeMapData.Clear();
         GameRecord.User.HaveBuyID.Clear();

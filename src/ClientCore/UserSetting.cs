@@ -216,9 +216,9 @@ namespace ClientCore
         /// </summary>
         public void Clear()
         {
-            if (TSingleton<TableDB>.Singleton.GameCofnigTable.ContainsRow(1))
+            if (TSingleton<TableDB>.Singleton.GameCofnigTable.ContainsRow(TableGameConfig.GAME_CONFIG_DEFAULT_ID))
             {
-                userData.Clear(TSingleton<TableDB>.Singleton.GameCofnigTable[1].m_InitStamina);
+                userData.Clear(TSingleton<TableDB>.Singleton.GameCofnigTable[TableGameConfig.GAME_CONFIG_DEFAULT_ID].m_InitStamina);
             }
             else
             {
