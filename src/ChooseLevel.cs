@@ -69,20 +69,20 @@ public class ChooseLevel : MonoBehaviour
     {
         for (int i = 0; i < list.Count; i++)
         {
-            var temp = GameObject.Instantiate(myImage);
+            var levelItem = GameObject.Instantiate(myImage);
 
-            temp.transform.SetParent(content);
-            temp.transform.localScale = new Vector3(1, 1, 1);
-            temp.transform.Find("Text").GetComponent<Text>().text = list[i].ToString();
+            levelItem.transform.SetParent(content);
+            levelItem.transform.localScale = new Vector3(1, 1, 1);
+            levelItem.transform.Find("Text").GetComponent<Text>().text = list[i].ToString();
             // The button reads its own label at click time to choose the level. The current level
             // is stored first so it can be restored after the test run.
-            temp.GetComponent<Button>().onClick.AddListener(() =>
+            levelItem.GetComponent<Button>().onClick.AddListener(() =>
             {
 
 
                 PlayerData.instance.LoadTest = true;
                 PlayerData.instance.LoadTestLevel = GameRecord.User.level;
-                GameRecord.User.level = System.Convert.ToInt32(temp.transform.Find("Text").GetComponent<Text>().text);
+                GameRecord.User.level = System.Convert.ToInt32(levelItem.transform.Find("Text").GetComponent<Text>().text);
                 TSingleton<UIManager>.Singleton.ShowWindow("StartLevel", new Object[0]);
 
 
