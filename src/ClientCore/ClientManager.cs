@@ -123,13 +123,13 @@ namespace ClientCore
             Table<TableIAP> iapTable = m_TableDB.IAPTable;
             for (int i = 0; i < iapTable.RowCount(); i++)
             {
-                TableIAP IAP = iapTable.GetRowByIndex(i);
+                TableIAP iapRow = iapTable.GetRowByIndex(i);
                 iapItems.Add(new IAPItem
                 {
-                    productId = IAP.m_ID.ToString(),
-                    idGooglePlayStore = IAP.idGooglePlayStore, 
-                    idAppleStore = IAP.idAppleStore, 
-                    productType = IAP.productType
+                    productId = iapRow.m_ID.ToString(),
+                    idGooglePlayStore = iapRow.idGooglePlayStore, 
+                    idAppleStore = iapRow.idAppleStore, 
+                    productType = iapRow.productType
                 });
             }
 
