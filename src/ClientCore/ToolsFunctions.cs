@@ -13,14 +13,14 @@ namespace ClientCore
         /// <summary>
         /// 用点乘方法计算Hash值
         /// </summary>
-        /// <param name="read"></param>
+        /// <param name="text"></param>
         /// <returns></returns>
-        public static UInt64 CalculateHash(string read)
+        public static UInt64 CalculateHash(string text)
         {
             UInt64 hashedValue = 3074457345618258791ul;
-            for (int i = 0; i < read.Length; i++)
+            for (int i = 0; i < text.Length; i++)
             {
-                hashedValue += read[i];
+                hashedValue += text[i];
                 hashedValue *= 3074457345618258799ul;
             }
             return hashedValue;
