@@ -19,8 +19,8 @@ public class AudioBusGroups : TSingleton<AudioBusGroups>
         BusTable = null;
         if (!TSingleton<TableDB>.Singleton.AudioBusTable.ContainsRow(1))
         {
-            object[] busID = new object[] { "Init Scene Error! AudioBusTable id error! AudioBusTable id is[", 1, "]" };
-            ToolsFunctions.LogError(StringUtils.LinkText(busID));
+            object[] busIdArr = new object[] { "Init Scene Error! AudioBusTable id error! AudioBusTable id is[", 1, "]" };
+            ToolsFunctions.LogError(StringUtils.LinkText(busIdArr));
         }
         else
         {
@@ -47,8 +47,8 @@ public class AudioBusGroups : TSingleton<AudioBusGroups>
         BusTable = null;
         if (!TSingleton<TableDB>.Singleton.AudioBusTable.ContainsRow(busGroupID))
         {
-            object[] busID = new object[] { "Init Scene Error! AudioBusTable id error! AudioBusTable id is[", busGroupID, "]" };
-            ToolsFunctions.LogError(StringUtils.LinkText(busID));
+            object[] busIdArr = new object[] { "Init Scene Error! AudioBusTable id error! AudioBusTable id is[", busGroupID, "]" };
+            ToolsFunctions.LogError(StringUtils.LinkText(busIdArr));
         }
         else
         {

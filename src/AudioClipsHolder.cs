@@ -24,9 +24,9 @@ public class AudioClipsHolder : MonoBehaviour
 		if (_audioPool == null) {
 			return null;
 		} else {
-			AudioClip temp = null;
-			if (_audioPool.TryGetValue (name, out temp)) {
-				return temp;
+			AudioClip clip = null;
+			if (_audioPool.TryGetValue (name, out clip)) {
+				return clip;
 			}
 			return null;
 		}

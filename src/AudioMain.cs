@@ -55,7 +55,6 @@ public class AudioMain : TSingleton<AudioMain>
     private void fileInit(int fileID)
     {
         FileTable = null;
-        string tmpPath = string.Empty;
         if (!TSingleton<TableDB>.Singleton.AudioFileTable.ContainsRow(fileID))
         {
             object[] fileidArr = { "Init Scene Error! AudioFileTable id error! AudioFileTable id is[", fileID, "]" };
@@ -63,8 +62,7 @@ public class AudioMain : TSingleton<AudioMain>
             return;
         }
         FileTable = TSingleton<TableDB>.Singleton.AudioFileTable[fileID];
-        tmpPath = FileTable.m_audioName;
-        fileList.Add(tmpPath);
+        fileList.Add(FileTable.m_audioName);
     }
 
     /// <summary>

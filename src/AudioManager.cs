@@ -46,12 +46,12 @@ class AudioManager : MonoBehaviour {
 	private int loop;
 	private float music_fade_in;
 	private bool music_fade_in_flag;
-	private float music_fade_in_pirce;
+	private float music_fade_in_rate;
 	private bool music_fade_in_start_flag;
 	private float music_fade_in_temp;
 	private float music_fade_out;
 	private bool music_fade_out_flag;
-	private float music_fade_out_pirce;
+	private float music_fade_out_rate;
 	private bool music_fade_out_start_flag;
 	private float music_fade_out_temp;
 	private IList<AudioObserver> observers;
@@ -148,7 +148,7 @@ class AudioManager : MonoBehaviour {
 		}
 
 		if (create) {
-			this.audioSource = (AudioSource)GetComponent<AudioSource> ();
+			this.audioSource = GetComponent<AudioSource> ();
 			// Only an instance that owns its own source is attached, so only these receive bus
 			// updates and are looked up by later calls.
 			audioSubject.Attach (new AudioObserver (this));
@@ -356,7 +356,7 @@ class AudioManager : MonoBehaviour {
 		this.destroyObserver = audioObserver;
 	}
 
-	private void mDetoryList(){
+	private void mDestroyList(){
 		if (!audioSource.isPlaying && list_isstop_flag) {
 			mDestroy ();
 		} 
@@ -511,12 +511,12 @@ class AudioManager : MonoBehaviour {
 			if (this.music_fade_in_start_flag) { 
 				// Rate in volume per second; for example target 0.8 from 0 over 2 seconds rises
 				// 0.4 per second.
-				this.music_fade_in_pirce = (this.volume - this.audioSource.volume) / this.music_fade_in;
+				this.music_fade_in_rate = (this.volume - this.audioSource.volume) / this.music_fade_in;
 				this.music_fade_in_temp = this.audioSource.volume;
 				this.music_fade_in_start_flag = false;
 			}
 			if(this.music_fade_in > 0){
-				this.music_fade_in_temp += this.music_fade_in_pirce * Time.deltaTime;
+				this.music_fade_in_temp += this.music_fade_in_rate * Time.deltaTime;
 				mVolume (2);
 				this.music_fade_in -= Time.deltaTime;
 			}else {
@@ -531,13 +531,13 @@ class AudioManager : MonoBehaviour {
 			if (this.music_fade_out_start_flag) {
 				// Linear fade to zero over music_fade_out seconds; the instance detaches and
 				// destroys itself at the end.
-				this.music_fade_out_pirce = this.audioSource.volume / this.music_fade_out;
+				this.music_fade_out_rate = this.audioSource.volume / this.music_fade_out;
 				this.music_fade_out_temp = this.audioSource.volume;
 
 				this.music_fade_out_start_flag = false;
 			}
 			if(this.music_fade_out > 0){
-				this.music_fade_out_temp -= this.music_fade_out_pirce * Time.deltaTime;
+				this.music_fade_out_temp -= this.music_fade_out_rate * Time.deltaTime;
 				mVolume (3);
 				this.music_fade_out -= Time.deltaTime;
 			}else {
@@ -549,7 +549,7 @@ class AudioManager : MonoBehaviour {
 		}
 	}
 
-	private void mVolume(int num){
+	private void mVolume(int mode){
 		// The stored music or sfx setting mutes the result by multiplying with 0. Sfx volume is
 		// chosen again, at random, on every call.
 		float global_flag_volume = 1f;
@@ -576,7 +576,7 @@ class AudioManager : MonoBehaviour {
 			default:	break;
 		}
 
-		switch(num){
+		switch(mode){
 			// Mode 1 uses the target volume, and modes 2 and 3 the fade-in and fade-out
 			// temporaries; all are scaled by the bus volume.
 			case 1: this.audioSource.volume = global_flag_volume * this.volume * this.bus_volume;
@@ -602,7 +602,7 @@ class AudioManager : MonoBehaviour {
 		mBusGroupStart ();
 		mBusGroupResume ();
 
-		mDetoryList ();
+		mDestroyList ();
 		mMusicListLoop ();
 
 		mGlobalVolume ();

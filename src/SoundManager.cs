@@ -118,8 +118,7 @@ public class SoundManager : MonoBehaviour {
 		// left alone unless a fade out is in progress.
 		if (_musicName != name)
 		{
-			AudioClip ac = Resources.Load<AudioClip>("Prefabs/Audio/" + name);
-			music.clip = ac;
+			music.clip = Resources.Load<AudioClip>("Prefabs/Audio/" + name);
 		}
 		else if (music.isPlaying)
 		{
@@ -176,7 +175,7 @@ public class SoundManager : MonoBehaviour {
 			else
 			{
 				// With a max of 1 second, 0.25 seconds elapsed gives volume 0.75.
-				music.volume = 1 - _fadeInOutTime / (float)_fadeInOutTimeMax;
+				music.volume = 1 - _fadeInOutTime / _fadeInOutTimeMax;
 			}
 		}
 
@@ -190,7 +189,7 @@ public class SoundManager : MonoBehaviour {
 			}
 			else
 			{
-				music.volume = _fadeInOutTime / (float)_fadeInOutTimeMax;
+				music.volume = _fadeInOutTime / _fadeInOutTimeMax;
 			}
 		}
 	}
