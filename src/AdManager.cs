@@ -4,8 +4,8 @@ using ClientCore;
 
 public class AdPreloadCallback
 {
-    public Action<String> onProloadSuccess;
-    public Action<String> onProloadFailed;
+    public Action<String> onPreloadSuccess;
+    public Action<String> onPreloadFailed;
     public Action<String> onCPAdLoaded;
     public Action<String> onVideoAdLoaded;
 }

@@ -18,7 +18,7 @@ public class AndroidTools
     }
 
     private AndroidJavaClass _androidJavaClass;
-    private AndroidJavaObject _androidJacaObj;
+    private AndroidJavaObject _androidJavaObj;
 
 
     /// <summary>
@@ -30,7 +30,7 @@ public class AndroidTools
         if (Application.platform == RuntimePlatform.Android)
         {
             _androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            _androidJacaObj = _androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+            _androidJavaObj = _androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
         }
     }
 
@@ -44,7 +44,7 @@ public class AndroidTools
         {
             // The current activity must define a Java method named SetStamina taking three ints,
             // because the call is resolved by name and argument types.
-            _androidJacaObj.Call("SetStamina", stamina, maxStamina, staminaRecoverSpacing);
+            _androidJavaObj.Call("SetStamina", stamina, maxStamina, staminaRecoverSpacing);
         }
     }
 
@@ -52,7 +52,7 @@ public class AndroidTools
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            _androidJacaObj.Call("ChangeStamina", stamina);
+            _androidJavaObj.Call("ChangeStamina", stamina);
         }
     }
 
@@ -60,7 +60,7 @@ public class AndroidTools
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            _androidJacaObj.Call("TakeSuperGift", hour);
+            _androidJavaObj.Call("TakeSuperGift", hour);
         }
     }
 }

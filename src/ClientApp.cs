@@ -35,13 +35,13 @@ public class ClientApp : MonoBehaviour
         InitStat();
         AdManager.instance.Init();
         AdPreloadCallback callback = new AdPreloadCallback();
-        callback.onProloadSuccess = (string id) => {
+        callback.onPreloadSuccess = (string id) => {
             Dictionary<StatEventParam, string> dict = new Dictionary<StatEventParam, string>();
             // Result_Type "1" marks a successful video preload and "0" a failure.
             dict.Add(StatEventParam.Result_Type, "1");
             StatManager.instance.Event(StatEvent.LoadVideo_Result, dict);
         };
-        callback.onProloadFailed = (string id) => {
+        callback.onPreloadFailed = (string id) => {
             Dictionary<StatEventParam, string> dict = new Dictionary<StatEventParam, string>();
             dict.Add(StatEventParam.Result_Type, "0");
             StatManager.instance.Event(StatEvent.LoadVideo_Result, dict);

@@ -60,8 +60,7 @@ public class FirebaseStat : IStat
         {
             // Each key becomes its lowercased enum name, e.g. StatEventParam.Level becomes
             // "level". The value is sent as a string.
-            Parameter p = new Parameter(GetEventParam(enumerator.Current.Key), enumerator.Current.Value);
-            args[i++] = p;
+            args[i++] = new Parameter(GetEventParam(enumerator.Current.Key), enumerator.Current.Value);
         }
 
         FirebaseAnalytics.LogEvent(GetEventName(eventType), args);

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using System.Text;
 
 /// <summary>
-/// The UMeng analytics provider. There is no UMeng SDK here, so each call is printed to standard
-/// output, as the other analytics stand-ins do, whether or not Debug logging is on.
+/// The UMeng analytics provider: each call is printed to standard output, whether or not Debug
+/// logging is on.
 /// </summary>
 public class UMengStat : IStat
 {

@@ -16,8 +16,8 @@ public class YomobAd : BaseAd
     {
         if(preloadCallback != null)
         {
-            TGSDK.PreloadAdSuccessCallback = preloadCallback.onProloadSuccess;
-            TGSDK.PreloadAdFailedCallback = preloadCallback.onProloadFailed;
+            TGSDK.PreloadAdSuccessCallback = preloadCallback.onPreloadSuccess;
+            TGSDK.PreloadAdFailedCallback = preloadCallback.onPreloadFailed;
             TGSDK.CPAdLoadedCallback = preloadCallback.onCPAdLoaded;
             TGSDK.VideoAdLoadedCallback = preloadCallback.onVideoAdLoaded;
         }
