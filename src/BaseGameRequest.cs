@@ -66,8 +66,8 @@ public class BaseGameRequest
             }
             int result = int.Parse(dictRet["result"].ToString());
             string msg = dictRet["msg"].ToString();
-            var b = System.Text.Encoding.UTF8.GetBytes(msg);
-            string s = System.Text.Encoding.UTF8.GetString(b);
+            var msgBytes = System.Text.Encoding.UTF8.GetBytes(msg);
+            string message = System.Text.Encoding.UTF8.GetString(msgBytes);
             object content = null;
             if (dictRet.ContainsKey("content"))
             {
@@ -77,12 +77,12 @@ public class BaseGameRequest
             // throws.
             if (result == 1)
             {
-                OnResponseSuccess(s, content);
+                OnResponseSuccess(message, content);
             }
             else
             {
                 int errorCode = int.Parse(dictRet["errorCode"].ToString());
-                OnResponseFailure(errorCode, s);
+                OnResponseFailure(errorCode, message);
             }
         }
         else

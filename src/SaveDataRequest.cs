@@ -9,8 +9,8 @@ public class ReqSaveData : ReqLoginInfo
 public class SaveDataRequest : BaseGameRequest
 {
 
-    public SaveDataRequest(ReqSaveData savaDataInfo) : base(GameRequestType.SaveData, BestHTTP.HTTPMethods.Post)
+    public SaveDataRequest(ReqSaveData saveDataInfo) : base(GameRequestType.SaveData, BestHTTP.HTTPMethods.Post)
     {
-        content = JsonUtility.ToJson(savaDataInfo);
+        content = JsonUtility.ToJson(saveDataInfo);
     }
 }
