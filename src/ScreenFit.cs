@@ -14,8 +14,8 @@ public class ScreenFit : MonoBehaviour
         float screenHeight = Screen.height;
         float baseHeight = GetComponent<Camera>().orthographicSize;
         float aspect = Screen.width * 1.0f / screenHeight;
-        float baseWeight = baseHeight * 2 * aspect;
-        if (baseWeight < 19.2f)
+        float baseWidth = baseHeight * 2 * aspect;
+        if (baseWidth < 19.2f)
         {
             // For example, at a 0.5 aspect the size becomes 19.2 / 1 = 19.2.
             baseHeight = 19.2f / (2 * aspect);

@@ -11,7 +11,7 @@ public class UICameraEffect : MonoBehaviour
     /// Returns true only while the component is active and enabled and at least one group is
     /// highlighted. It returns false before Init has created the list.
     /// </summary>
-    public bool IsBulrEnable()
+    public bool IsBlurEnable()
     {
         if(hlObject==null || list==null)
         {
@@ -288,8 +288,8 @@ public class UICameraEffect : MonoBehaviour
         }
         if (!showBlur)
         {
-            int show = list.Count > 0 ? 15 : 5;
-            UIEffectObject.SetLayer(show, gameObjects);
+            int layer = list.Count > 0 ? 15 : 5;
+            UIEffectObject.SetLayer(layer, gameObjects);
             return;
         }
         if (list.Count > 0)
@@ -322,7 +322,7 @@ public class UICameraEffect : MonoBehaviour
             else
             {
                 
-                // The tween applies only to non-immediate shows. It is read when OnShowBulr adds
+                // The tween applies only to non-immediate shows. It is read when OnShowBlur adds
                 // the next PreBlurOnce.
                 tweenBlur = !immediate;
                 ActiveBlur(true);
@@ -423,7 +423,7 @@ public class UICameraEffect : MonoBehaviour
         }
         else
         {
-            OnShowBulr();
+            OnShowBlur();
         }
     }
 
@@ -432,11 +432,11 @@ public class UICameraEffect : MonoBehaviour
         if (waitLoadEndBlur && WLoader.current == null)
         {
             waitLoadEndBlur = false;
-            OnShowBulr();
+            OnShowBlur();
         }
     }
 
-    private void OnShowBulr()
+    private void OnShowBlur()
     {
         if (hlCamera != null)
         {
