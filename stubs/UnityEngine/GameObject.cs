@@ -197,14 +197,14 @@ namespace UnityEngine
             copy.m_Components.Clear();
             foreach (Component c in m_Components)
             {
-                Component cc = c.CloneComponent();
-                cc.m_GameObject = copy;
-                copy.m_Components.Add(cc);
+                Component componentCopy = c.CloneComponent();
+                componentCopy.m_GameObject = copy;
+                copy.m_Components.Add(componentCopy);
                 if (c == m_Transform)
                 {
-                    copy.m_Transform = (Transform)cc;
+                    copy.m_Transform = (Transform)componentCopy;
                 }
-                map[c] = cc;
+                map[c] = componentCopy;
             }
             copy.m_Transform.ResetHierarchy();
             foreach (Transform child in m_Transform.ChildrenSnapshot())

@@ -89,8 +89,8 @@ namespace UnityEngine
                 foreach (JsonElement child in value.EnumerateArray())
                 {
                     JsonElement childName;
-                    string n = child.TryGetProperty("name", out childName) ? childName.GetString() : "GameObject";
-                    Build(child, go.transform, path.Length == 0 ? n : path + "/" + n, n, context, nodes);
+                    string nodeName = child.TryGetProperty("name", out childName) ? childName.GetString() : "GameObject";
+                    Build(child, go.transform, path.Length == 0 ? nodeName : path + "/" + nodeName, nodeName, context, nodes);
                 }
             }
             return go;
@@ -219,8 +219,8 @@ namespace UnityEngine
                         continue;
                     }
                     // The game's own classes first, then the engine's, then the plug-ins'.
-                    string an = assembly.GetName().Name;
-                    int rank = full == name ? 0 : an == "UnityEngine" ? 2 : an == "Plugins" ? 3 : 1;
+                    string assemblyName = assembly.GetName().Name;
+                    int rank = full == name ? 0 : assemblyName == "UnityEngine" ? 2 : assemblyName == "Plugins" ? 3 : 1;
                     if (rank < bestRank)
                     {
                         best = t;
@@ -243,8 +243,8 @@ namespace UnityEngine
                 }
                 foreach (AssemblyName reference in assembly.GetReferencedAssemblies())
                 {
-                    string n = reference.Name;
-                    if (n.StartsWith("System") || n.StartsWith("Microsoft") || n == "netstandard" || n == "mscorlib" || !s_LoadedAssemblies.Add(n))
+                    string referenceName = reference.Name;
+                    if (referenceName.StartsWith("System") || referenceName.StartsWith("Microsoft") || referenceName == "netstandard" || referenceName == "mscorlib" || !s_LoadedAssemblies.Add(referenceName))
                     {
                         continue;
                     }
@@ -476,13 +476,13 @@ namespace UnityEngine
             if (json.ValueKind == JsonValueKind.String && (type == typeof(Color) || type == typeof(Color32)))
             {
                 string hex = json.GetString().TrimStart('#');
-                byte[] c = { 255, 255, 255, 255 };
+                byte[] rgba = { 255, 255, 255, 255 };
                 for (int i = 0; i < hex.Length / 2 && i < 4; i++)
                 {
-                    c[i] = byte.Parse(hex.Substring(i * 2, 2), NumberStyles.HexNumber);
+                    rgba[i] = byte.Parse(hex.Substring(i * 2, 2), NumberStyles.HexNumber);
                 }
-                Color32 c32 = new Color32(c[0], c[1], c[2], c[3]);
-                return type == typeof(Color32) ? (object)c32 : new Color(c[0] / 255f, c[1] / 255f, c[2] / 255f, c[3] / 255f);
+                Color32 c32 = new Color32(rgba[0], rgba[1], rgba[2], rgba[3]);
+                return type == typeof(Color32) ? (object)c32 : new Color(rgba[0] / 255f, rgba[1] / 255f, rgba[2] / 255f, rgba[3] / 255f);
             }
             if (json.ValueKind == JsonValueKind.Array)
             {

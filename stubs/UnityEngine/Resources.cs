@@ -69,10 +69,10 @@ namespace UnityEngine
             {
                 foreach (string ext in s_TextExtensions)
                 {
-                    string text = FindFile(path, ext);
-                    if (text != null)
+                    string textFile = FindFile(path, ext);
+                    if (textFile != null)
                     {
-                        return Cached("file:" + text, delegate { return new TextAsset(File.ReadAllBytes(text), LastPart(path)); });
+                        return Cached("file:" + textFile, delegate { return new TextAsset(File.ReadAllBytes(textFile), LastPart(path)); });
                     }
                 }
             }
