@@ -10,56 +10,56 @@ public static class Commands
     // Runs one command; false to stop.
     public static bool Run(string line)
     {
-        string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-        switch (w[0])
+        string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        switch (words[0])
         {
             case "wait":
-                PlayerLoop.Run(Number(w[1]));
+                PlayerLoop.Run(Number(words[1]));
                 return true;
             case "click":
-                if (w.Length == 3)
+                if (words.Length == 3)
                 {
-                    Tap(new Vector3(Number(w[1]), Number(w[2]), 0f));
+                    Tap(new Vector3(Number(words[1]), Number(words[2]), 0f));
                     return true;
                 }
-                if (!PointerInput.Click(Find(w[1])))
+                if (!PointerInput.Click(Find(words[1])))
                 {
-                    Console.WriteLine("! nothing took the click on " + w[1]);
+                    Console.WriteLine("! nothing took the click on " + words[1]);
                 }
                 PlayerLoop.Frame();
                 return true;
             case "press":
-                GameObject target = Find(w[1]);
+                GameObject target = Find(words[1]);
                 PointerInput.Press(target);
-                PlayerLoop.Run(Number(w[2]));
+                PlayerLoop.Run(Number(words[2]));
                 PointerInput.Release(target);
                 PlayerLoop.Frame();
                 return true;
             case "drag":
-                Drag(new Vector3(Number(w[1]), Number(w[2]), 0f), new Vector3(Number(w[3]), Number(w[4]), 0f));
+                Drag(new Vector3(Number(words[1]), Number(words[2]), 0f), new Vector3(Number(words[3]), Number(words[4]), 0f));
                 return true;
             case "pinch":
-                Pinch(Number(w[1]));
+                Pinch(Number(words[1]));
                 return true;
             case "key":
-                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
+                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
                 PlayerLoop.Frame();
                 return true;
             case "type":
-                Find(w[1]).GetComponent<UnityEngine.UI.InputField>().text = line.Substring(line.IndexOf(w[1]) + w[1].Length).Trim();
+                Find(words[1]).GetComponent<UnityEngine.UI.InputField>().text = line.Substring(line.IndexOf(words[1]) + words[1].Length).Trim();
                 PlayerLoop.Frame();
                 return true;
             case "screen":
                 Console.Write(ScreenText.Describe());
                 return true;
             case "option":
-                Option(w[1], w.Length > 2 ? w[2] : null);
+                Option(words[1], words.Length > 2 ? words[2] : null);
                 PlayerLoop.Frame();
                 return true;
             case "quit":
                 return false;
             default:
-                throw new ArgumentException("unknown command " + w[0]);
+                throw new ArgumentException("unknown command " + words[0]);
         }
     }
 

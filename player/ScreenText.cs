@@ -36,10 +36,6 @@ public static class ScreenText
             {
                 continue;
             }
-            if (!window.visible)
-            {
-                continue;
-            }
             sb.AppendLine("[window " + window.name + "]");
             foreach (Transform t in window.GetComponentsInChildren<Transform>())
             {
