@@ -482,9 +482,9 @@ public class Level
             if (targets[k].piece == 201)
                 goldTarget = targets[k];
         }
-        for (var m = 0; m < 12; m++)
+        for (var m = 0; m < Global.GRID_WIDTH; m++)
         {
-            for (var j = 0; j < 9; j++)
+            for (var j = 0; j < Global.GRID_HEIGHT; j++)
             {
                 if (getPieceForLayer(1, m, j) == "collect")
                 {

@@ -33,9 +33,9 @@ namespace ClientCore
 			var gridManager = GridManager.Instance();
 			bool hasCrush = false;
 			// The 12 by 9 scan is fixed, so the grid arrays must be at least that size.
-			for (int i = 0; i < 12; i++)
+			for (int i = 0; i < Global.GRID_WIDTH; i++)
 			{
-				for (int j = 0; j < 9; j++)
+				for (int j = 0; j < Global.GRID_HEIGHT; j++)
 				{
 					if(gridManager.getLevelConfig().isValid(i,j) && gridManager.m_grids[i, j].getHighestPiece() != null)
 					{

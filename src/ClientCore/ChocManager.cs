@@ -200,9 +200,9 @@ namespace ClientCore
             if (list.Contains("blackchoc") && GridManager.Instance().targetManager.GetTargetNum("blackchoc").leftValue>0)
             {
                 List<BasePiece> list_piece = new List<BasePiece>();
-                for (int x = 0; x < 12; x++)
+                for (int x = 0; x < Global.GRID_WIDTH; x++)
                 {
-                    for (int y = 0; y < 9; y++)
+                    for (int y = 0; y < Global.GRID_HEIGHT; y++)
                     {
                         if (GridManager.instance.m_grids[x, y].middlePiece != null)
                         {
@@ -238,9 +238,9 @@ namespace ClientCore
 
             GridManager grids = GridManager.Instance();
 
-            for (int x = 0; x < 12; x++)
+            for (int x = 0; x < Global.GRID_WIDTH; x++)
             {
-                for (int y = 0; y < 9; y++)
+                for (int y = 0; y < Global.GRID_HEIGHT; y++)
                 {
                     // Only chocolate whose middle piece object is active in the hierarchy can
                     // spread.
@@ -277,9 +277,9 @@ namespace ClientCore
 
             GridManager grids = GridManager.Instance();
 
-            for (int x = 0; x < 12; x++)
+            for (int x = 0; x < Global.GRID_WIDTH; x++)
             {
-                for (int y = 0; y < 9; y++)
+                for (int y = 0; y < Global.GRID_HEIGHT; y++)
                 {
                     if (grids.m_grids[x, y].getHighestPiece() != null && grids.m_grids[x, y].getHighestPiece().name == "whitechoc")
                     {
@@ -349,9 +349,9 @@ namespace ClientCore
         {
             clearVars();
             GridManager grids = GridManager.Instance();
-            for (int x = 0; x < 12; x++)
+            for (int x = 0; x < Global.GRID_WIDTH; x++)
             {
-                for (int y = 0; y < 9; y++)
+                for (int y = 0; y < Global.GRID_HEIGHT; y++)
                 {
                     if (grids.getLevelConfig().getPieceForLayer(1, x, y) == "blackchoc")
                     {
@@ -374,9 +374,9 @@ namespace ClientCore
 
             GridManager grids = GridManager.Instance();
 
-            for (int x = 0; x < 12; x++)
+            for (int x = 0; x < Global.GRID_WIDTH; x++)
             {
-                for (int y = 0; y < 9; y++)
+                for (int y = 0; y < Global.GRID_HEIGHT; y++)
                 {
                     if (grids.m_grids[x, y].getHighestPiece() != null && (grids.m_grids[x, y].getHighestPiece().name == "blackchoc" ))
                     {

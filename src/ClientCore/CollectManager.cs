@@ -94,9 +94,9 @@ namespace ClientCore
         public bool isAllConditionPass(int index)
         {
             collectcount = 0;
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < Global.GRID_WIDTH; i++)
             {
-                for (int j = 0; j < 9; j++)
+                for (int j = 0; j < Global.GRID_HEIGHT; j++)
                 {
                     if (GridManager.Instance().m_grids[i, j].middlePiece != null && GridManager.Instance().m_grids[i, j].middlePiece.name == "collect")
                     {

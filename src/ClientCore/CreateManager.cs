@@ -301,9 +301,9 @@ namespace ClientCore {
             TSingleton<ItemManager>.Singleton._collectCount.Clear();
             // Scans a fixed 12 by 9 area, which assumes m_grids is at least 12 columns by 9 rows.
             // The column index i is recorded once for each collect piece.
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < Global.GRID_WIDTH; i++)
             {
-                for (int j = 0; j < 9; j++)
+                for (int j = 0; j < Global.GRID_HEIGHT; j++)
                 {
                     if (GridManager.Instance().m_grids[i, j].middlePiece != null && GridManager.Instance().m_grids[i, j].middlePiece.name == "collect")
                     {
@@ -396,9 +396,9 @@ namespace ClientCore {
         {
             alphaShow = Mathf.MoveTowards(alphaShow, 1f, 0.2f);
             GridManager instance = GridManager.Instance();
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < Global.GRID_WIDTH; i++)
             {
-                for (int j = 0; j < 9; j++)
+                for (int j = 0; j < Global.GRID_HEIGHT; j++)
                 {
                     float delay = 0.05f * i + 0.05f * j;
 
@@ -462,9 +462,9 @@ namespace ClientCore {
         {
             alphaHide = Mathf.MoveTowards(alphaHide, 0f, 0.2f);
             GridManager instance = GridManager.Instance();
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < Global.GRID_WIDTH; i++)
             {
-                for (int j = 0; j < 9; j++)
+                for (int j = 0; j < Global.GRID_HEIGHT; j++)
                 {
                     float delay = 0.05f * i + 0.05f * j;
 

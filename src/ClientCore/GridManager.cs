@@ -109,8 +109,8 @@ namespace ClientCore {
         public bool checkCooms() {
             Debug.Log( "check cooms" );
             bool flag = false;
-            for (int i = 0; i < 12; i++) {
-                for (int j = 0; j < 9; j++) {
+            for (int i = 0; i < Global.GRID_WIDTH; i++) {
+                for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     Coom coom = this.m_grids[i, j].topPiece as Coom;
                     // Both the type test and the name test must pass, and the cell's middle piece
                     // must not be null, or this line throws.
@@ -130,8 +130,8 @@ namespace ClientCore {
         public bool IsJumpCooms() {
             Debug.Log("check cooms");
             bool IsJump = false;
-            for (int i = 0; i < 12; i++) {
-                for (int j = 0; j < 9; j++) {
+            for (int i = 0; i < Global.GRID_WIDTH; i++) {
+                for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     Coom coom = this.m_grids[i, j].topPiece as Coom;
                     if (((coom != null) && (coom.name == "coom")) &&
                         this.m_grids[i, j].middlePiece.getGameObject().activeInHierarchy) {
@@ -149,8 +149,8 @@ namespace ClientCore {
         /// </summary>
         public bool checkBeesJump() {
             bool flag = false;
-            for (int i = 0; i < 12; i++) {
-                for (int j = 0; j < 9; j++) {
+            for (int i = 0; i < Global.GRID_WIDTH; i++) {
+                for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     Bees bees = this.m_grids[i, j].topPiece as Bees;
                     if (((bees != null) && (bees.name == "bees")) &&
                         this.m_grids[i, j].middlePiece.getGameObject().activeInHierarchy) {
@@ -166,8 +166,8 @@ namespace ClientCore {
         /// </summary>
         public bool IsJumpBees() {
             bool IsJump = false;
-            for (int i = 0; i < 12; i++) {
-                for (int j = 0; j < 9; j++) {
+            for (int i = 0; i < Global.GRID_WIDTH; i++) {
+                for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     Bees bees = this.m_grids[i, j].topPiece as Bees;
                     if (((bees != null) && (bees.name == "bees")) &&
                         this.m_grids[i, j].middlePiece.getGameObject().activeInHierarchy) {
@@ -185,8 +185,8 @@ namespace ClientCore {
         /// </summary>
         public bool checkDigital() {
             bool found = false;
-            for (int i = 0; i < 12; i++) {
-                for (int j = 0; j < 9; j++) {
+            for (int i = 0; i < Global.GRID_WIDTH; i++) {
+                for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     if ((this.m_grids[i, j].middlePiece != null) &&
                         (this.m_grids[i, j].middlePiece.name == "digitalBomb")) {
                         ((DigitalBomb) this.m_grids[i, j].middlePiece).ChangeText();
@@ -202,8 +202,8 @@ namespace ClientCore {
         /// </summary>
         public bool checkHoneyPot() {
             bool flag = false;
-            for (int i = 0; i < 12; i++) {
-                for (int j = 0; j < 9; j++) {
+            for (int i = 0; i < Global.GRID_WIDTH; i++) {
+                for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     HoneyPot pot = this.m_grids[i, j].middlePiece as HoneyPot;
                     if (((pot != null) && (pot.name == "honeyPot"))) {
                         pot.CheckCrush();
@@ -218,8 +218,8 @@ namespace ClientCore {
         /// </summary>
         public bool IsHoneyPotFly() {
             bool IsFly = false;
-            for (int i = 0; i < 12; i++) {
-                for (int j = 0; j < 9; j++) {
+            for (int i = 0; i < Global.GRID_WIDTH; i++) {
+                for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     HoneyPot pot = this.m_grids[i, j].middlePiece as HoneyPot;
                     if (((pot != null) && (pot.name == "honeyPot"))) {
                         if (pot.isHoneyFlying == true) {
@@ -237,8 +237,8 @@ namespace ClientCore {
         /// </summary>
         public void checkJellyMachine() {
             jellyManager.jellyMachinePieces.Clear();
-            for (int i = 0; i < 12; i++) {
-                for (int j = 0; j < 9; j++) {
+            for (int i = 0; i < Global.GRID_WIDTH; i++) {
+                for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     if (this.m_grids[i, j].middlePiece != null &&
                         this.m_grids[i, j].middlePiece.name == "jellymachine" &&
                         this.m_grids[i, j].middlePiece.getGameObject().activeInHierarchy) {
@@ -263,8 +263,8 @@ namespace ClientCore {
         /// </summary>
         public bool IsDoor() {
             bool IsFlip = false;
-            for (int i = 0; i < 12; i++) {
-                for (int j = 0; j < 9; j++) {
+            for (int i = 0; i < Global.GRID_WIDTH; i++) {
+                for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     FlipDoor door = this.m_grids[i, j].underPiece as FlipDoor;
                     if ((door != null) && (door.name == "flipdoor")) {
                         if (door.isFlipDoor == true) {
@@ -281,8 +281,8 @@ namespace ClientCore {
         /// </summary>
         public bool checkTrees() {
             bool flag = false;
-            for (int i = 0; i < 12; i++) {
-                for (int j = 0; j < 9; j++) {
+            for (int i = 0; i < Global.GRID_WIDTH; i++) {
+                for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     Tree tree = this.m_grids[i, j].middlePiece as Tree;
                     if ((tree != null) && (tree.name == "tree")) {
                         tree.dye();
@@ -297,8 +297,8 @@ namespace ClientCore {
         /// </summary>
         public bool checkPalettes() {
             bool found = false;
-            for (int i = 0; i < 12; i++) {
-                for (int j = 0; j < 9; j++) {
+            for (int i = 0; i < Global.GRID_WIDTH; i++) {
+                for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     Palette palette = this.m_grids[i, j].bottomPiece as Palette;
                     if (palette != null) {
                         palette.GoPalette();
@@ -313,8 +313,8 @@ namespace ClientCore {
         /// </summary>
         public bool IsTreeFly() {
             bool IsFly = false;
-            for (int i = 0; i < 12; i++) {
-                for (int j = 0; j < 9; j++) {
+            for (int i = 0; i < Global.GRID_WIDTH; i++) {
+                for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     Tree tree = this.m_grids[i, j].middlePiece as Tree;
                     if ((tree != null) && (tree.name == "tree")) {
                         if (tree.isFlying == true) {
@@ -326,8 +326,8 @@ namespace ClientCore {
             return IsFly;
         }
         public void TreesShake() {
-            for (int i = 0; i < 12; i++) {
-                for (int j = 0; j < 9; j++) {
+            for (int i = 0; i < Global.GRID_WIDTH; i++) {
+                for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     if (this.m_grids[i, j].middlePiece != null &&
                          this.m_grids[i, j].middlePiece.name == "tree") {
                         ((Tree)this.m_grids[i, j].middlePiece).FlowerShake();
@@ -340,8 +340,8 @@ namespace ClientCore {
         /// </summary>
         public bool IsCreateChoc() {
             bool IsCreate = false;
-            for (int i = 0; i < 12; i++) {
-                for (int j = 0; j < 9; j++) {
+            for (int i = 0; i < Global.GRID_WIDTH; i++) {
+                for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     ClientCore.MatchGame.Piece.JellyMachine Machine =
                         this.m_grids[i, j].middlePiece as  ClientCore.MatchGame.Piece.JellyMachine;
                     if ((Machine != null) && (Machine.name == "jellymachine")) {
@@ -804,8 +804,8 @@ namespace ClientCore {
                 (this.getLevelConfig().getTargetCopy().Length > 0)) {
                 string pieceName =
                     Common.getPieceNameByID(this.getLevelConfig().getTargetCopy()[0].piece);
-                for (int i = 0; i < 12; i++) {
-                    for (int j = 0; j < 9; j++) {
+                for (int i = 0; i < Global.GRID_WIDTH; i++) {
+                    for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                         if ((((this.m_grids[i, j].middlePiece != null) &&
                               (this.m_grids[i, j].middlePiece.pieceColor == pieceName)) &&
                              !LeanTween.isTweening(this.m_grids[i, j].middlePiece.getGameObject()))) {
@@ -865,8 +865,8 @@ namespace ClientCore {
         /// it has no effect.
         /// </summary>
         public bool IsAllPieceStable() {
-            for (int i = 0; i < 12; i++) {
-                for (int j = 0; j < 9; j++) {
+            for (int i = 0; i < Global.GRID_WIDTH; i++) {
+                for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     if (this.m_grids[i, j] != null) {
                         BasePiece piece = this.m_grids[i, j].middlePiece;
                         if (piece != null) {
@@ -898,8 +898,8 @@ namespace ClientCore {
         /// when Constants.pieceDropType is 2.
         /// </summary>
         public bool isAllPieceStopTweening() {
-            for (int i = 0; i < 12; i++) {
-                for (int j = 0; j < 9; j++) {
+            for (int i = 0; i < Global.GRID_WIDTH; i++) {
+                for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     if (this.m_grids[i, j] != null) {
                         BasePiece piece = this.m_grids[i, j].middlePiece;
                         if (piece != null) {
@@ -1102,8 +1102,8 @@ namespace ClientCore {
                 }
                 this.pieceTouched = null;
             }
-            for (int i = 0; i < 12; i++) {
-                for (int j = 0; j < 9; j++) {
+            for (int i = 0; i < Global.GRID_WIDTH; i++) {
+                for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     if (((this.m_grids[i, j].middlePiece != null) &&
                          (this.m_grids[i, j].middlePiece.m_piece != null))) {
                         if (((!LeanTween.isTweening(this.m_grids[i, j].middlePiece.m_piece) &&

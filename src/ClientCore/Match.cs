@@ -29,7 +29,7 @@ namespace ClientCore
         {
             // The board is fixed at 12 columns by 9 rows, and compute and initComputeMap use the
             // same bounds.
-            computeMap = new bool[12, 9];
+            computeMap = new bool[Global.GRID_WIDTH, Global.GRID_HEIGHT];
         }
 
         /// <summary>
@@ -51,9 +51,9 @@ namespace ClientCore
         {
             // Scans rows, then columns. Cells already in a found group are skipped, and striped or
             // fish pieces never start a search.
-            for (int y = 0; y < 9; ++y)
+            for (int y = 0; y < Global.GRID_HEIGHT; ++y)
             {
-                for (int x = 0; x < 12; ++x)
+                for (int x = 0; x < Global.GRID_WIDTH; ++x)
                 {
                     if (GridManager.Instance().m_grids[x, y].middlePiece != null && !isComputed(x, y))
                     {
@@ -257,9 +257,9 @@ namespace ClientCore
 
         private void initComputeMap()
         {
-            for (int y = 0; y < 9; y++)
+            for (int y = 0; y < Global.GRID_HEIGHT; y++)
             {
-                for (int x = 0; x < 12; x++)
+                for (int x = 0; x < Global.GRID_WIDTH; x++)
                 {
                     computeMap[x, y] = false;
                 }

@@ -58,9 +58,9 @@ namespace ClientCore.MatchGame.Piece
             List<Grid> chocGrids = new List<Grid>();
             // Scans a fixed 12 by 9 board; these bounds must match m_grids or the lookup will
             // throw.
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < Global.GRID_WIDTH; i++)
             {
-                for (int j = 0; j < 9; j++)
+                for (int j = 0; j < Global.GRID_HEIGHT; j++)
                 {
                     if (GridManager.Instance().m_grids[i, j].getHighestPiece() != null && GridManager.Instance().m_grids[i, j].getHighestPiece().name == "blackchoc")
                     {

@@ -140,9 +140,9 @@ namespace ClientCore.MatchGame.Piece
                                 }
                             }
 
-                            for (int i = 0; i < 12; i++)
+                            for (int i = 0; i < Global.GRID_WIDTH; i++)
                             {
-                                for (int j = 0; j < 9; j++)
+                                for (int j = 0; j < Global.GRID_HEIGHT; j++)
                                 {
                                     if(GridManager.Instance().m_grids[i,j] != null && GridManager.Instance().m_grids[i, j].middlePiece != null && GridManager.Instance().m_grids[i, j].middlePiece.getGameObject().GetComponentInChildren<Animator>() != null && !Common.isStringASpecial(GridManager.Instance().m_grids[i, j].middlePiece.pieceColor))
                                     {
