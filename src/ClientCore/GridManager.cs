@@ -104,11 +104,10 @@ namespace ClientCore {
         }
 
         /// <summary>
-        /// Tells every active coom to jump. The returned flag is never set, so it is always false.
+        /// Tells every active coom to jump; it always returns false.
         /// </summary>
         public bool checkCooms() {
             Debug.Log( "check cooms" );
-            bool flag = false;
             for (int i = 0; i < Global.GRID_WIDTH; i++) {
                 for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     Coom coom = this.m_grids[i, j].topPiece as Coom;
@@ -120,7 +119,7 @@ namespace ClientCore {
                     }
                 }
             }
-            return flag;
+            return false;
         }
 
         /// <summary>
@@ -148,7 +147,6 @@ namespace ClientCore {
         /// Tells every active bee to jump; like checkCooms, it always returns false.
         /// </summary>
         public bool checkBeesJump() {
-            bool flag = false;
             for (int i = 0; i < Global.GRID_WIDTH; i++) {
                 for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     Bees bees = this.m_grids[i, j].topPiece as Bees;
@@ -158,7 +156,7 @@ namespace ClientCore {
                     }
                 }
             }
-            return flag;
+            return false;
         }
 
         /// <summary>
@@ -201,7 +199,6 @@ namespace ClientCore {
         /// Asks every honey pot to check itself for a crush; the result is always false.
         /// </summary>
         public bool checkHoneyPot() {
-            bool flag = false;
             for (int i = 0; i < Global.GRID_WIDTH; i++) {
                 for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     HoneyPot pot = this.m_grids[i, j].middlePiece as HoneyPot;
@@ -210,7 +207,7 @@ namespace ClientCore {
                     }
                 }
             }
-            return flag;
+            return false;
         }
 
         /// <summary>
@@ -280,7 +277,6 @@ namespace ClientCore {
         /// Asks every tree to dye; always returns false.
         /// </summary>
         public bool checkTrees() {
-            bool flag = false;
             for (int i = 0; i < Global.GRID_WIDTH; i++) {
                 for (int j = 0; j < Global.GRID_HEIGHT; j++) {
                     Tree tree = this.m_grids[i, j].middlePiece as Tree;
@@ -289,7 +285,7 @@ namespace ClientCore {
                     }
                 }
             }
-            return flag;
+            return false;
         }
 
         /// <summary>
