@@ -29,7 +29,7 @@ public class SoundManager : MonoBehaviour {
 
 	private AudioClipsHolder LoadAudioHolder(string name)
 	{
-		var go = TSingleton<RPrefab>.Singleton.Instantiate("Prefabs/Audio", name, this.transform) as GameObject;
+		var go = TSingleton<RPrefab>.Singleton.Instantiate("Prefabs/Audio", name, this.transform);
 		return go.GetComponent<AudioClipsHolder>();
 	}
 

@@ -89,10 +89,10 @@ public class WBuySteps : BaseWindow {
         // is re-read after creation. Returns null for an empty cell.
         if (curGrid.getHighestPiece() != null)
         {
-            specialpiece = curGrid.getHighestPiece() as BasePiece;
+            specialpiece = curGrid.getHighestPiece();
             TSingleton<PrefabPoolManager>.Singleton.DespawnObject(specialpiece.m_piece, PREFAB_TYPE.PIECE);
             SpecialPiece.createSpecialPiece(new Vector2(x, y), null, name);
-            specialpiece = curGrid.getHighestPiece() as BasePiece;
+            specialpiece = curGrid.getHighestPiece();
         }
         return specialpiece;
     }
